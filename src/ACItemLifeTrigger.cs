@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty subclass; the type alone marks this pickup kind.
+/// </summary>
+public class ACItemLifeTrigger : ACItemTrigger
+{
+	
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HideAdsOnClick : MonoBehaviour
+{
+	public void OnClick ()
+	{
+		Globals.hideAds();
+	}
+}
