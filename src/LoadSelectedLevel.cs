@@ -13,6 +13,7 @@ public class LoadSelectedLevel : MonoBehaviour {
 	private bool requiresDownload;
 	
 	private UILabel label;
+	public string levelsHost = "https://www.levels-host.example/levels/";
 	
 	public void OnEnable () {
 		
@@ -65,7 +66,7 @@ public class LoadSelectedLevel : MonoBehaviour {
 	
 	public IEnumerator LoadLevel () {
 		
-		string baseURL = "https://www.levels-host.example/levels/";
+		string baseURL = levelsHost;
 		
 		baseURL += "Android/";
 		

@@ -1,0 +1,143 @@
+// One run of the game as the host does it: resets the engine and the stand-ins, opens scene 0 and runs typed commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace Host
+{
+	public class Session
+	{
+		public const string Help =
+@"click NAME            click an object (NGUI OnPress/OnClick, and OnMouseDown/Up)
+press NAME | release NAME   hold or let go of an object (NGUI OnPress)
+hover NAME | leave NAME     move the pointer onto or off an object (OnMouseEnter/Exit)
+gui TEXT              click the on-screen (OnGUI) button showing TEXT
+key NAME [down|up]    tap a key, or hold it down / let it go (names as Unity's, e.g. escape, j, k)
+button NAME down|up   hold or let go of an input button (e.g. Fire1)
+axis NAME VALUE       set an input axis (e.g. Vertical 1)
+touch X Y [PHASE] | touch none   one finger at X,Y (Began, Moved, Stationary, Ended), or no touch
+tilt X Y Z            set the accelerometer
+frames N | seconds S  run N frames or S seconds (60 frames a second)
+load NAME|INDEX       load a scene
+background on|off     the app goes to the background or comes back
+show                  the loaded scene, active screens, labels, texts, alert, ads, URL, quit request
+prefs                 the stored PlayerPrefs
+alert BUTTON | alert cancel   press the alert's button or cancel it
+help | quit
+";
+
+		public Session()
+		{
+			UnityHost.Reset();
+			Prime31StandIn.Reset();
+			UICamera.ResetStandIn();
+			PhotonServer.Reset();
+			// A new launch of the game: the online flags start cleared.
+			foreach (var f in typeof(Constant).GetFields()) if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			Scenes.Install();
+			UnityHost.LoadScene(0);
+		}
+
+		public string Do(string line)
+		{
+			string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) return "";
+			string rest = line.Trim().Substring(w[0].Length).Trim();
+			try
+			{
+				switch (w[0])
+				{
+					case "help": return Help;
+					case "click": { GameObject go = Find(rest); UICamera.Click(go); go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver); go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver); return Frames(1); }
+					case "press": UICamera.Press(Find(rest), true); return Frames(1);
+					case "release": UICamera.Press(Find(rest), false); return Frames(1);
+					case "hover": Find(rest).SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver); return Frames(1);
+					case "leave": Find(rest).SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver); return Frames(1);
+					case "gui": return ClickGui(rest);
+					case "key":
+						if (w.Length > 2) { Input.SetKey(w[1], w[2] == "down"); return Frames(1); }
+						Input.SetKey(w[1], true); Frames(1); Input.SetKey(w[1], false); return Frames(1);
+					case "button": Input.SetButton(w[1], w[2] == "down"); return Frames(1);
+					case "axis": Input.SetAxis(w[1], F(w[2])); return "";
+					case "touch":
+						if (w[1] == "none") { Input.SetTouches(); return ""; }
+						var phase = w.Length > 3 ? (TouchPhase)Enum.Parse(typeof(TouchPhase), w[3], true) : TouchPhase.Stationary;
+						Input.SetTouches(new Touch { position = new Vector2(F(w[1]), F(w[2])), phase = phase, tapCount = 1 });
+						return Frames(1);
+					case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); return "";
+					case "frames": return Frames(int.Parse(w[1]));
+					case "seconds": return Frames((int)Math.Round(F(w[1]) * 60));
+					case "load":
+						if (int.TryParse(rest, out int index)) Application.LoadLevel(index); else Application.LoadLevel(rest);
+						return Frames(1);
+					case "background": UnityHost.SendToAll("OnApplicationPause", w[1] == "on"); return Frames(1);
+					case "show": return Show();
+					case "prefs": return string.Join("", PlayerPrefs.Keys.OrderBy(k => k).Select(k => k + " = " + PrefValue(k) + "\n"));
+					case "alert":
+						if (rest == "cancel") EtceteraAndroid.CancelAlert(); else EtceteraAndroid.PressAlertButton(rest);
+						return Frames(1);
+					default: return "unknown command: " + w[0] + " (try help)\n";
+				}
+			}
+			catch (HostError e) { return e.Message + "\n"; }
+		}
+
+		class HostError : Exception { public HostError(string m) : base(m) { } }
+
+		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		static GameObject Find(string name)
+		{
+			GameObject go = GameObject.Find(name);
+			if (go == null) throw new HostError("no active object named '" + name + "'");
+			return go;
+		}
+
+		static string Frames(int n) { UnityHost.RunFrames(n); return ""; }
+
+		static string ClickGui(string text)
+		{
+			Frames(1);
+			foreach (string drawn in GUI.Drawn)
+			{
+				// entries read "Button [x,y,w,h] text"
+				if (!drawn.StartsWith("Button [") || !drawn.EndsWith("] " + text)) continue;
+				float[] r = drawn.Substring(8, drawn.IndexOf(']') - 8).Split(',').Select(F).ToArray();
+				GUI.ClickPosition = new Vector2(r[0] + r[2] / 2, r[1] + r[3] / 2);
+				return Frames(1);
+			}
+			throw new HostError("no on-screen button '" + text + "'");
+		}
+
+		static string PrefValue(string key)
+		{
+			return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key, PlayerPrefs.GetInt(key, 0).ToString()) : "";
+		}
+
+		static string Escape(string s) { return (s ?? "").Replace("\n", "\\n"); }
+
+		static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+
+		public static string Show()
+		{
+			var sb = new StringBuilder();
+			sb.AppendLine("scene: " + Application.loadedLevelName + " (" + Application.loadedLevel + ")");
+			List<GameObject> screens = Scenes.Screens.Where(s => s != null && s.activeInHierarchy).ToList();
+			if (screens.Count > 0) sb.AppendLine("screens: " + string.Join(", ", screens.Select(s => s.name)));
+			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+				if (label.enabled && !string.IsNullOrEmpty(label.text)) sb.AppendLine("label " + Path(label.transform) + ": " + Escape(label.text));
+			foreach (GUIText text in UnityEngine.Object.FindObjectsOfType<GUIText>())
+				if (text.enabled && !string.IsNullOrEmpty(text.text)) sb.AppendLine("text " + Path(text.transform) + ": " + Escape(text.text));
+			foreach (string drawn in GUI.Drawn) sb.AppendLine("gui " + Escape(drawn));
+			if (EtceteraAndroid.CurrentAlert != null) sb.AppendLine("alert: " + EtceteraAndroid.CurrentAlert);
+			sb.AppendLine("banner: " + (AdMobAndroid.BannerShown ? "shown" : "hidden") + ", full-screen ads shown: " + AdMobAndroid.InterstitialsDisplayed);
+			if (Application.OpenedUrl != null) sb.AppendLine("url: " + Application.OpenedUrl);
+			if (Application.QuitRequested) sb.AppendLine("quit requested");
+			if (Time.timeScale != 1f) sb.AppendLine("time scale: " + Time.timeScale.ToString(CultureInfo.InvariantCulture));
+			return sb.ToString();
+		}
+	}
+}

@@ -1,0 +1,117 @@
+// Stand-in for Photon Unity Networking (PUN classic): PhotonNetwork, the local client (this game) of the
+// in-process Photon server (PhotonServer). Calls answer at once and the callbacks are sent before they return.
+using UnityEngine;
+
+public static class PhotonNetwork {
+	static bool isConnected;
+	static bool inLobby;
+	static Room currentRoom;
+	static PhotonPlayer localPlayer = new PhotonPlayer(true, -1, "");
+
+	/// <summary>Stored only: the second client is acted by the host.</summary>
+	public static bool automaticallySyncScene { get; set; }
+
+	public static bool connected { get { return isConnected; } }
+	public static bool insideLobby { get { return inLobby; } }
+	public static Room room { get { return currentRoom; } }
+	public static PhotonPlayer player { get { return localPlayer; } }
+
+	public static PhotonPlayer[] playerList {
+		get { return currentRoom == null ? new PhotonPlayer[0] : currentRoom.players.ToArray(); }
+	}
+
+	public static PhotonPlayer[] otherPlayers {
+		get { return currentRoom == null ? new PhotonPlayer[0] : currentRoom.players.FindAll(p => p != localPlayer).ToArray(); }
+	}
+
+	/// <summary>True in a room whose first (oldest) player is the local one.</summary>
+	public static bool isMasterClient {
+		get { return currentRoom != null && currentRoom.players.Count > 0 && currentRoom.players[0] == localPlayer; }
+	}
+
+	/// <summary>Connects and joins the lobby: OnConnectedToPhoton, then OnJoinedLobby.</summary>
+	public static bool ConnectUsingSettings(string gameVersion) {
+		if (isConnected) {
+			Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while disconnected.");
+			return false;
+		}
+		isConnected = true;
+		inLobby = true;
+		PhotonServer.Broadcast("OnConnectedToPhoton", null);
+		PhotonServer.Broadcast("OnJoinedLobby", null);
+		return true;
+	}
+
+	/// <summary>Visible rooms on the server (snapshots); empty when not connected.</summary>
+	public static RoomInfo[] GetRoomList() {
+		if (!isConnected) return new RoomInfo[0];
+		return PhotonServer.Rooms.FindAll(r => r.visible).ConvertAll(r => r.Snapshot()).ToArray();
+	}
+
+	/// <summary>Creates the room and joins it (OnCreatedRoom, OnJoinedRoom); OnPhotonCreateRoomFailed when the name is taken.</summary>
+	public static bool CreateRoom(string roomName, bool isVisible, bool isOpen, int maxPlayers) {
+		if (!isConnected || currentRoom != null) {
+			Debug.LogError("CreateRoom() failed. Client is not connected or already in a room.");
+			return false;
+		}
+		Room r = PhotonServer.Create(roomName, isVisible, isOpen, maxPlayers);
+		if (r == null) {
+			PhotonServer.Broadcast("OnPhotonCreateRoomFailed", null);
+			return false;
+		}
+		EnterRoom(r);
+		PhotonServer.Broadcast("OnCreatedRoom", null);
+		PhotonServer.Broadcast("OnJoinedRoom", null);
+		return true;
+	}
+
+	/// <summary>Joins a room that exists, is open and not full (OnJoinedRoom); else OnPhotonJoinRoomFailed.</summary>
+	public static bool JoinRoom(string roomName) {
+		if (!isConnected || currentRoom != null) {
+			Debug.LogError("JoinRoom() failed. Client is not connected or already in a room.");
+			return false;
+		}
+		Room r = PhotonServer.Find(roomName);
+		if (!PhotonServer.CanJoin(r)) {
+			PhotonServer.Broadcast("OnPhotonJoinRoomFailed", null);
+			return false;
+		}
+		EnterRoom(r);
+		PhotonServer.Broadcast("OnJoinedRoom", null);
+		return true;
+	}
+
+	public static void LoadLevel(string levelName) { Application.LoadLevel(levelName); }
+	public static void LoadLevel(int levelNumber) { Application.LoadLevel(levelNumber); }
+
+	/// <summary>Leaves the room (OnLeftRoom) and disconnects (OnDisconnectedFromPhoton).</summary>
+	public static void Disconnect() {
+		if (!isConnected) return;
+		bool wasInRoom = currentRoom != null;
+		LeaveCurrentRoom();
+		isConnected = false;
+		inLobby = false;
+		if (wasInRoom) PhotonServer.Broadcast("OnLeftRoom", null);
+		PhotonServer.Broadcast("OnDisconnectedFromPhoton", null);
+	}
+
+	static void EnterRoom(Room r) {
+		inLobby = false;
+		currentRoom = r;
+		PhotonServer.Join(r, localPlayer);
+	}
+
+	static void LeaveCurrentRoom() {
+		Room r = currentRoom;
+		currentRoom = null;
+		PhotonServer.Leave(r, localPlayer);
+	}
+
+	internal static void ResetClient() {
+		isConnected = false;
+		inLobby = false;
+		currentRoom = null;
+		automaticallySyncScene = false;
+		localPlayer = new PhotonPlayer(true, -1, "");
+	}
+}

@@ -1,0 +1,127 @@
+// Stand-in for Unity 4's static services (UnityEngine): PlayerPrefs (in memory), Debug (logs kept for the host),
+// Application (scene loading through the engine; URL and quit recorded), RuntimePlatform, Screen, QualitySettings,
+// LayerMask (a host-settable layer name table).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		static readonly Dictionary<string, object> store = new Dictionary<string, object>();
+
+		public static int GetInt(string key, int defaultValue = 0) { return store.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+		public static float GetFloat(string key, float defaultValue = 0f) { return store.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
+		public static string GetString(string key, string defaultValue = "") { return store.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
+		public static void SetInt(string key, int value) { store[key] = value; }
+		public static void SetFloat(string key, float value) { store[key] = value; }
+		public static void SetString(string key, string value) { store[key] = value; }
+		public static bool HasKey(string key) { return store.ContainsKey(key); }
+		public static void DeleteKey(string key) { store.Remove(key); }
+		public static void DeleteAll() { store.Clear(); }
+		public static void Save() { }
+
+		/// Host-only: the stored keys.
+		public static IEnumerable<string> Keys { get { return new List<string>(store.Keys); } }
+	}
+
+	public static class Debug
+	{
+		/// Host-only: every message logged, as "Log: ...", "Warning: ..." or "Error: ...".
+		public static List<string> Logs = new List<string>();
+		/// Host-only: also write messages to the console.
+		public static bool Echo;
+
+		static void Write(string kind, object message)
+		{
+			string line = kind + ": " + (message == null ? "Null" : message.ToString());
+			Logs.Add(line);
+			if (Echo) Console.WriteLine(line);
+		}
+		public static void Log(object message) { Write("Log", message); }
+		public static void Log(object message, Object context) { Write("Log", message); }
+		public static void LogWarning(object message) { Write("Warning", message); }
+		public static void LogWarning(object message, Object context) { Write("Warning", message); }
+		public static void LogError(object message) { Write("Error", message); }
+		public static void LogError(object message, Object context) { Write("Error", message); }
+
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
+		public static void Break() { }
+		public static bool isDebugBuild { get { return true; } }
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13,
+	}
+
+	public static class Application
+	{
+		public static int loadedLevel { get; internal set; }
+		public static string loadedLevelName { get; internal set; } = "";
+		/// Settable by the host (read-only in Unity).
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+		public static bool isEditor { get { return false; } }
+		public static bool isLoadingLevel { get { return false; } }
+		public static int levelCount { get { return UnityHost.SceneNames.Count; } }
+		public static bool runInBackground;
+		public static int targetFrameRate = -1;
+
+		/// Host-only: the last URL the game opened.
+		public static string OpenedUrl;
+		/// Host-only: set when the game asked to quit.
+		public static bool QuitRequested;
+
+		/// The scene is replaced at the end of the frame.
+		public static void LoadLevel(int index) { Engine.RequestLoad(index, null); }
+		public static void LoadLevel(string name) { Engine.RequestLoad(-1, name); }
+		public static float GetStreamProgressForLevel(int levelIndex) { return Engine.CanBuild(levelIndex) ? 1f : 0f; }
+		public static float GetStreamProgressForLevel(string levelName) { return Engine.CanBuild(levelName) ? 1f : 0f; }
+		public static void OpenURL(string url) { OpenedUrl = url; }
+		public static void Quit() { QuitRequested = true; }
+	}
+
+	public static class Screen
+	{
+		/// Settable by the host (read-only in Unity).
+		public static int width { get; set; } = 1280;
+		/// Settable by the host (read-only in Unity).
+		public static int height { get; set; } = 720;
+		public static float dpi { get; set; } = 160f;
+		public static bool autorotateToPortrait = true;
+		public static bool autorotateToPortraitUpsideDown = true;
+	}
+
+	public static class QualitySettings
+	{
+		static int level = 5;
+		public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
+		public static int GetQualityLevel() { return level; }
+		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, 5); }
+	}
+
+	public struct LayerMask
+	{
+		/// Host-only: layer names by number (Unity's built-in ones, and the game's from 8).
+		public static string[] LayerNames = MakeNames();
+		static string[] MakeNames()
+		{
+			var n = new string[32];
+			n[0] = "Default"; n[1] = "TransparentFX"; n[2] = "Ignore Raycast"; n[4] = "Water"; n[5] = "UI";
+			string[] game = { "Player", "Computer", "Pedestrian", "Projectiles", "Waypoints", "Hidden", "HighQ", "MidQ" };
+			for (int i = 0; i < game.Length; i++) n[8 + i] = game[i];
+			return n;
+		}
+
+		public int value;
+		public static implicit operator int(LayerMask mask) { return mask.value; }
+		public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
+
+		public static int NameToLayer(string layerName) { return layerName == null ? -1 : Array.IndexOf(LayerNames, layerName); }
+		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? LayerNames[layer] ?? "" : ""; }
+	}
+}
