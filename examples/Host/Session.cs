@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -31,14 +32,26 @@ help | quit
 
 		public Session()
 		{
+			FreshLaunch();
 			UnityHost.Reset();
 			Prime31StandIn.Reset();
 			UICamera.ResetStandIn();
 			PhotonServer.Reset();
-			// A new launch of the game: the online flags start cleared.
-			foreach (var f in typeof(Constant).GetFields()) if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 			Scenes.Install();
 			UnityHost.LoadScene(0);
+		}
+
+		static Dictionary<FieldInfo, object> launchState;
+
+		/// A new launch of the game: the game's static fields get back the values they had at the first launch.
+		static void FreshLaunch()
+		{
+			if (launchState != null) { foreach (var kv in launchState) kv.Key.SetValue(null, kv.Value); return; }
+			launchState = typeof(Globals).Assembly.GetTypes()
+				.Where(t => t.Namespace == null && !t.IsGenericTypeDefinition && !t.Name.Contains('<'))
+				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				.Where(f => !f.IsLiteral && !f.IsInitOnly && !f.Name.Contains('<'))
+				.ToDictionary(f => f, f => f.GetValue(null));
 		}
 
 		public string Do(string line)
