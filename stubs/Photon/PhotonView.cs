@@ -91,12 +91,6 @@ namespace Photon {
 	/// <summary>A MonoBehaviour with the PhotonView of its GameObject.</summary>
 	public class MonoBehaviour : UnityEngine.MonoBehaviour {
 		/// <summary>The PhotonView on this GameObject (the stand-in adds one when the object has none).</summary>
-		public PhotonView photonView {
-			get {
-				PhotonView v = GetComponent<PhotonView>();
-				if (v == null) v = gameObject.AddComponent<PhotonView>();
-				return v;
-			}
-		}
+		public PhotonView photonView { get { return GetComponent<PhotonView>(); } }
 	}
 }
