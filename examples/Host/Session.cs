@@ -78,8 +78,13 @@ help | quit
 					case "touch":
 						if (w[1] == "none") { Input.SetTouches(); return ""; }
 						var phase = w.Length > 3 ? (TouchPhase)Enum.Parse(typeof(TouchPhase), w[3], true) : TouchPhase.Stationary;
-						Input.SetTouches(new Touch { position = new Vector2(F(w[1]), F(w[2])), phase = phase, tapCount = 1 });
-						return Frames(1);
+						var at = new Vector2(F(w[1]), F(w[2]));
+						// A moved finger reports how far it went since the last touch; it rests (Stationary) after the frame.
+						Vector2 delta = phase == TouchPhase.Moved && Input.touchCount > 0 ? at - Input.GetTouch(0).position : Vector2.zero;
+						Input.SetTouches(new Touch { position = at, deltaPosition = delta, phase = phase, tapCount = 1 });
+						Frames(1);
+						if (phase == TouchPhase.Moved) Input.SetTouches(new Touch { position = at, phase = TouchPhase.Stationary, tapCount = 1 });
+						return "";
 					case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); return "";
 					case "frames": return Frames(int.Parse(w[1]));
 					case "seconds": return Frames((int)Math.Round(F(w[1]) * 60));
