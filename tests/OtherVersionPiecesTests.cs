@@ -58,11 +58,9 @@ public class OtherVersionPiecesTests
 		staticscript.goStatic = true;
 		var session = Open();
 		Assert.False(staticscript.goStatic);
-		session.Do("axis Fire1 1");
-		session.Do("frames 1");
+		session.Do("button Fire1 down");
 		Assert.Equal(Color.white, Get<Renderer>("Brake Light").material.color);
-		session.Do("axis Fire1 0");
-		session.Do("frames 1");
+		session.Do("button Fire1 up");
 		Assert.Equal(Color.gray, Get<Renderer>("Brake Light").material.color);
 		session.Do("click New Game");
 		Assert.Contains("scene: Level 1 (1)", session.Do("show"));

@@ -19,7 +19,7 @@ gui TEXT              click the on-screen (OnGUI) button showing TEXT
 key NAME [down|up]    tap a key, or hold it down / let it go (names as Unity's, e.g. escape, j, k)
 button NAME down|up   hold or let go of an input button (e.g. Fire1)
 axis NAME VALUE       set an input axis (e.g. Vertical 1)
-touch X Y [PHASE] | touch none   one finger at X,Y (Began, Moved, Stationary, Ended), or no touch
+touch X Y [PHASE] | touch none   one finger at X,Y (Began, Moved: a swipe from the last touch, Stationary, Ended), or no touch
 tilt X Y Z            set the accelerometer
 frames N | seconds S  run N frames or S seconds (60 frames a second)
 load NAME|INDEX       load a scene

@@ -55,7 +55,8 @@ namespace UnityEngine
 			return Key(k.ToString());
 		}
 
-		public static float GetAxis(string axisName) { axes.TryGetValue(axisName, out float v); return v; }
+		// A button held under the axis's name reads 1, as Unity's button axes (e.g. Fire1) do.
+		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : GetButton(axisName) ? 1f : 0f; }
 		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		public static bool GetButton(string buttonName) { return held.Contains("button:" + buttonName); }
 		public static bool GetButtonDown(string buttonName) { return down.Contains("button:" + buttonName); }
