@@ -15,7 +15,7 @@ namespace UnityEngine
 		public static List<string> Errors { get { return Engine.Errors; } }
 		public static int FrameCount { get { return Engine.frameCount; } }
 
-		/// Clears the scene, time and the in-memory stores of the engine.
+		/// Clears the scene, time, quality level and the in-memory stores of the engine.
 		public static void Reset()
 		{
 			Engine.Clear();
@@ -25,6 +25,7 @@ namespace UnityEngine
 			Time.time = Time.fixedTime = Time.realtimeSinceStartup = Time.deltaTime = 0f;
 			Time.timeScale = 1f;
 			Physics.Reset();
+			QualitySettings.SetQualityLevel(5);  // a launch starts at the project's default level
 			Input.Clear();
 			PlayerPrefs.DeleteAll();
 			Debug.Logs.Clear();
