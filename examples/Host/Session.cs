@@ -19,7 +19,7 @@ gui TEXT              click the on-screen (OnGUI) button showing TEXT
 key NAME [down|up]    tap a key, or hold it down / let it go (names as Unity's, e.g. escape, j, k)
 button NAME down|up   hold or let go of an input button (e.g. Fire1)
 axis NAME VALUE       set an input axis (e.g. Vertical 1)
-touch X Y [PHASE] | touch none   one finger at X,Y (Began, Moved, Stationary, Ended), or no touch
+touch X Y [PHASE] | touch none   one finger at X,Y (Began, Moved: a swipe from the last touch, Stationary, Ended), or no touch
 tilt X Y Z            set the accelerometer
 frames N | seconds S  run N frames or S seconds (60 frames a second)
 load NAME|INDEX       load a scene
@@ -78,8 +78,13 @@ help | quit
 					case "touch":
 						if (w[1] == "none") { Input.SetTouches(); return ""; }
 						var phase = w.Length > 3 ? (TouchPhase)Enum.Parse(typeof(TouchPhase), w[3], true) : TouchPhase.Stationary;
-						Input.SetTouches(new Touch { position = new Vector2(F(w[1]), F(w[2])), phase = phase, tapCount = 1 });
-						return Frames(1);
+						var at = new Vector2(F(w[1]), F(w[2]));
+						// A moved finger reports how far it went since the last touch; it rests (Stationary) after the frame.
+						Vector2 delta = phase == TouchPhase.Moved && Input.touchCount > 0 ? at - Input.GetTouch(0).position : Vector2.zero;
+						Input.SetTouches(new Touch { position = at, deltaPosition = delta, phase = phase, tapCount = 1 });
+						Frames(1);
+						if (phase == TouchPhase.Moved) Input.SetTouches(new Touch { position = at, phase = TouchPhase.Stationary, tapCount = 1 });
+						return "";
 					case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); return "";
 					case "frames": return Frames(int.Parse(w[1]));
 					case "seconds": return Frames((int)Math.Round(F(w[1]) * 60));
