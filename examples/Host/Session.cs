@@ -43,14 +43,17 @@ help | quit
 
 		static Dictionary<FieldInfo, object> launchState;
 
-		/// A new launch of the game: the game's static fields get back the values they had at the first launch.
+		/// The build's settings in Globals: a launch keeps what they are set to (a test may pick the demo or Amazon build).
+		static readonly string[] BuildFlags = { "isAmazonVersion", "isDemoVersion", "disableHighestQuality", "debug" };
+
+		/// A new launch of the game: the game's static fields, but the build flags, get back their first launch's values.
 		static void FreshLaunch()
 		{
 			if (launchState != null) { foreach (var kv in launchState) kv.Key.SetValue(null, kv.Value); return; }
 			launchState = typeof(Globals).Assembly.GetTypes()
 				.Where(t => t.Namespace == null && !t.IsGenericTypeDefinition && !t.Name.Contains('<'))
 				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				.Where(f => !f.IsLiteral && !f.IsInitOnly && !f.Name.Contains('<'))
+				.Where(f => !f.IsLiteral && !f.IsInitOnly && !f.Name.Contains('<') && !(f.DeclaringType == typeof(Globals) && BuildFlags.Contains(f.Name)))
 				.ToDictionary(f => f, f => f.GetValue(null));
 		}
 
