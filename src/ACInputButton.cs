@@ -15,6 +15,8 @@ public class ACInputButton : MonoBehaviour
 
 	public void Update()
 	{
+		// NGUI's lastHit follows the finger while it is down.
+		if (this.beingPressed) this.SetTouchPosition(UICamera.lastHit.point);
 	}
 
 	/// <summary>
@@ -40,6 +42,7 @@ public class ACInputButton : MonoBehaviour
 	public void OnPress(bool isPressed)
 	{
 		this.beingPressed = isPressed;
+		if (isPressed) this.SetTouchPosition(UICamera.lastHit.point);
 		
 		// isClicked is true if we're being released inside our collider, but is false in all other instances.
 		this.isClicked = !isPressed && UICamera.lastHit.collider == this.collider;

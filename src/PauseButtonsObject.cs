@@ -122,12 +122,12 @@ public class PauseButtonsObject : MonoBehaviour
 	
 	public void ShowButtonsOnAd ()
 	{
-		// After an ad on a win screen only the middle button returns, which is labelled MAIN MENU
-		// there. After game over, the left and right buttons return.
+		// The win screen's buttons return as ShowWin set them (NEXT LEVEL not on the last level).
+		// After game over, the left and right buttons return.
 		if(isWin){
-			leftButton.gameObject.SetActive(false);
+			leftButton.gameObject.SetActive(true);
 			middleButton.gameObject.SetActive(true);
-			rightButton.gameObject.SetActive(false);
+			rightButton.gameObject.SetActive(LevelMap.GetCurrentlyLoadedLevel () < LevelMap.GetTotalLevels ());
 			musicButton.gameObject.SetActive(false);
 			helpButton.gameObject.SetActive(false);
 		}else{

@@ -378,7 +378,7 @@ public class pauseMenu : MonoBehaviour {
 		
 		if(m_GameOverlay.pauseButtons.rightButton.IsClicked()){
 			Time.timeScale = 1f;
-			loadLevel = PlayerPrefs.GetInt("selectedLevel", 1);
+			loadLevel = 1;
 			buttonTriggered = 3;
 			Globals.hideAds();
 		}

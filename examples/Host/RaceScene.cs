@@ -22,8 +22,8 @@ namespace Host
 		{
 			GameObject road = Road();
 			GameObject waypoints = Waypoints();
-			Spawn("Respawn", new Vector3(0f, 0.6f, 3f));
-			Spawn("Respawn1", new Vector3(4f, 0.6f, 3f));
+			Spawn("Respawn", new Vector3(0f, 0.55f, 3f));
+			Spawn("Respawn1", new Vector3(4f, 0.55f, 3f));
 			GameObject bounds = Make("bounds", null, typeof(BoxCollider));
 			bounds.collider.isTrigger = true;
 			bounds.transform.position = new Vector3(TrackSide / 2, -30f, TrackSide / 2);
@@ -75,7 +75,8 @@ namespace Host
 					wp.layer = LayerMask.NameToLayer("TransparentFX");
 					wp.transform.position = starts[side] + ways[side] * (TrackSide * (2 * i + 1) / (2 * WaypointsPerSide)) + Vector3.up;
 					wp.transform.rotation = Quaternion.LookRotation(ways[side]);
-					((BoxCollider)wp.collider).size = new Vector3(2 * RoadMargin, 4f, 2f);
+					// the engine's boxes don't turn with the object: the size is in world axes
+					((BoxCollider)wp.collider).size = side % 2 == 0 ? new Vector3(4 * RoadMargin, 4f, 2f) : new Vector3(2f, 4f, 4 * RoadMargin);
 					wp.collider.isTrigger = true;
 					if (i == 0) wp.AddComponent<ACCheckpoint>();
 				}
@@ -280,7 +281,8 @@ namespace Host
 			return UnityHost.MakePrefab(go);
 		}
 
-		/// A rival tagged "Enemy" that ranking ranks against (ACComputerControl tells how far along it is).
+		/// A rival tagged "Enemy" that ranking ranks against (ACComputerControl tells how far along it is). It waits
+		/// as a car (isCar, not active) until the pieces give it an ACEnemy rider (R7).
 		static void Rival(GameObject waypoints)
 		{
 			GameObject go = Make("Rival", null, typeof(Rigidbody), typeof(BoxCollider));
@@ -298,6 +300,7 @@ namespace Host
 			{
 				c.FrontLeftWheel = wheels[0]; c.FrontRightWheel = wheels[1]; c.RearLeftWheel = wheels[2]; c.RearRightWheel = wheels[3];
 				c.waypointContainer = waypoints;
+				c.isCar = true;
 				c.ragdollRider = RiderRagdollPrefab();
 				c.ragdollBike = BikeRagdollPrefab();
 			});

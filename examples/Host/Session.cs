@@ -13,6 +13,7 @@ namespace Host
 		public const string Help =
 @"click NAME            click an object (NGUI OnPress/OnClick, and OnMouseDown/Up)
 press NAME | release NAME   hold or let go of an object (NGUI OnPress)
+drag X Y              move the held pointer to X,Y (world units of the NGUI screen)
 hover NAME | leave NAME     move the pointer onto or off an object (OnMouseEnter/Exit)
 gui TEXT              click the on-screen (OnGUI) button showing TEXT
 key NAME [down|up]    tap a key, or hold it down / let it go (names as Unity's, e.g. escape, j, k)
@@ -37,6 +38,8 @@ help | quit
 			PhotonServer.Reset();
 			// A new launch of the game: the online flags start cleared.
 			foreach (var f in typeof(Constant).GetFields()) if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			// ... and no track has been looked up yet.
+			typeof(LevelMap).GetField("currentLevelDetails", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 			Scenes.Install();
 			UnityHost.LoadScene(0);
 		}
@@ -54,6 +57,7 @@ help | quit
 					case "click": { GameObject go = Find(rest); UICamera.Click(go); go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver); go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver); return Frames(1); }
 					case "press": UICamera.Press(Find(rest), true); return Frames(1);
 					case "release": UICamera.Press(Find(rest), false); return Frames(1);
+					case "drag": { RaycastHit hit = UICamera.lastHit; hit.point = new Vector3(F(w[1]), F(w[2]), 0f); UICamera.lastHit = hit; return Frames(1); }
 					case "hover": Find(rest).SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver); return Frames(1);
 					case "leave": Find(rest).SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver); return Frames(1);
 					case "gui": return ClickGui(rest);

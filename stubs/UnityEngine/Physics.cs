@@ -106,7 +106,8 @@ namespace UnityEngine
 				Box(c, out min, out max);
 				float t; Vector3 n;
 				// A wheel sunk into a collider still finds its top face (t below zero), so it is lifted back out.
-				if (!RayBox(origin, down, min, max, out t, out n) || t > reach || t >= best) continue;
+				// A top face more than the wheel's reach above it is a wall beside the wheel, not ground.
+				if (!RayBox(origin, down, min, max, out t, out n) || t > reach || t < -reach || t >= best) continue;
 				best = t;
 				w.m_grounded = true;
 				w.m_hit = new WheelHit { point = origin + down * t, normal = n, collider = c };

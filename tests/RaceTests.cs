@@ -1,0 +1,125 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// The race scene ("Level N"): start, riding, laps and score, pause and end screens (R1, R2, R3, R8).
+public class RaceTests
+{
+	/// A race on the selected track, tutorial closed, countdown over.
+	static Session Race(int track = 1, int quality = 2)
+	{
+		var s = new Session();
+		PlayerPrefs.SetInt("selectedLevel", track);
+		ACPrefsManager.SetQuality(quality);
+		PlayerPrefs.SetInt("OverlayTutorial", 1);
+		s.Do("load " + LevelMapBase(track));
+		s.Do("seconds 3.1");
+		return s;
+	}
+
+	static int LevelMapBase(int track) { return track == 2 ? 2 : track == 4 ? 4 : 1; }
+
+	static GameObject Rider() { return GameObject.FindWithTag("player"); }
+	static ranking Ranking() { return GameObject.Find("LevelControl").GetComponent<ranking>(); }
+	static Vector3 Waypoint(int i) { return GameObject.Find("Waypoint " + i).transform.position; }
+
+	/// Holds the slider pushed up: gas.
+	static void Gas(Session s) { s.Do("press SliderButton"); s.Do("drag 0.8 -0.1"); }
+
+	/// Puts the rider just before waypoint i, facing along the track (as the game's own SetBackOnTrack would).
+	static void Before(int i)
+	{
+		GameObject wp = GameObject.Find("Waypoint " + i);
+		Rider().transform.position = wp.transform.position - wp.transform.forward * 3f;
+		Rider().transform.rotation = wp.transform.rotation;
+	}
+
+	[Fact]
+	public void R1_RaceStartsAtRespawnWithTutorialCountdownAndPickups()
+	{
+		var s = new Session();
+		s.Do("load 1");
+		s.Do("frames 2");
+		string first = s.Do("show");
+		Assert.Contains("TutorialOverlay", first);
+		Assert.Contains("PAUSE", first);
+		s.Do("click TutorialExit");
+		s.Do("click RightButton");
+		Assert.Contains("Countdown", s.Do("show"));
+		Assert.True(Ranking().IsDoingCountdown());
+		Assert.Equal(GameObject.FindWithTag("Respawn").transform.position.z, Rider().transform.position.z, 1);
+		Assert.Equal(Rider().transform, GameObject.Find("Main Camera").GetComponent<SpawnAndFollow>().target.root);
+		Assert.Equal(12, Object.FindObjectsOfType<PowerupSpawner>().Length);
+		s.Do("seconds 3.1");
+		Assert.False(Ranking().IsDoingCountdown());
+		Assert.Contains("banner: hidden", s.Do("show"));
+		// the tutorial shows once; at low quality no pickups are placed
+		ACPrefsManager.SetQuality(0);
+		s.Do("load 1");
+		s.Do("frames 2");
+		Assert.DoesNotContain("TutorialOverlay", s.Do("show"));
+		Assert.Empty(Object.FindObjectsOfType<PowerupSpawner>());
+	}
+
+	[Fact]
+	public void R1_MirroredTrackRunsItsWaypointsReversed()
+	{
+		var s = Race(1);
+		Vector3 last = Waypoint(15);
+		PlayerPrefs.SetInt("selectedLevel", 3);   // "CITY CIRCUIT REVERSED" on Level 1
+		s.Do("click PauseButton");
+		s.Do("click MiddleButton");                 // RESTART loads the selected track
+		s.Do("frames 3");
+		Assert.Contains("scene: Level 1", s.Do("show"));
+		Assert.Equal(last, Waypoint(0));
+	}
+
+	[Fact]
+	public void R2_SliderDrivesBrakesAndKeysPutTheBikeBack()
+	{
+		var s = Race();
+		Gas(s);
+		s.Do("seconds 3");
+		Rigidbody body = Rider().rigidbody;
+		float speed = body.velocity.z;
+		Assert.True(speed > 10f && Rider().transform.position.z > 20f, "gas drives the bike along the road");
+		s.Do("drag 0.8 -0.7");                      // pulled down: brake
+		s.Do("seconds 1");
+		Assert.True(body.velocity.z < speed);
+		Assert.True(Rider().GetComponentInChildren<BrakeLights>().leftBrakeLight.enabled);
+		s.Do("release SliderButton");
+		// the camera button dragged up gives the high view
+		s.Do("press CameraButton");
+		s.Do("drag -0.8 0.1");
+		s.Do("frames 2");
+		Assert.Equal("Camera High", GameObject.Find("Main Camera").GetComponent<SpawnAndFollow>().target.name);
+		s.Do("release CameraButton");
+		// "j" puts the bike back on the track at its next waypoint
+		Rider().transform.position = new Vector3(60f, 0.6f, 60f);
+		s.Do("key j");
+		Assert.Equal(Waypoint(1).x, Rider().transform.position.x, 1);
+	}
+
+	[Fact]
+	public void R3_R8_HoldingGasRunsThreeLapsAndWins()
+	{
+		var s = Race();
+		Gas(s);
+		s.Do("release SliderButton");               // the slider stays up: gas held
+		string hud = "";
+		for (int i = 0; i < 80 && !hud.Contains("GAME WON"); i++) { s.Do("seconds 1"); hud = s.Do("show"); if (hud.Contains("LAP 2/3")) Assert.Contains("RANK 1/2", hud); }
+		Assert.Contains("GAME WON", hud);
+		int score = Ranking().GetPlayerScore() + 2000;
+		Assert.Contains("SCORE: " + score, hud);
+		Assert.Equal(score, ACPrefsManager.GetScore(1));
+		Assert.Equal(score, ACPrefsManager.GetScore());
+		s.Do("seconds 5");
+		hud = s.Do("show");
+		Assert.Contains("RESTART", hud);
+		Assert.Contains("NEXT LEVEL", hud);
+		s.Do("click RightButton");
+		s.Do("frames 3");
+		Assert.Contains("scene: Level 2", s.Do("show"));
+	}
+}
