@@ -79,14 +79,15 @@ public class PauseButtonsObject : MonoBehaviour
 		
 		leftButton.gameObject.SetActive(true);
 		middleButton.gameObject.SetActive(true);
-		// NEXT LEVEL is hidden on the last level.
-		rightButton.gameObject.SetActive(currentLevel < LevelMap.GetTotalLevels ());
+		rightButton.gameObject.SetActive(true);
 		musicButton.gameObject.SetActive(false);
 		helpButton.gameObject.SetActive(false);		
 		
 		leftButton.GetComponentInChildren<UILabel>().text = "RESTART";
 		middleButton.GetComponentInChildren<UILabel>().text = "MAIN MENU";
 		rightButton.GetComponentInChildren<UILabel>().text = "NEXT LEVEL";
+		// NEXT LEVEL is hidden on the last level (once its label is set: a hidden button's label can't be found).
+		rightButton.gameObject.SetActive(currentLevel < LevelMap.GetTotalLevels ());
 		
 		headerLabel.text = "GAME WON";
 		scoreLabel.text = "SCORE: " + score;

@@ -27,12 +27,13 @@ public class RaceTests
 	/// Holds the slider pushed up: gas.
 	static void Gas(Session s) { s.Do("press SliderButton"); s.Do("drag 0.8 -0.1"); }
 
-	/// Puts the rider just before waypoint i, facing along the track (as the game's own SetBackOnTrack would).
+	/// Puts the rider just before waypoint i, riding along the track.
 	static void Before(int i)
 	{
 		GameObject wp = GameObject.Find("Waypoint " + i);
 		Rider().transform.position = wp.transform.position - wp.transform.forward * 3f;
 		Rider().transform.rotation = wp.transform.rotation;
+		Rider().rigidbody.velocity = wp.transform.forward * 30f;
 	}
 
 	[Fact]
@@ -121,5 +122,96 @@ public class RaceTests
 		s.Do("click RightButton");
 		s.Do("frames 3");
 		Assert.Contains("scene: Level 2", s.Do("show"));
+	}
+
+	/// Runs the rider through the given waypoints, a few frames at each.
+	static void Pass(Session s, params int[] order)
+	{
+		foreach (int i in order) { Before(i); s.Do("frames 12"); }
+	}
+
+	[Fact]
+	public void WaypointsCountOnlyInOrderAndCheckpointsScoreTheSecondsLeft()
+	{
+		var s = Race();
+		Pass(s, 1);                                 // out of order: ignored
+		Assert.Equal(0, Ranking().GetCheckpoints());
+		Pass(s, 0, 0);                              // a checkpoint, and twice: counted once
+		Assert.Equal(1, Ranking().GetCheckpoints());
+		int score = Ranking().GetPlayerScore();
+		Assert.InRange(score, 57, 59);              // the unused seconds of the 60
+		Assert.Contains("SCORE " + score, s.Do("show"));
+		Pass(s, 1, 2, 3);                           // no checkpoints among them
+		Assert.Equal(score, Ranking().GetPlayerScore());
+		Assert.Contains("RANK 1/2\\nLAP 1/3", s.Do("show"));
+		Pass(s, Enumerable.Range(4, 12).ToArray());
+		Assert.Contains("LAP 2/3", s.Do("show"));
+	}
+
+	[Theory]
+	[InlineData(0, 1, 2000)]
+	[InlineData(60, 2, 1000)]
+	public void WinPointsFollowTheRankAgainstTheRival(int rivalWaypoints, int rank, int points)
+	{
+		var s = Race();
+		PlayerPrefs.SetInt("selectedLevel", 5);     // the last track: no NEXT LEVEL
+		typeof(ACComputerControl).GetField("currentWaypoint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.SetValue(GameObject.Find("Rival").GetComponent<ACComputerControl>(), rivalWaypoints);
+		ACPrefsManager.SetScore(1, 100000);
+		Pass(s, Enumerable.Range(0, 48).Select(i => i % 16).ToArray());
+		Assert.Equal(rank, Ranking().GetPlayerPosition());
+		s.Do("seconds 6");
+		string hud = s.Do("show");
+		int total = Ranking().GetPlayerScore() + points;
+		Assert.Contains("GAME WON", hud);
+		Assert.Contains("SCORE: " + total, hud);
+		Assert.Equal(100000, ACPrefsManager.GetScore(1));   // no new best
+		Assert.Equal(total, ACPrefsManager.GetScore());
+		Assert.DoesNotContain("NEXT LEVEL", hud);
+	}
+
+	[Theory]
+	[InlineData(1, "timeout", "Level 1")]
+	[InlineData(4, "bounds", "Level 4")]
+	public void GameOverShowsMainMenuAndRestartAfterFiveSeconds(int track, string how, string reloaded)
+	{
+		var s = Race(track);
+		if (how == "bounds") { Rider().transform.position = GameObject.Find("bounds").transform.position; s.Do("frames 2"); }
+		else { Ranking().m_fCheckpointTime = 0.5f; s.Do("seconds 1"); }
+		string hud = s.Do("show");
+		Assert.Contains("GAME OVER", hud);
+		Assert.DoesNotContain("RESTART", hud);
+		s.Do("seconds 5");
+		hud = s.Do("show");
+		Assert.Contains("MAIN MENU", hud);
+		Assert.Contains("RESTART", hud);
+		Assert.DoesNotContain("RESUME", hud);
+		s.Do("click RightButton");
+		s.Do("frames 3");
+		Assert.Contains("scene: " + reloaded, s.Do("show"));
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndAudioResumesAndGoesToTheMenu()
+	{
+		var s = Race();
+		s.Do("click PauseButton");
+		s.Do("frames 2");
+		string hud = s.Do("show");
+		Assert.Contains("PAUSE", hud);
+		Assert.Contains("MAIN MENU", hud);
+		Assert.Contains("RESUME", hud);
+		Assert.Contains("time scale: 0", hud);
+		Assert.Contains("banner: shown", hud);
+		Assert.True(AudioListener.pause);
+		s.Do("click RightButton");
+		s.Do("frames 2");
+		Assert.DoesNotContain("PauseButtons", s.Do("show"));
+		Assert.False(AudioListener.pause);
+		s.Do("background on");
+		Assert.Contains("PAUSE", s.Do("show"));
+		s.Do("click LeftButton");
+		s.Do("frames 3");
+		Assert.Contains("scene: Main Menu (0)", s.Do("show"));
 	}
 }
