@@ -323,6 +323,36 @@ public class MenuJobTests
 		Assert.Contains("alert: <Alert> CHOOSE A TRACK", s.Do("show"));
 	}
 
+	[Theory]
+	[InlineData(1, true)]
+	[InlineData(0, false)]
+	public void M8_M12_InTheRaceHelpReopensTheTutorialAndEffectsFollowFx(int fx, bool effectShown)
+	{
+		var s = new Session();
+		PlayerPrefs.SetInt("FXEnabled", fx);
+		s.Do("load 1");
+		s.Do("frames 2");
+		Assert.Contains("TutorialOverlay", s.Do("show"));
+		s.Do("click TutorialExit");
+		s.Do("click HelpButton");
+		s.Do("frames 2");
+		Assert.Contains("TutorialOverlay", s.Do("show"));
+		s.Do("click RightButton");                  // blocked while the tutorial covers the pause buttons
+		s.Do("frames 1");
+		Assert.Equal(0f, Time.timeScale);
+		s.Do("click TutorialExit");
+		Assert.DoesNotContain("TutorialOverlay", s.Do("show"));
+		s.Do("click RightButton");                  // RESUME, clickable again
+		s.Do("frames 1");
+		Assert.Equal(1f, Time.timeScale);
+		s.Do("seconds 3.1");
+		GameObject wp = Obj("Waypoint 0"), rider = GameObject.FindWithTag("player");
+		rider.transform.position = wp.transform.position - wp.transform.forward * 3f;
+		rider.rigidbody.velocity = wp.transform.forward * 30f;
+		s.Do("frames 12");
+		Assert.Equal(effectShown, Obj("CheckpointEffect(Clone)") != null);
+	}
+
 	[Fact]
 	public void M13_LinksOpenTheirUrls()
 	{

@@ -9,7 +9,7 @@ public class UICamera : MonoBehaviour
 	public static RaycastHit lastHit;
 
 	/// Host-only: a full click on go (press, release on it, click), as a tap on it does in NGUI.
-	/// Does nothing (with a warning) when go is inactive, since NGUI's raycast can't hit it.
+	/// Does nothing (with a warning) when go is inactive or has no enabled collider, since NGUI's raycast can't hit it.
 	public static void Click(GameObject go)
 	{
 		if (!Hit(go)) return;
@@ -30,9 +30,9 @@ public class UICamera : MonoBehaviour
 
 	static bool Hit(GameObject go)
 	{
-		if (go == null || !go.activeInHierarchy)
+		if (go == null || !go.activeInHierarchy || go.collider == null || !go.collider.enabled)
 		{
-			Debug.LogWarning("UICamera stand-in: can't press or click " + (go == null ? "a missing object" : "inactive " + go.name));
+			Debug.LogWarning("UICamera stand-in: can't press or click " + (go == null ? "a missing object" : go.name + ": inactive or no enabled collider"));
 			return false;
 		}
 		lastHit = new RaycastHit();
