@@ -298,11 +298,11 @@ public class SpawnAndFollow : MonoBehaviour {
 		
 		if (spawn != null) {
 			if (isMultiplayer) {
-				// Online, the local rider already exists as "MyPlayer"; it is moved to the spawn
-				// and the follow target becomes its "Camera Regular" child rather than the bike
-				// root.
-				GameObject.Find("MyPlayer").transform.position = spawn.transform.position;
-				GameObject.Find("MyPlayer").transform.rotation = spawn.transform.rotation;
+				// Online, both riders are made from playerBike: this side's "MyPlayer" at its spawn and
+				// the other side's "OpponentPlayer" at the other one; the follow target becomes
+				// MyPlayer's "Camera Regular" child rather than the bike root.
+				(Instantiate (playerBike, spawn.transform.position, spawn.transform.rotation) as GameObject).name = "MyPlayer";
+				(Instantiate (playerBike, spawn2.transform.position, spawn2.transform.rotation) as GameObject).name = "OpponentPlayer";
 				instantiatedCar = GameObject.Find("MyPlayer").transform.FindChild("Cameras").transform.FindChild("Camera Regular").gameObject;
 			} else {
 				instantiatedCar = Instantiate (playerBike, spawn.transform.position, spawn.transform.rotation) as GameObject;

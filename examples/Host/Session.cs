@@ -26,6 +26,10 @@ background on|off     the app goes to the background or comes back
 show                  the loaded scene, active screens, labels, texts, alert, ads, URL, quit request
 prefs                 the stored PlayerPrefs
 alert BUTTON | alert cancel   press the alert's button or cancel it
+type NAME TEXT        type TEXT into the input field NAME (UIInput)
+choose NAME ITEM      pick ITEM in the popup list NAME (UIPopupList)
+remote create ROOM | remote join ROOM | remote leave   the other player (second Photon client) in the lobby
+remote rpc METHOD [ARG]   the other player's RPC, delivered to its rider's view (""OpponentPlayer"")
 help | quit
 ";
 
@@ -79,6 +83,9 @@ help | quit
 					case "alert":
 						if (rest == "cancel") EtceteraAndroid.CancelAlert(); else EtceteraAndroid.PressAlertButton(rest);
 						return Frames(1);
+					case "type": Find(w[1]).GetComponent<UIInput>().value = rest.Substring(w[1].Length).Trim(); return Frames(1);
+					case "choose": Find(w[1]).GetComponent<UIPopupList>().value = rest.Substring(w[1].Length).Trim(); return Frames(1);
+					case "remote": return Remote(w[1], rest.Substring(w[1].Length).Trim());
 					default: return "unknown command: " + w[0] + " (try help)\n";
 				}
 			}
@@ -94,6 +101,24 @@ help | quit
 			GameObject go = GameObject.Find(name);
 			if (go == null) throw new HostError("no active object named '" + name + "'");
 			return go;
+		}
+
+		static string Remote(string what, string arg)
+		{
+			bool done;
+			if (what == "create") done = PhotonRemote.CreateRoom(arg);
+			else if (what == "join") done = PhotonRemote.JoinRoom(arg);
+			else if (what == "leave") { done = PhotonRemote.room != null; PhotonRemote.LeaveRoom(); }
+			else if (what == "rpc")
+			{
+				string[] m = arg.Split(new[] { ' ' }, 2);
+				PhotonView view = Find("OpponentPlayer").GetComponent<PhotonView>();
+				PhotonRemote.SendRPC(view, m[0], m.Length > 1 ? new object[] { m[1] } : new object[0]);
+				done = true;
+			}
+			else throw new HostError("remote create|join|leave|rpc");
+			Frames(1);
+			return done ? "" : "the other player could not " + what + " " + arg + "\n";
 		}
 
 		static string Frames(int n) { UnityHost.RunFrames(n); return ""; }
@@ -129,6 +154,8 @@ help | quit
 			if (screens.Count > 0) sb.AppendLine("screens: " + string.Join(", ", screens.Select(s => s.name)));
 			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 				if (label.enabled && !string.IsNullOrEmpty(label.text)) sb.AppendLine("label " + Path(label.transform) + ": " + Escape(label.text));
+			foreach (UIPopupList popup in UnityEngine.Object.FindObjectsOfType<UIPopupList>())
+				sb.AppendLine("popup " + Path(popup.transform) + ": " + popup.value + " [" + string.Join(" | ", popup.items) + "]");
 			foreach (GUIText text in UnityEngine.Object.FindObjectsOfType<GUIText>())
 				if (text.enabled && !string.IsNullOrEmpty(text.text)) sb.AppendLine("text " + Path(text.transform) + ": " + Escape(text.text));
 			foreach (string drawn in GUI.Drawn) sb.AppendLine("gui " + Escape(drawn));
