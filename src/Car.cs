@@ -400,7 +400,9 @@ public class Car : VehicleControl {
 	}
 
 	public void Update() {
-		if(rankScript.IsDoingCountdown() || name == "OpponentPlayer"){ return; }
+		if(rankScript.IsDoingCountdown()){ return; }
+		// The other side's rider is not driven here; only its attack is switched on, so its hits land.
+		if(name == "OpponentPlayer"){ attack.SetActive(true); return; }
 		
 		Debug.DrawRay(transform.position, waypoints[waypointsPassed].position - transform.position, Color.white);
 		

@@ -299,16 +299,20 @@ public class SpawnAndFollow : MonoBehaviour {
 		if (spawn != null) {
 			if (isMultiplayer) {
 				// Online, both riders are made from playerBike: this side's "MyPlayer" at its spawn and
-				// the other side's "OpponentPlayer" at the other one; the follow target becomes
-				// MyPlayer's "Camera Regular" child rather than the bike root.
+				// the other side's "OpponentPlayer" at the other one, which is not the local player
+				// (it leaves the camera alone); the follow target becomes MyPlayer's "Camera Regular"
+				// child rather than the bike root.
 				(Instantiate (playerBike, spawn.transform.position, spawn.transform.rotation) as GameObject).name = "MyPlayer";
-				(Instantiate (playerBike, spawn2.transform.position, spawn2.transform.rotation) as GameObject).name = "OpponentPlayer";
+				GameObject opponent = Instantiate (playerBike, spawn2.transform.position, spawn2.transform.rotation) as GameObject;
+				opponent.name = "OpponentPlayer";
+				opponent.GetComponent<ACPlayer>().SetToLocalPlayer(false);
 				instantiatedCar = GameObject.Find("MyPlayer").transform.FindChild("Cameras").transform.FindChild("Camera Regular").gameObject;
 			} else {
 				instantiatedCar = Instantiate (playerBike, spawn.transform.position, spawn.transform.rotation) as GameObject;
 			}
-			// Clears the waypoints on the Car component of the object just chosen as the target.
-			instantiatedCar.GetComponent<Car>().ClearWaypoints();
+			// Clears the waypoints on the Car component of the rider just chosen as the target
+			// (online the target is a child of it).
+			instantiatedCar.transform.root.GetComponent<Car>().ClearWaypoints();
 			target = instantiatedCar.transform;
 			isTargetRagdolling = false;
 		}

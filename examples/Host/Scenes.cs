@@ -32,7 +32,7 @@ namespace Host
 			Screens.Clear();
 			string name = UnityHost.SceneNames[index];
 			if (index == 0) BuildMenu();
-			else if (name.StartsWith("Level ")) BuildRace(index);
+			else if (name.StartsWith("Level ")) { BuildRace(index); AddOnlinePieces(); }
 			else BuildOtherVersion(name);
 		}
 

@@ -26,8 +26,8 @@ background on|off     the app goes to the background or comes back
 show                  the loaded scene, active screens, labels, texts, alert, ads, URL, quit request
 prefs                 the stored PlayerPrefs
 alert BUTTON | alert cancel   press the alert's button or cancel it
-type NAME TEXT        type TEXT into the input field NAME (UIInput)
-choose NAME ITEM      pick ITEM in the popup list NAME (UIPopupList)
+type NAME = TEXT      type TEXT into the input field NAME (UIInput)
+choose NAME = ITEM    pick ITEM in the popup list NAME (UIPopupList)
 remote create ROOM | remote join ROOM | remote leave   the other player (second Photon client) in the lobby
 remote rpc METHOD [ARG]   the other player's RPC, delivered to its rider's view (""OpponentPlayer"")
 help | quit
@@ -83,8 +83,8 @@ help | quit
 					case "alert":
 						if (rest == "cancel") EtceteraAndroid.CancelAlert(); else EtceteraAndroid.PressAlertButton(rest);
 						return Frames(1);
-					case "type": Find(w[1]).GetComponent<UIInput>().value = rest.Substring(w[1].Length).Trim(); return Frames(1);
-					case "choose": Find(w[1]).GetComponent<UIPopupList>().value = rest.Substring(w[1].Length).Trim(); return Frames(1);
+					case "type": Find(Before(rest)).GetComponent<UIInput>().value = After(rest); return Frames(1);
+					case "choose": Find(Before(rest)).GetComponent<UIPopupList>().value = After(rest); return Frames(1);
 					case "remote": return Remote(w[1], rest.Substring(w[1].Length).Trim());
 					default: return "unknown command: " + w[0] + " (try help)\n";
 				}
@@ -93,6 +93,9 @@ help | quit
 		}
 
 		class HostError : Exception { public HostError(string m) : base(m) { } }
+
+		static string Before(string s) { int i = s.IndexOf(" = "); return i < 0 ? s : s.Substring(0, i); }
+		static string After(string s) { int i = s.IndexOf(" = "); return i < 0 ? "" : s.Substring(i + 3); }
 
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
