@@ -27,7 +27,6 @@ show                  the loaded scene, active screens, labels, texts, alert, ad
 prefs                 the stored PlayerPrefs
 alert BUTTON | alert cancel   press the alert's button or cancel it
 type NAME = TEXT      type TEXT into the input field NAME (UIInput)
-choose NAME = ITEM    pick ITEM in the popup list NAME (UIPopupList)
 remote create ROOM | remote join ROOM | remote leave   the other player (second Photon client) in the lobby
 remote rpc METHOD [ARG]   the other player's RPC, delivered to its rider's view (""OpponentPlayer"")
 help | quit
@@ -84,7 +83,6 @@ help | quit
 						if (rest == "cancel") EtceteraAndroid.CancelAlert(); else EtceteraAndroid.PressAlertButton(rest);
 						return Frames(1);
 					case "type": Find(Before(rest)).GetComponent<UIInput>().value = After(rest); return Frames(1);
-					case "choose": Find(Before(rest)).GetComponent<UIPopupList>().value = After(rest); return Frames(1);
 					case "remote": return Remote(w[1], rest.Substring(w[1].Length).Trim());
 					default: return "unknown command: " + w[0] + " (try help)\n";
 				}
