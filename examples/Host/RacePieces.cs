@@ -43,7 +43,7 @@ namespace Host
 			GameObject rival2 = Make("Rival 2", null, typeof(Rigidbody), typeof(BoxCollider));
 			rival2.tag = "Enemy";
 			rival2.layer = LayerMask.NameToLayer("Computer");
-			rival2.transform.position = new Vector3(-8f, 0.6f, 3f);
+			rival2.transform.position = new Vector3(-8f, 0.6f, 13f);
 			Add<ACComputerControl>(rival2, c => { c.waypointContainer = waypoints; c.ragdollRider = RiderRagdollPrefab(); c.ragdollBike = BikeRagdollPrefab(); });
 			EnemyRider(rival2, false);
 			GameObject cop = Make("Cop", null, typeof(Rigidbody), typeof(BoxCollider));
@@ -90,10 +90,13 @@ namespace Host
 			Add<ACTunnelAudioTrigger>(Trigger("Tunnel", new Vector3(0f, 2f, TunnelZ), new Vector3(4 * RoadMargin, 4f, 20f)));
 			Add<DisableObjects>(Trigger("Tunnel Roof Hider", new Vector3(0f, 2f, TunnelZ), new Vector3(4 * RoadMargin, 4f, 20f)), d => d.theObject = roof);
 
-			// R10: sparks where the bike meets the north wall
-			GameObject.Find("Wall North").tag = "collision";
+			// R10: sparks where the bike meets the pedestrian
+			ped.tag = "collision";
 			GameObject cam = GameObject.Find("Main Camera");
-			Add<cSparks>(cam.GetComponent<SpawnAndFollow>().playerBike, s => s.explosionPrefab = Effect("Sparks"));
+			GameObject riderPrefab = cam.GetComponent<SpawnAndFollow>().playerBike;
+			Add<cSparks>(riderPrefab, s => s.explosionPrefab = Effect("Sparks"));
+			// R6: the thrown rider slows down, so a slow crash settles before the respawner's 4 s are up
+			riderPrefab.GetComponent<ACPlayer>().ragdollRider.GetComponentInChildren<Rigidbody>().drag = 0.5f;
 
 			// R10: scenery
 			Add<Billboard>(Part("Tree Billboard", null), b => b.transform.position = new Vector3(-15f, 3f, 40f));

@@ -1,0 +1,191 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// The race jobs R4–R7, R9 and R10 through the host's race scene, and the rules they rest on.
+public class RacePiecesTests
+{
+	/// Track 1 loaded, tutorial closed, countdown over.
+	static Session Race(int quality = 1)
+	{
+		var s = new Session();
+		ACPrefsManager.SetQuality(quality);
+		s.Do("load 1");
+		s.Do("frames 2");
+		s.Do("click TutorialExit");
+		s.Do("click RightButton");
+		s.Do("seconds 3");
+		return s;
+	}
+
+	static GameObject Rider() { return GameObject.FindWithTag("player"); }
+	static int Shown(string prefix) { return UnityHost.Objects.Count(g => g.name.StartsWith(prefix) && g.activeInHierarchy); }
+	static int Score() { return GameObject.Find("LevelControl").GetComponent<ranking>().playerScore; }
+
+	[Fact]
+	public void R4_PickupsOnTheWayGiveTheirEffectsAndAreUsedUp()
+	{
+		var s = Race();
+		Assert.Equal(4, UnityHost.Objects.Count(g => g.name == "Powerup(Clone)" && g.GetComponentsInChildren<ACItemTrigger>().Any(i => i.gameObject.activeSelf)));
+		s.Do("axis Vertical 1");
+		s.Do("seconds 4");
+		var life = GameObject.Find("Extra Life");
+		Assert.False(life.collider.enabled);
+		Assert.True(life.audio.isPlaying);
+		Assert.Equal(4, Shown("Life Icon"));
+		Assert.True(Rider().GetComponentInChildren<ACAttack>().IsInvicible());
+		Assert.NotNull(GameObject.Find("ExtraLifeEffect(Clone)"));
+		s.Do("seconds 0.6");
+		Assert.Equal(1, Shown("Nitro Icon"));
+		Assert.NotNull(GameObject.Find("NitroButton"));
+		s.Do("seconds 3");
+		Assert.Null(GameObject.Find("Extra Life"));
+		Assert.Equal(new Vector3(5f, 1f, Scenes.StuntZ), GameObject.Find("Stunt Trigger").transform.GetChild(0).position);
+	}
+
+	[Fact]
+	public void R5_AttacksHitTheRivalBesideTheRiderUntilItCrashes()
+	{
+		var s = Race();
+		s.Do("axis Vertical 1");
+		s.Do("seconds 3.5");
+		ACPlayer player = Rider().GetComponent<ACPlayer>();
+		GameObject beside = player.leftEnemy ?? player.rightEnemy;
+		ACEnemy enemy = beside.GetComponentInChildren<ACEnemy>();
+		UISlider bar = enemy.m_HealthBar.GetComponentInChildren<UISlider>();
+		int score = Score();
+		s.Do("key x");
+		s.Do("seconds 0.6");
+		Assert.Equal(2f / 3f, bar.value, 3);
+		Assert.Equal(score + 10, Score());
+		s.Do("key x");
+		s.Do("seconds 0.6");
+		s.Do("key x");
+		s.Do("seconds 0.6");
+		Assert.True(enemy.HasCrashed());
+		Assert.Equal(score + 70, Score());
+		s.Do("key z");
+		s.Do("seconds 1");
+		Assert.InRange(Score(), score + 75, score + 85);
+		Assert.True(GameObject.Find("BonusBar").GetComponent<UISlider>().value > 0f);
+	}
+
+	[Fact]
+	public void R6_ACrashThrowsTheRagdollsAndTheRiderRespawnsUntilTheLivesRunOut()
+	{
+		var s = Race();
+		s.Do("axis Vertical 1");
+		s.Do("seconds 3");
+		float speed = Rider().rigidbody.velocity.magnitude;
+		s.Do("key k");
+		Assert.Equal(2, Shown("Life Icon"));
+		Assert.Null(Rider());
+		var follow = GameObject.Find("Main Camera").GetComponent<SpawnAndFollow>();
+		Assert.True(follow.isTargetRagdolling);
+		Rigidbody body = follow.targetLook.rigidbody;
+		Assert.InRange(body.velocity.magnitude / speed, 3.9f, 4.1f);
+		s.Do("seconds 3.9");
+		Assert.Null(Rider());
+		s.Do("seconds 0.2");
+		Assert.NotNull(Rider());
+		Assert.False(follow.isTargetRagdolling);
+		Assert.True(follow.target.IsChildOf(Rider().transform));
+		Assert.True(Vector2.Distance(new Vector2(0f, 15f), new Vector2(Rider().transform.position.x, Rider().transform.position.z)) < 0.01f);
+		s.Do("axis Vertical 0");
+		s.Do("key k");
+		s.Do("seconds 4.1");
+		s.Do("key k");
+		Assert.Equal(0, Shown("Life Icon"));
+		Assert.True(GameObject.Find("LevelControl").GetComponent<pauseMenu>().IsGameOver());
+	}
+
+	[Fact]
+	public void R7_RivalsRaceForRankTheCopChasesTheCarWaitsThePedestrianFalls()
+	{
+		var s = Race();
+		s.Do("seconds 1");
+		Assert.Contains("RANK 2/3", s.Do("show"));
+		Vector3 car = GameObject.Find("Traffic Car").transform.position;
+		s.Do("axis Vertical 1");
+		s.Do("seconds 4");
+		Assert.Equal(car, GameObject.Find("Traffic Car").transform.position);
+		Assert.InRange(Vector3.Distance(GameObject.Find("Cop").transform.position, Rider().transform.position), 0f, 3f);
+		s.Do("seconds 3");
+		Assert.Contains("RANK 1/3", s.Do("show"));
+		Assert.NotEqual(car, GameObject.Find("Traffic Car").transform.position);
+		Assert.Null(GameObject.Find("Pedestrian"));
+		Assert.NotNull(GameObject.Find("Pedestrian Ragdoll(Clone)"));
+	}
+
+	[Theory]
+	[InlineData(0f, 2f)]
+	[InlineData(3f, 4f)]
+	public void R6_TheRiderRespawnsTwoSecondsAfterTheRagdollSettlesOrAfterFour(float riding, float respawn)
+	{
+		var s = Race();
+		s.Do("axis Vertical 1");
+		s.Do("seconds " + riding);
+		s.Do("key k");
+		s.Do("seconds " + (respawn - 0.1f));
+		Assert.Null(Rider());
+		s.Do("seconds 0.2");
+		Assert.NotNull(Rider());
+	}
+
+	[Theory]
+	[InlineData(0, false, false, 500f)]
+	[InlineData(1, true, false, 900f)]
+	[InlineData(2, true, true, 1000f)]
+	public void R9_TheSceneFollowsTheQualityLevel(int quality, bool mid, bool high, float far)
+	{
+		Race(quality);
+		Assert.Equal(mid, GameObject.Find("Mid Detail") != null);
+		Assert.Equal(high, GameObject.Find("High Detail") != null);
+		Assert.Equal(mid, GameObject.Find("Extra Props") != null);
+		Assert.Equal(mid, GameObject.Find("Rival 2") != null);
+		Assert.Equal(high, GameObject.Find("Sparkle") != null);
+		Assert.Equal(far, GameObject.Find("Main Camera").camera.farClipPlane);
+		int mask = GameObject.Find("Effects Camera").camera.cullingMask;
+		Assert.Equal(mid, (mask & 1 << LayerMask.NameToLayer("MidQ")) != 0);
+		Assert.Equal(high, (mask & 1 << LayerMask.NameToLayer("HighQ")) != 0);
+		string shader = quality == 0 ? "Mobile/Diffuse" : "Mobile/Bumped Specular";
+		Assert.Equal(high ? "Mobile/Bumped Specular" : "Mobile/Diffuse", GameObject.Find("Shaded Prop").renderer.material.shader.name);
+		Assert.Equal(shader, GameObject.Find("Scenery Prop").renderer.material.shader.name);
+	}
+
+	[Fact]
+	public void R9_AQualityChangeWhileRacingReachesThePollingPieces()
+	{
+		var s = Race(0);
+		ACPrefsManager.SetQuality(2);
+		s.Do("frames 2");
+		Assert.NotNull(GameObject.Find("High Detail"));
+		Assert.NotEqual(0, GameObject.Find("Effects Camera").camera.cullingMask & 1 << LayerMask.NameToLayer("HighQ"));
+		Assert.Equal("Mobile/Bumped Specular", GameObject.Find("Shaded Prop").renderer.material.shader.name);
+	}
+
+	[Fact]
+	public void R10_ScenePiecesDoTheirPart()
+	{
+		var s = Race();
+		Transform cam = Camera.main.transform, glow = GameObject.Find("Nitro Glow").transform, tree = GameObject.Find("Tree Billboard").transform;
+		Assert.NotEqual(0f, GameObject.Find("Nitro Model").transform.eulerAngles.y);
+		Assert.True(Vector3.Dot(glow.forward, (cam.position - glow.position).normalized) > 0.99f);
+		Assert.True(Vector3.Dot(tree.forward, (tree.position - cam.position).normalized) > 0.99f);
+		Assert.True(GameObject.Find("Director Screen").renderer.material.GetTextureOffset("_MainTex").x > 0f);
+		Assert.True(Vector3.Distance(cam.position, GameObject.Find("Sky").transform.position) < 0.01f);
+		Assert.True(Vector3.Distance(Rider().transform.position + Vector3.up * 5f, GameObject.Find("Rider Light").transform.position) < 0.01f);
+		s.Do("axis Vertical 1");
+		s.Do("seconds 4.8");
+		AudioSource tunnel = Rider().GetComponents<AudioSource>().First(a => a.clip == Rider().GetComponent<SoundController>().tunnelSound);
+		Assert.True(tunnel.isPlaying);
+		Assert.False(GameObject.Find("Tunnel Roof").renderer.enabled);
+		s.Do("seconds 0.7");
+		Assert.False(tunnel.isPlaying);
+		Assert.True(GameObject.Find("Tunnel Roof").renderer.enabled);
+		Assert.True(Score() > 0);
+		s.Do("seconds 1");
+		Assert.NotNull(GameObject.Find("Sparks(Clone)"));
+	}
+}
