@@ -119,6 +119,32 @@ public class RacePiecesTests
 	}
 
 	[Theory]
+	[InlineData(1.5f, 4)]
+	[InlineData(12f, 3)]
+	public void R4_APickupCountsOnlyWithinPickupRangeOfItsOrigin(float depth, int lives)
+	{
+		var s = Race();
+		((BoxCollider)GameObject.Find("Extra Life").collider).size = new Vector3(1.5f, 2f, depth);
+		s.Do("axis Vertical 1");
+		s.Do("seconds 4.5");
+		Assert.Equal(lives, Shown("Life Icon"));
+	}
+
+	[Theory]
+	[InlineData(15f, 2)]
+	[InlineData(25f, 3)]
+	public void R6_ARagdollObstacleCrashesTheRiderFromItsMinSpeed(float minSpeed, int lives)
+	{
+		var s = Race();
+		GameObject barrier = GameObject.Find("Crash Barrier");
+		barrier.transform.position = new Vector3(0f, 1f, 32f);
+		barrier.GetComponent<ACRagdollTrigger>().MinSpeed = minSpeed;
+		s.Do("axis Vertical 1");
+		s.Do("seconds 4");
+		Assert.Equal(lives, Shown("Life Icon"));
+	}
+
+	[Theory]
 	[InlineData(0f, 2f)]
 	[InlineData(3f, 4f)]
 	public void R6_TheRiderRespawnsTwoSecondsAfterTheRagdollSettlesOrAfterFour(float riding, float respawn)
