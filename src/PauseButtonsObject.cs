@@ -79,14 +79,15 @@ public class PauseButtonsObject : MonoBehaviour
 		
 		leftButton.gameObject.SetActive(true);
 		middleButton.gameObject.SetActive(true);
-		// NEXT LEVEL is hidden on the last level.
-		rightButton.gameObject.SetActive(currentLevel < LevelMap.GetTotalLevels ());
+		rightButton.gameObject.SetActive(true);
 		musicButton.gameObject.SetActive(false);
 		helpButton.gameObject.SetActive(false);		
 		
 		leftButton.GetComponentInChildren<UILabel>().text = "RESTART";
 		middleButton.GetComponentInChildren<UILabel>().text = "MAIN MENU";
 		rightButton.GetComponentInChildren<UILabel>().text = "NEXT LEVEL";
+		// NEXT LEVEL is hidden on the last level (once its label is set: a hidden button's label can't be found).
+		rightButton.gameObject.SetActive(currentLevel < LevelMap.GetTotalLevels ());
 		
 		headerLabel.text = "GAME WON";
 		scoreLabel.text = "SCORE: " + score;
@@ -122,12 +123,12 @@ public class PauseButtonsObject : MonoBehaviour
 	
 	public void ShowButtonsOnAd ()
 	{
-		// After an ad on a win screen only the middle button returns, which is labelled MAIN MENU
-		// there. After game over, the left and right buttons return.
+		// The win screen's buttons return as ShowWin set them (NEXT LEVEL not on the last level).
+		// After game over, the left and right buttons return.
 		if(isWin){
-			leftButton.gameObject.SetActive(false);
+			leftButton.gameObject.SetActive(true);
 			middleButton.gameObject.SetActive(true);
-			rightButton.gameObject.SetActive(false);
+			rightButton.gameObject.SetActive(LevelMap.GetCurrentlyLoadedLevel () < LevelMap.GetTotalLevels ());
 			musicButton.gameObject.SetActive(false);
 			helpButton.gameObject.SetActive(false);
 		}else{
