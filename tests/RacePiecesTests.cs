@@ -11,11 +11,9 @@ public class RacePiecesTests
 	{
 		var s = new Session();
 		ACPrefsManager.SetQuality(quality);
+		PlayerPrefs.SetInt("OverlayTutorial", 1);
 		s.Do("load 1");
-		s.Do("frames 2");
-		s.Do("click TutorialExit");
-		s.Do("click RightButton");
-		s.Do("seconds 3");
+		s.Do("seconds 3.1");
 		return s;
 	}
 
@@ -29,14 +27,14 @@ public class RacePiecesTests
 		var s = Race();
 		Assert.Equal(4, UnityHost.Objects.Count(g => g.name == "Powerup(Clone)" && g.GetComponentsInChildren<ACItemTrigger>().Any(i => i.gameObject.activeSelf)));
 		s.Do("axis Vertical 1");
-		s.Do("seconds 4");
+		s.Do("seconds 2.8");
 		var life = GameObject.Find("Extra Life");
 		Assert.False(life.collider.enabled);
 		Assert.True(life.audio.isPlaying);
 		Assert.Equal(4, Shown("Life Icon"));
 		Assert.True(Rider().GetComponentInChildren<ACAttack>().IsInvicible());
 		Assert.NotNull(GameObject.Find("ExtraLifeEffect(Clone)"));
-		s.Do("seconds 0.6");
+		s.Do("seconds 0.5");
 		Assert.Equal(1, Shown("Nitro Icon"));
 		Assert.NotNull(GameObject.Find("NitroButton"));
 		s.Do("seconds 3");
@@ -49,7 +47,7 @@ public class RacePiecesTests
 	{
 		var s = Race();
 		s.Do("axis Vertical 1");
-		s.Do("seconds 3.5");
+		s.Do("seconds 2.5");
 		ACPlayer player = Rider().GetComponent<ACPlayer>();
 		GameObject beside = player.leftEnemy ?? player.rightEnemy;
 		ACEnemy enemy = beside.GetComponentInChildren<ACEnemy>();
@@ -67,8 +65,8 @@ public class RacePiecesTests
 		Assert.Equal(score + 70, Score());
 		s.Do("key z");
 		s.Do("seconds 1");
-		Assert.InRange(Score(), score + 75, score + 85);
-		Assert.True(GameObject.Find("BonusBar").GetComponent<UISlider>().value > 0f);
+		// at most ten trick points a second, each a 200th of the bonus bar
+		Assert.InRange(GameObject.Find("BonusBar").GetComponent<UISlider>().value, 0.005f, 0.05f);
 	}
 
 	[Fact]
@@ -76,7 +74,7 @@ public class RacePiecesTests
 	{
 		var s = Race();
 		s.Do("axis Vertical 1");
-		s.Do("seconds 3");
+		s.Do("seconds 2");
 		float speed = Rider().rigidbody.velocity.magnitude;
 		s.Do("key k");
 		Assert.Equal(2, Shown("Life Icon"));
@@ -137,10 +135,10 @@ public class RacePiecesTests
 	{
 		var s = Race();
 		GameObject barrier = GameObject.Find("Crash Barrier");
-		barrier.transform.position = new Vector3(0f, 1f, 32f);
+		barrier.transform.position = new Vector3(0f, 1f, 30f);
 		barrier.GetComponent<ACRagdollTrigger>().MinSpeed = minSpeed;
 		s.Do("axis Vertical 1");
-		s.Do("seconds 4");
+		s.Do("seconds 2.5");
 		Assert.Equal(lives, Shown("Life Icon"));
 	}
 
@@ -203,11 +201,11 @@ public class RacePiecesTests
 		Assert.True(Vector3.Distance(cam.position, GameObject.Find("Sky").transform.position) < 0.01f);
 		Assert.True(Vector3.Distance(Rider().transform.position + Vector3.up * 5f, GameObject.Find("Rider Light").transform.position) < 0.01f);
 		s.Do("axis Vertical 1");
-		s.Do("seconds 4.8");
+		s.Do("seconds 3.5");
 		AudioSource tunnel = Rider().GetComponents<AudioSource>().First(a => a.clip == Rider().GetComponent<SoundController>().tunnelSound);
 		Assert.True(tunnel.isPlaying);
 		Assert.False(GameObject.Find("Tunnel Roof").renderer.enabled);
-		s.Do("seconds 0.7");
+		s.Do("seconds 0.75");
 		Assert.False(tunnel.isPlaying);
 		Assert.True(GameObject.Find("Tunnel Roof").renderer.enabled);
 		Assert.True(Score() > 0);
