@@ -7,10 +7,11 @@ using Xunit;
 public class RacePiecesTests
 {
 	/// Track 1 loaded, tutorial closed, countdown over.
-	static Session Race(int quality = 1)
+	static Session Race(int quality = 1, int bikeWeapon = 0)
 	{
 		var s = new Session();
 		ACPrefsManager.SetQuality(quality);
+		PlayerPrefs.SetInt("BikeWeapon", bikeWeapon);
 		PlayerPrefs.SetInt("OverlayTutorial", 1);
 		s.Do("load 1");
 		s.Do("seconds 3.1");
@@ -67,6 +68,28 @@ public class RacePiecesTests
 		s.Do("seconds 1");
 		// at most ten trick points a second, each a 200th of the bonus bar
 		Assert.InRange(GameObject.Find("BonusBar").GetComponent<UISlider>().value, 0.005f, 0.05f);
+	}
+
+	[Theory]
+	[InlineData(1, "GATLING GUN")]
+	[InlineData(2, "FLAMETHROWER")]
+	public void R5_AFullBonusBarArmsTheBikeWeaponToUnleash(int bikeWeapon, string weapon)
+	{
+		var s = Race(1, bikeWeapon);
+		// the game's own switch for testing bonus mode: a hundred points a trick point
+		Rider().GetComponentInChildren<ACAttack>().testBonusMode = true;
+		s.Do("axis Vertical 1");
+		s.Do("seconds 1");
+		s.Do("key z");
+		s.Do("seconds 0.5");
+		Assert.Contains(weapon, s.Do("show"));
+		Assert.NotNull(GameObject.Find("UnleashButton"));
+		Assert.Equal(4, new[] { 1, 2, 3, 4 }.Count(i => GameObject.Find("Bonus" + i + "(Clone)") != null));
+		s.Do("key v down");
+		s.Do("seconds 0.5");
+		Assert.True(GameObject.Find("BonusBar").GetComponent<UISlider>().value < 1f);
+		Assert.Equal(bikeWeapon == 1, GameObject.Find("Bullet(Clone)") != null);
+		Assert.Equal(bikeWeapon == 2, GameObject.Find("Flame") != null);
 	}
 
 	[Fact]

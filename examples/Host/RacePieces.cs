@@ -95,6 +95,10 @@ namespace Host
 			GameObject cam = GameObject.Find("Main Camera");
 			GameObject riderPrefab = cam.GetComponent<SpawnAndFollow>().playerBike;
 			Add<cSparks>(riderPrefab, s => s.explosionPrefab = Effect("Sparks"));
+			// R5: the gatling gun's bullets fly for a second and crash the rivals they hit
+			ACAttack attack = riderPrefab.GetComponentInChildren<ACAttack>();
+			attack.bulletSpeed = 100f; attack.bulletLifeSpan = 1f; attack.bulletDelay = 0.1f;
+			attack.bulletPrefab.tag = "Bullet";
 			// R6: the thrown rider slows down, so a slow crash settles before the respawner's 4 s are up
 			riderPrefab.GetComponent<ACPlayer>().ragdollRider.GetComponentInChildren<Rigidbody>().drag = 0.5f;
 
