@@ -28,7 +28,13 @@ public class RacePiecesTests
 		var s = Race();
 		Assert.Equal(4, UnityHost.Objects.Count(g => g.name == "Powerup(Clone)" && g.GetComponentsInChildren<ACItemTrigger>().Any(i => i.gameObject.activeSelf)));
 		s.Do("axis Vertical 1");
-		s.Do("seconds 2.8");
+		s.Do("seconds 1.3");
+		UISlider health = GameObject.Find("HealthBar").GetComponent<UISlider>();
+		Assert.True(health.value < 1f);
+		Assert.True(GameObject.Find("Smash Crate").audio.isPlaying);
+		s.Do("seconds 0.7");
+		Assert.Equal(1f, health.value);
+		s.Do("seconds 0.8");
 		var life = GameObject.Find("Extra Life");
 		Assert.False(life.collider.enabled);
 		Assert.True(life.audio.isPlaying);
@@ -79,7 +85,7 @@ public class RacePiecesTests
 		// the game's own switch for testing bonus mode: a hundred points a trick point
 		Rider().GetComponentInChildren<ACAttack>().testBonusMode = true;
 		s.Do("axis Vertical 1");
-		s.Do("seconds 1");
+		s.Do("seconds 1.5");
 		s.Do("key z");
 		s.Do("seconds 0.5");
 		Assert.Contains(weapon, s.Do("show"));

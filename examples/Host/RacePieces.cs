@@ -10,14 +10,17 @@ namespace Host
 	public static partial class Scenes
 	{
 		/// Where the first side's pieces stand (z along the side).
-		public const float HeartZ = 20f, InvincibleZ = 28f, LifeZ = 36f, NitroZ = 44f, TunnelZ = 60f, StuntZ = 75f, CarTriggerZ = 85f,
+		public const float CrateZ = 10f, HeartZ = 20f, InvincibleZ = 28f, LifeZ = 36f, NitroZ = 44f, TunnelZ = 60f, StuntZ = 75f, CarTriggerZ = 85f,
 			PedestrianZ = 118f;
 		/// The crash barrier stands off the riding line, on the left.
 		public static readonly Vector3 BarrierAt = new Vector3(-7f, 1f, 50f);
 
 		static partial void AddRacePieces(int index, GameObject road, GameObject waypoints)
 		{
-			// R4: the pickups on the riding line, each with its sound
+			// R4: a crate that smashes into the rider (a hit point off), then the pickups on the riding line
+			GameObject crate = Make("Smash Crate", null, typeof(BoxCollider));
+			crate.transform.position = new Vector3(0f, 1f, CrateZ);
+			Add<ACAudioTrigger>(crate, a => { a.IsTrigger = false; a.soundEffect = new AudioClip("smash"); });
 			Pickup("Heart", typeof(ACItemHeartTrigger), new Vector3(0f, 1f, HeartZ));
 			Pickup("Invincibility", typeof(ACItemInvincibleTrigger), new Vector3(0f, 1f, InvincibleZ));
 			Pickup("Extra Life", typeof(ACItemLifeTrigger), new Vector3(0f, 1f, LifeZ));
