@@ -26,7 +26,6 @@ public class RacePiecesTests
 	public void R4_PickupsOnTheWayGiveTheirEffectsAndAreUsedUp()
 	{
 		var s = Race();
-		Assert.Equal(4, UnityHost.Objects.Count(g => g.name == "Powerup(Clone)" && g.GetComponentsInChildren<ACItemTrigger>().Any(i => i.gameObject.activeSelf)));
 		s.Do("axis Vertical 1");
 		s.Do("seconds 1.3");
 		UISlider health = GameObject.Find("HealthBar").GetComponent<UISlider>();
@@ -47,6 +46,31 @@ public class RacePiecesTests
 		s.Do("seconds 3");
 		Assert.Null(GameObject.Find("Extra Life"));
 		Assert.Equal(new Vector3(5f, 1f, Scenes.StuntZ), GameObject.Find("Stunt Trigger").transform.GetChild(0).position);
+	}
+
+	static int Powerups(bool showing)
+	{
+		return UnityHost.Objects.Count(g => g.name == "Powerup(Clone)" && (!showing || g.GetComponentsInChildren<ACItemTrigger>().Any(i => i.gameObject.activeSelf)));
+	}
+
+	[Fact]
+	public void R4_PowerupsShowOnTheirLapAndGoAfterIt()
+	{
+		var s = Race();
+		Assert.Equal(12, Powerups(false));
+		Assert.Equal(4, Powerups(true));
+		// the rider put just before each waypoint in turn, riding on
+		for (int i = 0; i < 16; i++)
+		{
+			Transform wp = GameObject.Find("Waypoint " + i).transform;
+			Rider().transform.position = wp.position - wp.forward * 3f;
+			Rider().transform.rotation = wp.rotation;
+			Rider().rigidbody.velocity = wp.forward * 30f;
+			s.Do("frames 12");
+		}
+		Assert.Contains("LAP 2/3", s.Do("show"));
+		Assert.Equal(8, Powerups(false));
+		Assert.Equal(4, Powerups(true));
 	}
 
 	[Fact]
