@@ -196,6 +196,21 @@ public class RacePiecesTests
 	}
 
 	[Theory]
+	[InlineData(0f, 3)]
+	[InlineData(5f, 2)]
+	public void R6_AFlipCrashesTheRiderOnlyInTheAir(float height, int lives)
+	{
+		var s = Race();
+		s.Do("axis Vertical 1");
+		s.Do("seconds 0.5");
+		Rider().transform.position += Vector3.up * height;
+		s.Do("frames 3");
+		Rider().transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+		s.Do("frames 3");
+		Assert.Equal(lives, Shown("Life Icon"));
+	}
+
+	[Theory]
 	[InlineData(0f, 2f)]
 	[InlineData(3f, 4f)]
 	public void R6_TheRiderRespawnsTwoSecondsAfterTheRagdollSettlesOrAfterFour(float riding, float respawn)
