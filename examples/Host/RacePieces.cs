@@ -12,12 +12,10 @@ namespace Host
 		/// Where the first side's pieces stand (z along the side).
 		public const float CrateZ = 10f, HeartZ = 20f, InvincibleZ = 28f, LifeZ = 36f, NitroZ = 44f, TunnelZ = 60f, StuntZ = 75f, CarTriggerZ = 85f,
 			PedestrianZ = 118f;
-		/// The crash barrier stands off the riding line, on the left.
-		public static readonly Vector3 BarrierAt = new Vector3(-7f, 1f, 50f);
 
 		static partial void AddRacePieces(int index, GameObject road, GameObject waypoints)
 		{
-			// R4: a crate that smashes into the rider (a hit point off), then the pickups on the riding line
+			// R4: a crate the rider smashes through (a hit point off), then the pickups on the riding line
 			GameObject crate = Make("Smash Crate", null, typeof(BoxCollider));
 			crate.transform.position = new Vector3(0f, 1f, CrateZ);
 			Add<ACAudioTrigger>(crate, a => { a.IsTrigger = false; a.soundEffect = new AudioClip("smash"); });
@@ -83,7 +81,7 @@ namespace Host
 
 			// R6: a ragdoll obstacle off the riding line
 			GameObject barrier = Make("Crash Barrier", null, typeof(BoxCollider));
-			barrier.transform.position = BarrierAt;
+			barrier.transform.position = new Vector3(-7f, 1f, 50f);
 			((BoxCollider)barrier.collider).size = new Vector3(4f, 2f, 1f);
 			Add<ACRagdollTrigger>(barrier, r => { r.IsTrigger = false; r.MinSpeed = 15f; });
 
