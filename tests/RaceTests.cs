@@ -109,7 +109,7 @@ public class RaceTests
 		Gas(s);
 		s.Do("release SliderButton");               // the slider stays up: gas held
 		string hud = "";
-		for (int i = 0; i < 80 && !hud.Contains("GAME WON"); i++) { s.Do("seconds 1"); hud = s.Do("show"); if (hud.Contains("LAP 2/3")) Assert.Contains("RANK 1/2", hud); }
+		for (int i = 0; i < 80 && !hud.Contains("GAME WON"); i++) { s.Do("seconds 1"); hud = s.Do("show"); if (hud.Contains("LAP 2/3")) Assert.Contains("RANK 1/3", hud); }
 		Assert.Contains("GAME WON", hud);
 		int score = Ranking().GetPlayerScore() + 2000;
 		Assert.Contains("SCORE: " + score, hud);
@@ -143,7 +143,7 @@ public class RaceTests
 		Assert.Contains("SCORE " + score, s.Do("show"));
 		Pass(s, 1, 2, 3);                           // no checkpoints among them
 		Assert.Equal(score, Ranking().GetPlayerScore());
-		Assert.Contains("RANK 1/2\\nLAP 1/3", s.Do("show"));
+		Assert.Contains("RANK 1/3\\nLAP 1/3", s.Do("show"));
 		Pass(s, Enumerable.Range(4, 12).ToArray());
 		Assert.Contains("LAP 2/3", s.Do("show"));
 	}
