@@ -85,6 +85,10 @@ public class RaceTests
 		Rigidbody body = Rider().rigidbody;
 		float speed = body.velocity.z;
 		Assert.True(speed > 10f && Rider().transform.position.z > 20f, "gas drives the bike along the road");
+		s.Do("tilt 0.6 0 0");                       // the phone tilted right steers right
+		s.Do("seconds 0.5");
+		Assert.InRange(Rider().transform.eulerAngles.y, 5f, 90f);
+		s.Do("tilt 0 0 0");
 		s.Do("drag 0.8 -0.7");                      // pulled down: brake
 		s.Do("seconds 1");
 		Assert.True(body.velocity.z < speed);
