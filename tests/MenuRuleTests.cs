@@ -74,6 +74,18 @@ public class MenuRuleTests
 	}
 
 	[Fact]
+	public void NoPurchaseStartsWhenTheStoreHasNoBilling()
+	{
+		var s = Menu(false, "frames 10");
+		GoogleIABManager.RaiseBillingNotSupported("billing unavailable");
+		s.Do("click Unlock Button");
+		s.Do("click Store Button");
+		s.Do("click Buy Button");
+		Assert.Empty(GoogleIAB.PurchaseRequests);
+		Assert.False(ACPrefsManager.GetFullVersion());
+	}
+
+	[Fact]
 	public void TracksWrapToTheFirstButNotInTheDemo()
 	{
 		var s = Menu(false, "click Play Button");
