@@ -13,6 +13,7 @@ public class OnlineTests
 		s.Do("click Online Button");
 		for (int i = 1; i < track; i++) s.Do("click Next Track Button");
 		s.Do("click Start Button");
+		s.Do("frames 1");
 		return s;
 	}
 
@@ -22,7 +23,7 @@ public class OnlineTests
 		var s = Lobby();
 		s.Do("remote create 1 - Ann");
 		s.Do("click Join Room Button");
-		s.Do("frames 1");
+		s.Do("frames 2");
 		s.Do("remote rpc NotifyPlayerReady");
 		s.Do("seconds 4");
 		return s;
@@ -51,6 +52,7 @@ public class OnlineTests
 		s.Do("click Create Room Button");
 		Assert.Contains("scene: Main Menu", s.Do("show"));
 		s.Do("remote join 1 - Bob");
+		s.Do("frames 1");
 		Assert.Contains("scene: Level 1 (1)", s.Do("show"));
 	}
 
@@ -77,6 +79,8 @@ public class OnlineTests
 		s.Do("remote create 2 - Ann");
 		if (roomGone) s.Do("remote leave");
 		s.Do("click Join Room Button");
+		Assert.Equal(!roomGone, s.Do("show").Contains("Joined Room - Loading..."));
+		s.Do("frames 1");
 		Assert.Contains(scene, s.Do("show"));
 	}
 
@@ -87,9 +91,11 @@ public class OnlineTests
 		s.Do("type Room Name Input = Bob");
 		s.Do("click Create Room Button");
 		s.Do("remote join 1 - Bob");
+		s.Do("frames 1");
 		s.Do("load 0");
 		s.Do("click Online Button");
 		s.Do("click Start Button");
+		s.Do("frames 1");
 		Assert.Contains("Room List: No Rooms Available", s.Do("show"));
 		s.Do("click Join Room Button");
 		string after = s.Do("show");

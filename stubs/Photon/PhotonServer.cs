@@ -1,6 +1,8 @@
 // Stand-in for Photon Unity Networking (PUN classic): the in-process Photon server. It holds the rooms
 // (name, visible, open, max players, players) that the local client (PhotonNetwork) and the host-acted
-// second client (PhotonRemote) create, join and leave. Callbacks go to every MonoBehaviour of the scene.
+// second client (PhotonRemote) create, join and leave. Callbacks go to every MonoBehaviour of the scene on the
+// frame after the one they were sent in, from the handler object "PhotonMono" (kept across scene loads), as the
+// server's answers arrive later.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +13,7 @@ public static class PhotonServer {
 	/// <summary>Host-only: forgets all rooms, disconnects both clients and clears the recorded RPCs.</summary>
 	public static void Reset() {
 		Rooms.Clear();
+		PhotonHandler.pending.Clear();
 		PhotonNetwork.ResetClient();
 		PhotonRemote.ResetClient();
 		PhotonView.SentRPCs.Clear();
@@ -55,11 +58,30 @@ public static class PhotonServer {
 		p.ID = -1;
 	}
 
-	/// <summary>Sends a PUN callback to every MonoBehaviour of the active scene objects.</summary>
+	/// <summary>Sends a PUN callback to every MonoBehaviour of the active scene objects, on the next frame.</summary>
 	internal static void Broadcast(string callback, object arg) {
-		foreach (GameObject go in new List<GameObject>(Engine.Objects)) {
-			if (go == null || !go.activeInHierarchy) continue;
-			go.SendMessage(callback, arg, SendMessageOptions.DontRequireReceiver);
+		int due = Time.frameCount + 2;
+		PhotonHandler.pending.Enqueue(() => {
+			if (Time.frameCount < due) return false;
+			foreach (GameObject go in new List<GameObject>(Engine.Objects)) {
+				if (go == null || !go.activeInHierarchy) continue;
+				go.SendMessage(callback, arg, SendMessageOptions.DontRequireReceiver);
+			}
+			return true;
+		});
+		if (PhotonHandler.instance == null) {
+			PhotonHandler.instance = new GameObject("PhotonMono").AddComponent<PhotonHandler>();
+			Object.DontDestroyOnLoad(PhotonHandler.instance.gameObject);
 		}
+	}
+}
+
+/// <summary>Delivers the server's callbacks in its Update, in order, a frame after the one they were sent in.</summary>
+public class PhotonHandler : MonoBehaviour {
+	internal static readonly Queue<System.Func<bool>> pending = new Queue<System.Func<bool>>();
+	internal static PhotonHandler instance;
+
+	void Update() {
+		while (pending.Count > 0 && pending.Peek()()) pending.Dequeue();
 	}
 }

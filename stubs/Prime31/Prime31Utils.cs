@@ -1,7 +1,7 @@
 // Stand-in for Prime31's shared plugin code (Prime31.Utils, and the manager object that brings native answers
 // back to Unity). This is a stand-in, not Prime31. Store answers are queued and raised on the next frame's Update
-// by a plugin GameObject "prime31ManagerObject", as the real plugins deliver native callbacks on a later frame.
-// (Answers still queued when a scene loads wait until the next plugin call makes the object again.)
+// by a plugin GameObject "prime31ManagerObject" (kept across scene loads), as the real plugins deliver native
+// callbacks on a later frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,7 +35,10 @@ namespace Prime31
 		{
 			pending.Enqueue(answer);
 			if (instance == null || !Engine.Objects.Contains(instance.gameObject))
+			{
 				instance = new GameObject("prime31ManagerObject").AddComponent<StandInDispatcher>();
+				DontDestroyOnLoad(instance.gameObject);
+			}
 		}
 
 		internal static void Clear() { pending.Clear(); }

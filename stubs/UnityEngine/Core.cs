@@ -34,6 +34,11 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? ((Component)target).gameObject;
+			go.transform.root.gameObject.keepOnLoad = true;
+		}
 		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
 

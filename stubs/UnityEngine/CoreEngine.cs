@@ -446,12 +446,14 @@ namespace UnityEngine
 			LoadNow(index);
 		}
 
-		public static void Clear()
+		/// Destroys the scene; a level load keeps the objects marked DontDestroyOnLoad.
+		public static void Clear(bool loadingLevel = false)
 		{
-			foreach (GameObject go in Objects.ToArray()) if (go.transform.parent == null && !go.destroyed) DestroyNow(go);
-			Objects.Clear();
-			invokes.Clear();
-			routines.Clear();
+			foreach (GameObject go in Objects.ToArray())
+				if (go.transform.parent == null && !go.destroyed && !(loadingLevel && go.keepOnLoad)) DestroyNow(go);
+			Objects.RemoveAll(go => go.destroyed);
+			invokes.RemoveAll(i => i.owner == null);
+			routines.RemoveAll(r => r.owner == null);
 			destroyQueue.Clear();
 			deferred.Clear();
 			building = 0;
@@ -460,7 +462,7 @@ namespace UnityEngine
 
 		public static void LoadNow(int index)
 		{
-			Clear();
+			Clear(true);
 			levelLoadTime = Time.time;
 			Application.loadedLevel = index;
 			Application.loadedLevelName = UnityHost.SceneNames[index];

@@ -7,7 +7,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool isPrefab;
+		internal bool isPrefab, keepOnLoad;
 		bool m_active = true;
 		Transform m_transform;
 
