@@ -16,7 +16,7 @@ namespace Host
 press NAME | release NAME   hold or let go of an object (NGUI OnPress)
 drag X Y              move the held pointer to X,Y (world units of the NGUI screen)
 hover NAME | leave NAME     move the pointer onto or off an object (OnMouseEnter/Exit)
-gui TEXT              click the on-screen (OnGUI) button showing TEXT
+gui TEXT              click the on-screen (OnGUI) button showing TEXT (an image button: ""image NAME"")
 key NAME [down|up]    tap a key, or hold it down / let it go (names as Unity's, e.g. escape, j, k)
 button NAME down|up   hold or let go of an input button (e.g. Fire1)
 axis NAME VALUE       set an input axis (e.g. Vertical 1)
