@@ -8,9 +8,6 @@ public class UIWidget : MonoBehaviour
 
 	/// Tint of the widget (NGUI's default is white).
 	public Color color { get { return mColor; } set { mColor = value; } }
-
-	/// The colour's alpha, as in NGUI.
-	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
 }
 
 public class UILabel : UIWidget

@@ -4,7 +4,6 @@ using UnityEngine;
 
 public static class PhotonNetwork {
 	static bool isConnected;
-	static bool inLobby;
 	static Room currentRoom;
 	static PhotonPlayer localPlayer = new PhotonPlayer(true, -1, "");
 
@@ -12,17 +11,7 @@ public static class PhotonNetwork {
 	public static bool automaticallySyncScene { get; set; }
 
 	public static bool connected { get { return isConnected; } }
-	public static bool insideLobby { get { return inLobby; } }
 	public static Room room { get { return currentRoom; } }
-	public static PhotonPlayer player { get { return localPlayer; } }
-
-	public static PhotonPlayer[] playerList {
-		get { return currentRoom == null ? new PhotonPlayer[0] : currentRoom.players.ToArray(); }
-	}
-
-	public static PhotonPlayer[] otherPlayers {
-		get { return currentRoom == null ? new PhotonPlayer[0] : currentRoom.players.FindAll(p => p != localPlayer).ToArray(); }
-	}
 
 	/// <summary>True in a room whose first (oldest) player is the local one.</summary>
 	public static bool isMasterClient {
@@ -36,7 +25,6 @@ public static class PhotonNetwork {
 			return false;
 		}
 		isConnected = true;
-		inLobby = true;
 		PhotonServer.Broadcast("OnConnectedToPhoton", null);
 		PhotonServer.Broadcast("OnJoinedLobby", null);
 		return true;
@@ -82,7 +70,6 @@ public static class PhotonNetwork {
 	}
 
 	public static void LoadLevel(string levelName) { Application.LoadLevel(levelName); }
-	public static void LoadLevel(int levelNumber) { Application.LoadLevel(levelNumber); }
 
 	/// <summary>Leaves the room (OnLeftRoom) and disconnects (OnDisconnectedFromPhoton).</summary>
 	public static void Disconnect() {
@@ -90,13 +77,11 @@ public static class PhotonNetwork {
 		bool wasInRoom = currentRoom != null;
 		LeaveCurrentRoom();
 		isConnected = false;
-		inLobby = false;
 		if (wasInRoom) PhotonServer.Broadcast("OnLeftRoom", null);
 		PhotonServer.Broadcast("OnDisconnectedFromPhoton", null);
 	}
 
 	static void EnterRoom(Room r) {
-		inLobby = false;
 		currentRoom = r;
 		PhotonServer.Join(r, localPlayer);
 	}
@@ -109,7 +94,6 @@ public static class PhotonNetwork {
 
 	internal static void ResetClient() {
 		isConnected = false;
-		inLobby = false;
 		currentRoom = null;
 		automaticallySyncScene = false;
 		localPlayer = new PhotonPlayer(true, -1, "");

@@ -32,9 +32,6 @@ public class PhotonView : UnityEngine.MonoBehaviour {
 	/// <summary>True unless the host set it false (the view of the other player's rider). The setter is host-only.</summary>
 	public bool isMine { get { return mine; } set { mine = value; } }
 
-	/// <summary>The local player for a view of ours, else the host-acted player.</summary>
-	public PhotonPlayer owner { get { return mine ? PhotonNetwork.player : PhotonRemote.player; } }
-
 	void Awake() { EnsureID(); }
 
 	void EnsureID() {

@@ -64,14 +64,10 @@ public static class AmazonIAPManager
 	public static event Action<string> onGetUserIdResponseEvent;
 
 	// Host-only: raise an event at once, as the store would (the stand-in itself raises only unpaid answers).
-	public static void RaiseItemDataRequestFailed() { StandInDispatcher.Raise(itemDataRequestFailedEvent); }
 	public static void RaiseItemDataRequestFinished(List<string> unavailableSkus, List<AmazonItem> availableItems) { StandInDispatcher.Raise(itemDataRequestFinishedEvent, unavailableSkus, availableItems); }
 	public static void RaisePurchaseFailed(string reason) { StandInDispatcher.Raise(purchaseFailedEvent, reason); }
-	public static void RaisePurchaseSuccessful(AmazonReceipt receipt) { StandInDispatcher.Raise(purchaseSuccessfulEvent, receipt); }
-	public static void RaisePurchaseUpdatesRequestFailed() { StandInDispatcher.Raise(purchaseUpdatesRequestFailedEvent); }
 	public static void RaisePurchaseUpdatesRequestSuccessful(List<string> revokedSkus, List<AmazonReceipt> receipts) { StandInDispatcher.Raise(purchaseUpdatesRequestSuccessfulEvent, revokedSkus, receipts); }
 	public static void RaiseSdkAvailable(bool isTestMode) { StandInDispatcher.Raise(onSdkAvailableEvent, isTestMode); }
-	public static void RaiseGetUserIdResponse(string userId) { StandInDispatcher.Raise(onGetUserIdResponseEvent, userId); }
 
 	internal static void ResetStandIn()
 	{

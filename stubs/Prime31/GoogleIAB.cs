@@ -10,8 +10,6 @@ public static class GoogleIAB
 {
 	/// Host-only: the key passed to init (null until init).
 	public static string PublicKey;
-	/// Host-only: the skus of the last queryInventory (null until one).
-	public static string[] LastQueriedSkus;
 	/// Host-only: every sku purchaseProduct was asked for, in order.
 	public static List<string> PurchaseRequests = new List<string>();
 
@@ -23,7 +21,6 @@ public static class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
-		LastQueriedSkus = skus;
 		var purchases = new List<GooglePurchase>();
 		var infos = new List<GoogleSkuInfo>();
 		foreach (string sku in skus ?? new string[0]) infos.Add(new GoogleSkuInfo { productId = sku });
@@ -39,7 +36,6 @@ public static class GoogleIAB
 	internal static void ResetStandIn()
 	{
 		PublicKey = null;
-		LastQueriedSkus = null;
 		PurchaseRequests.Clear();
 	}
 }
@@ -60,12 +56,8 @@ public static class GoogleIABManager
 	public static void RaiseBillingSupported() { StandInDispatcher.Raise(billingSupportedEvent); }
 	public static void RaiseBillingNotSupported(string error) { StandInDispatcher.Raise(billingNotSupportedEvent, error); }
 	public static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { StandInDispatcher.Raise(queryInventorySucceededEvent, purchases, skus); }
-	public static void RaiseQueryInventoryFailed(string error) { StandInDispatcher.Raise(queryInventoryFailedEvent, error); }
-	public static void RaisePurchaseCompleteAwaitingVerification(string purchaseData, string signature) { StandInDispatcher.Raise(purchaseCompleteAwaitingVerificationEvent, purchaseData, signature); }
 	public static void RaisePurchaseSucceeded(GooglePurchase purchase) { StandInDispatcher.Raise(purchaseSucceededEvent, purchase); }
 	public static void RaisePurchaseFailed(string error) { StandInDispatcher.Raise(purchaseFailedEvent, error); }
-	public static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase) { StandInDispatcher.Raise(consumePurchaseSucceededEvent, purchase); }
-	public static void RaiseConsumePurchaseFailed(string error) { StandInDispatcher.Raise(consumePurchaseFailedEvent, error); }
 
 	internal static void ResetStandIn()
 	{
@@ -82,7 +74,6 @@ public class GooglePurchase
 
 	public string orderId;
 	public string productId;
-	public string purchaseToken;
 	public GooglePurchaseState purchaseState;
 
 	public override string ToString()

@@ -100,12 +100,6 @@ namespace UnityEngine
 			list.Add(NewState(newName, c));
 		}
 
-		public WrapMode wrapMode
-		{
-			get { return m_wrapMode; }
-			set { m_wrapMode = value; foreach (AnimationState s in States) s.wrapMode = value; }
-		}
-
 		public bool isPlaying { get { foreach (AnimationState s in States) if (s.enabled) return true; return false; } }
 		public bool IsPlaying(string name) { return Get(name).enabled; }
 
@@ -131,9 +125,6 @@ namespace UnityEngine
 				if (s != target && s.enabled && s.stopAt < 0f) s.stopAt = Time.time + fadeLength;
 			target.Start();
 		}
-
-		public void Stop() { foreach (AnimationState s in States) { s.Sync(); s.Stop(); } }
-		public void Stop(string name) { AnimationState s = Get(name); s.Sync(); s.Stop(); }
 
 		public IEnumerator GetEnumerator() { return States.ToArray().GetEnumerator(); }
 

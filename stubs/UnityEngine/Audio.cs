@@ -18,9 +18,7 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public bool playOnAwake = true;
-		public float volume = 1f;
 		public float pitch = 1f;
-		public bool mute;
 
 		[NonSerialized] bool playing;
 		[NonSerialized] float startedAt;
@@ -37,8 +35,6 @@ namespace UnityEngine
 
 		public void Play() { playing = clip != null; startedAt = Time.realtimeSinceStartup; }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip shot, float volumeScale = 1f) { }
 
 		// Unity starts a playOnAwake source when it becomes enabled and stops it when disabled.
 		void OnEnable() { if (playOnAwake && clip != null) Play(); }
@@ -48,6 +44,5 @@ namespace UnityEngine
 	public sealed class AudioListener : Behaviour
 	{
 		public static bool pause;
-		public static float volume = 1f;
 	}
 }

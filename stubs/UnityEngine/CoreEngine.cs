@@ -55,7 +55,6 @@ namespace UnityEngine
 	{
 		public static List<GameObject> Objects = new List<GameObject>();
 		public static int frameCount;
-		public static float levelLoadTime;
 		public static readonly List<string> Errors = new List<string>();
 
 		static int building;
@@ -285,11 +284,6 @@ namespace UnityEngine
 		{
 			invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
 		}
-		public static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-		}
-		public static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Exists(i => i.owner == owner && i.method == method); }
 
 		static void RunInvokes()
 		{
@@ -463,7 +457,6 @@ namespace UnityEngine
 		public static void LoadNow(int index)
 		{
 			Clear(true);
-			levelLoadTime = Time.time;
 			Application.loadedLevel = index;
 			Application.loadedLevelName = UnityHost.SceneNames[index];
 			Build(() => UnityHost.SceneLoader(index));

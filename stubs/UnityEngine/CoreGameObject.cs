@@ -46,7 +46,6 @@ namespace UnityEngine
 			for (int i = 0; i < tree.Count; i++)
 				if (tree[i].activeInHierarchy != was[i]) Engine.ActivationChanged(tree[i], !was[i]);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
@@ -62,11 +61,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			return null;
-		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
 			return null;
 		}
 		public T[] GetComponents<T>() where T : Component { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)c); }
@@ -92,19 +86,9 @@ namespace UnityEngine
 				if (includeInactive || go.activeInHierarchy || go.isPrefabTree) found.AddRange(go.GetComponents(type));
 			return found.ToArray();
 		}
-		public T GetComponentInParent<T>() where T : Component
-		{
-			for (Transform t = m_transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return null;
-		}
 		internal bool isPrefabTree { get { return m_transform.root.gameObject.isPrefab; } }
 
 		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
@@ -114,17 +98,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour && !c.destroyed) received |= Messages.Send(c, method, value, value != null);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
-		}
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = m_transform; t != null; t = t.parent) t.gameObject.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-		}
-		public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options)
-		{
-			foreach (GameObject go in Engine.Subtree(this)) go.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public static GameObject Find(string name)
@@ -152,10 +125,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 	}
 }

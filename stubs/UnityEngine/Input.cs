@@ -8,10 +8,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -57,7 +55,6 @@ namespace UnityEngine
 
 		// A button held under the axis's name reads 1, as Unity's button axes (e.g. Fire1) do.
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : GetButton(axisName) ? 1f : 0f; }
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		public static bool GetButton(string buttonName) { return held.Contains("button:" + buttonName); }
 		public static bool GetButtonDown(string buttonName) { return down.Contains("button:" + buttonName); }
 		public static bool GetButtonUp(string buttonName) { return up.Contains("button:" + buttonName); }
@@ -65,15 +62,9 @@ namespace UnityEngine
 		public static bool GetKeyDown(string name) { return down.Contains(Key(name)); }
 		public static bool GetKeyUp(string name) { return up.Contains(Key(name)); }
 		public static bool GetKey(KeyCode key) { return held.Contains(Key(key)); }
-		public static bool GetKeyDown(KeyCode key) { return down.Contains(Key(key)); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(Key(key)); }
-		public static bool GetMouseButton(int button) { return held.Contains("mouse:" + button); }
-		public static bool GetMouseButtonDown(int button) { return down.Contains("mouse:" + button); }
-		public static bool GetMouseButtonUp(int button) { return up.Contains("mouse:" + button); }
 
 		public static Touch GetTouch(int index) { return m_touches[index]; }
 		public static int touchCount { get { return m_touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])m_touches.Clone(); } }
 
 		/// Settable by the host (read-only in Unity).
 		public static Vector3 acceleration { get; set; }
@@ -84,8 +75,6 @@ namespace UnityEngine
 		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 		public static void SetButton(string buttonName, bool pressed) { Set("button:" + buttonName, pressed); }
 		public static void SetKey(string name, bool pressed) { Set(Key(name), pressed); }
-		public static void SetKey(KeyCode key, bool pressed) { Set(Key(key), pressed); }
-		public static void SetMouseButton(int button, bool pressed) { Set("mouse:" + button, pressed); }
 		public static void SetTouches(params Touch[] touches) { m_touches = touches == null ? new Touch[0] : (Touch[])touches.Clone(); }
 		/// Host-only: forgets all input state.
 		public static void Clear()

@@ -7,52 +7,30 @@ namespace UnityEngine
 	{
 		public const float PI = 3.14159274f;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static readonly float Epsilon = float.Epsilon;
 
-		public static float Sin(float f) { return MathF.Sin(f); }
-		public static float Cos(float f) { return MathF.Cos(f); }
-		public static float Tan(float f) { return MathF.Tan(f); }
-		public static float Asin(float f) { return MathF.Asin(f); }
-		public static float Acos(float f) { return MathF.Acos(f); }
-		public static float Atan(float f) { return MathF.Atan(f); }
-		public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
-		public static float Sqrt(float f) { return MathF.Sqrt(f); }
 		public static float Pow(float f, float p) { return MathF.Pow(f, p); }
-		public static float Exp(float p) { return MathF.Exp(p); }
-		public static float Log(float f) { return MathF.Log(f); }
-		public static float Log10(float f) { return MathF.Log10(f); }
 
 		public static float Abs(float f) { return MathF.Abs(f); }
 		public static int Abs(int v) { return Math.Abs(v); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static float Min(params float[] values) { float m = values.Length > 0 ? values[0] : 0f; foreach (float v in values) if (v < m) m = v; return m; }
-		public static int Min(params int[] values) { int m = values.Length > 0 ? values[0] : 0; foreach (int v in values) if (v < m) m = v; return m; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static float Max(params float[] values) { float m = values.Length > 0 ? values[0] : 0f; foreach (float v in values) if (v > m) m = v; return m; }
-		public static int Max(params int[] values) { int m = values.Length > 0 ? values[0] : 0; foreach (int v in values) if (v > m) m = v; return m; }
 
 		// Unity returns 1 for zero.
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
-		// Round to nearest; .5 goes to the even number, as Unity documents.
-		public static float Round(float f) { return MathF.Round(f); }
-		public static int RoundToInt(float f) { return (int)MathF.Round(f); }
 		public static float Floor(float f) { return MathF.Floor(f); }
 		public static int FloorToInt(float f) { return (int)MathF.Floor(f); }
-		public static float Ceil(float f) { return MathF.Ceiling(f); }
-		public static int CeilToInt(float f) { return (int)MathF.Ceiling(f); }
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
 		public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
 
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
 
 		// Like Lerp, but goes the short way round when the angles wrap at 360 degrees.
 		public static float LerpAngle(float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
@@ -64,25 +42,8 @@ namespace UnityEngine
 			return d > 180f ? d - 360f : d;
 		}
 
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			return MathF.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-		}
-
-		public static float MoveTowardsAngle(float current, float target, float maxDelta)
-		{
-			float d = DeltaAngle(current, target);
-			if (-maxDelta < d && d < maxDelta) return target;
-			return MoveTowards(current, current + d, maxDelta);
-		}
-
 		// Loops t so it is never larger than length and never smaller than 0.
 		public static float Repeat(float t, float length) { return Clamp(t - MathF.Floor(t / length) * length, 0f, length); }
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - MathF.Abs(t - length);
-		}
 
 		// Interpolates with smoothing at the limits (Hermite), t clamped to [0, 1].
 		public static float SmoothStep(float from, float to, float t)
@@ -92,18 +53,9 @@ namespace UnityEngine
 			return to * t + from * (1f - t);
 		}
 
-		public static bool Approximately(float a, float b)
-		{
-			return MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), Epsilon * 8f);
-		}
-
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
 		}
 		// Critically damped spring towards target, reaching it in about smoothTime; speed limited to maxSpeed; no overshoot.
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
@@ -133,14 +85,10 @@ namespace UnityEngine
 		}
 	}
 
-	// Deterministic: the sequence depends only on the seed (InitState or seed; 0 at start).
+	// Deterministic: the same sequence on every run (seed 0).
 	public static class Random
 	{
-		static int currentSeed;
 		static System.Random rng = new System.Random(0);
-
-		public static void InitState(int seed) { currentSeed = seed; rng = new System.Random(seed); }
-		public static int seed { get { return currentSeed; } set { InitState(value); } }
 
 		// A float in [0, 1], both ends included.
 		public static float value { get { return rng.Next(0, 16777217) / 16777216f; } }

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		static readonly bool[,] ignoredLayers = new bool[32, 32];
 
@@ -48,11 +47,6 @@ namespace UnityEngine
 				hitInfo.point = origin + dir * t; hitInfo.normal = n; hitInfo.distance = t; hitInfo.m_collider = c;
 			}
 			return found;
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 		}
 
 		/// Host-only (not Unity's): forgets the ignored layer pairs and the last step's contacts.
@@ -236,7 +230,7 @@ namespace UnityEngine
 			if (overlap.x <= overlap.y && overlap.x <= overlap.z) normal = new Vector3(delta.x >= 0f ? 1f : -1f, 0f, 0f);
 			else if (overlap.y <= overlap.z) normal = new Vector3(0f, delta.y >= 0f ? 1f : -1f, 0f);
 			else normal = new Vector3(0f, 0f, delta.z >= 0f ? 1f : -1f);
-			col.m_contacts = new[] { new ContactPoint { m_point = (lo + hi) * 0.5f, m_normal = normal, m_this = self, m_other = other } };
+			col.m_contacts = new[] { new ContactPoint { m_point = (lo + hi) * 0.5f, m_normal = normal } };
 			return col;
 		}
 

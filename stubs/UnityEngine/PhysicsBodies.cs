@@ -73,8 +73,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Bounds bounds { get { return new Bounds(WorldCenter(), WorldSize()); } }
-
 		internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
 		internal virtual Vector3 LocalSize { get { return Vector3.zero; } }
 		internal Vector3 WorldCenter() { return transform.TransformPoint(LocalCenter); }

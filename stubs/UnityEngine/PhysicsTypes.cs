@@ -30,12 +30,9 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		internal Vector3 m_point, m_normal;
-		internal Collider m_this, m_other;
 		public Vector3 point { get { return m_point; } }
 		// Points away from the other collider, towards this one.
 		public Vector3 normal { get { return m_normal; } }
-		public Collider thisCollider { get { return m_this; } }
-		public Collider otherCollider { get { return m_other; } }
 	}
 
 	// What OnCollisionEnter/Stay/Exit receives: the other collider and its body, seen from the receiver.
@@ -47,7 +44,6 @@ namespace UnityEngine
 
 		public Collider collider { get { return m_collider; } }
 		public Rigidbody rigidbody { get { return m_collider != null ? m_collider.attachedRigidbody : null; } }
-		public Transform transform { get { Rigidbody b = rigidbody; return b != null ? b.transform : (m_collider != null ? m_collider.transform : null); } }
 		public GameObject gameObject { get { Rigidbody b = rigidbody; return b != null ? b.gameObject : (m_collider != null ? m_collider.gameObject : null); } }
 		public ContactPoint[] contacts { get { return m_contacts; } }
 		public Vector3 relativeVelocity { get { return m_relativeVelocity; } }
@@ -73,7 +69,6 @@ namespace UnityEngine
 	{
 		public float spring;
 		public float damper;
-		public float targetPosition;
 	}
 
 	public class PhysicMaterial : Object

@@ -115,8 +115,6 @@ namespace UnityEngine
 	{
 		public int cullingMask = -1;
 		public float farClipPlane = 1000f;
-		public float fieldOfView = 60f;
-		public float depth;
 
 		/// The first enabled Camera on an active object tagged "MainCamera".
 		public static Camera main
@@ -136,8 +134,6 @@ namespace UnityEngine
 
 	public sealed class Light : Behaviour
 	{
-		public float intensity = 1f;
-		public Color color = Color.white;
 	}
 
 	public sealed class ParticleSystem : Component
@@ -146,8 +142,6 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		bool playing;
 
-		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
 		void Awake() { if (playOnAwake) playing = true; }
 	}

@@ -17,7 +17,6 @@ namespace UnityEngine
 		internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 
 		public string text { get { return new StreamReader(new MemoryStream(m_bytes), Encoding.UTF8).ReadToEnd(); } }
-		public byte[] bytes { get { return (byte[])m_bytes.Clone(); } }
 	}
 
 	public static class Resources
@@ -25,8 +24,6 @@ namespace UnityEngine
 		static readonly string[] textExtensions = { ".txt", ".csv", ".bytes", ".json", ".xml" };
 		static readonly string[] imageExtensions = { ".png", ".jpg", ".jpeg" };
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		/// A text file gives a TextAsset, an image a blank Texture2D named after the file; null when missing or of another type.
 		public static Object Load(string path, Type systemTypeInstance)
@@ -50,7 +47,6 @@ namespace UnityEngine
 		/// Host-only: the downloaded bytes.
 		public byte[] bytes { get; private set; }
 		internal AssetBundle(byte[] bytes) { this.bytes = bytes; }
-		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
 	}
 
 	/// The engine's coroutines wait on a yielded WWW until isDone.
@@ -87,7 +83,6 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 		public string error { get { return done ? m_error : null; } }
 		public byte[] bytes { get { return done && m_bytes != null ? m_bytes : new byte[0]; } }
 		public string text { get { return new TextAsset(bytes).text; } }

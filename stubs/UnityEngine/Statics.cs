@@ -11,15 +11,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, object> store = new Dictionary<string, object>();
 
 		public static int GetInt(string key, int defaultValue = 0) { return store.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return store.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return store.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static void SetInt(string key, int value) { store[key] = value; }
-		public static void SetFloat(string key, float value) { store[key] = value; }
-		public static void SetString(string key, string value) { store[key] = value; }
 		public static bool HasKey(string key) { return store.ContainsKey(key); }
-		public static void DeleteKey(string key) { store.Remove(key); }
 		public static void DeleteAll() { store.Clear(); }
-		public static void Save() { }
 
 		/// Host-only: the stored keys.
 		public static IEnumerable<string> Keys { get { return new List<string>(store.Keys); } }
@@ -39,18 +34,10 @@ namespace UnityEngine
 			if (Echo) Console.WriteLine(line);
 		}
 		public static void Log(object message) { Write("Log", message); }
-		public static void Log(object message, Object context) { Write("Log", message); }
 		public static void LogWarning(object message) { Write("Warning", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning", message); }
 		public static void LogError(object message) { Write("Error", message); }
-		public static void LogError(object message, Object context) { Write("Error", message); }
 
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-		public static void Break() { }
-		public static bool isDebugBuild { get { return true; } }
 	}
 
 	public enum RuntimePlatform
@@ -64,11 +51,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = "";
 		/// Settable by the host (read-only in Unity).
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-		public static bool isEditor { get { return false; } }
-		public static bool isLoadingLevel { get { return false; } }
-		public static int levelCount { get { return UnityHost.SceneNames.Count; } }
-		public static bool runInBackground;
-		public static int targetFrameRate = -1;
 
 		/// Host-only: the last URL the game opened.
 		public static string OpenedUrl;
@@ -90,7 +72,6 @@ namespace UnityEngine
 		public static int width { get; set; } = 1280;
 		/// Settable by the host (read-only in Unity).
 		public static int height { get; set; } = 720;
-		public static float dpi { get; set; } = 160f;
 		public static bool autorotateToPortrait = true;
 		public static bool autorotateToPortraitUpsideDown = true;
 	}
@@ -116,10 +97,6 @@ namespace UnityEngine
 			for (int i = 0; i < game.Length; i++) n[8 + i] = game[i];
 			return n;
 		}
-
-		public int value;
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
 
 		public static int NameToLayer(string layerName) { return layerName == null ? -1 : Array.IndexOf(LayerNames, layerName); }
 		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? LayerNames[layer] ?? "" : ""; }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static Action<int> SceneLoader;
 		/// Exceptions thrown by the game's scripts (Unity logs them and goes on).
 		public static List<string> Errors { get { return Engine.Errors; } }
-		public static int FrameCount { get { return Engine.frameCount; } }
 
 		/// Clears the scene, time, quality level and the in-memory stores of the engine.
 		public static void Reset()
@@ -21,7 +20,6 @@ namespace UnityEngine
 			Engine.Clear();
 			Engine.Errors.Clear();
 			Engine.frameCount = 0;
-			Engine.levelLoadTime = 0f;
 			Time.time = Time.fixedTime = Time.realtimeSinceStartup = Time.deltaTime = 0f;
 			Time.timeScale = 1f;
 			Physics.Reset();
@@ -35,10 +33,6 @@ namespace UnityEngine
 
 		/// Loads the scene at once (as Application.LoadLevel does at the end of a frame).
 		public static void LoadScene(int index) { Engine.LoadNow(index); }
-		public static void LoadScene(string name) { Engine.LoadNow(SceneNames.IndexOf(name)); }
-
-		/// Makes objects as one batch: Awake and OnEnable run when all of them exist, as in a loaded scene.
-		public static void Build(Action make) { Engine.Build(make); }
 
 		/// Turns a built object into a prefab: out of the scene, no scripts run, Instantiate makes live copies.
 		public static GameObject MakePrefab(GameObject go) { Engine.MakePrefab(go); return go; }
@@ -46,10 +40,6 @@ namespace UnityEngine
 		public static void RunFrames(int frames, float dt = 1f / 60f)
 		{
 			for (int i = 0; i < frames; i++) Engine.Frame(dt);
-		}
-		public static void RunSeconds(float seconds, float dt = 1f / 60f)
-		{
-			RunFrames(Mathf.Max(1, (int)Math.Round(seconds / dt)), dt);
 		}
 
 		/// Sends a message to every active script, as Unity does for OnApplicationPause and the like.
