@@ -103,10 +103,6 @@ namespace UnityEngine
 
 	public class YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction { internal bool done; }
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-	}
 
 	public static class Time
 	{

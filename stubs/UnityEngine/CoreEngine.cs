@@ -70,7 +70,7 @@ namespace UnityEngine
 		class Routine
 		{
 			public MonoBehaviour owner; public string method; public Coroutine handle = new Coroutine();
-			public Stack<IEnumerator> stack = new Stack<IEnumerator>(); public object wait; public float until;
+			public Stack<IEnumerator> stack = new Stack<IEnumerator>(); public object wait;
 		}
 		static List<Routine> routines = new List<Routine>();
 
@@ -325,7 +325,6 @@ namespace UnityEngine
 		{
 			switch (r.wait)
 			{
-				case WaitForSeconds _: return Time.time < r.until;
 				case WWW w: return !w.isDone;
 				case Coroutine c: return !c.done;
 				default: return false;
@@ -343,7 +342,6 @@ namespace UnityEngine
 				object y = r.stack.Peek().Current;
 				if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
 				r.wait = y;
-				if (y is WaitForSeconds s) r.until = Time.time + s.seconds;
 				return;
 			}
 			routines.Remove(r);

@@ -85,10 +85,11 @@ namespace UnityEngine
 		}
 	}
 
-	// Deterministic: the same sequence on every run (seed 0).
+	// Deterministic: the same sequence on every run and after every host reset (seed 0).
 	public static class Random
 	{
 		static System.Random rng = new System.Random(0);
+		internal static void Reset() { rng = new System.Random(0); }
 
 		// A float in [0, 1], both ends included.
 		public static float value { get { return rng.Next(0, 16777217) / 16777216f; } }

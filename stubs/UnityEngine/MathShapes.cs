@@ -1,4 +1,4 @@
-// Stand-in for Unity's Color, Color32, Rect, Bounds and Ray (UnityEngine): plain value types.
+// Stand-in for Unity's Color, Color32 and Rect (UnityEngine): plain value types.
 using System;
 using System.Globalization;
 

@@ -23,6 +23,7 @@ namespace UnityEngine
 			Time.time = Time.fixedTime = Time.realtimeSinceStartup = Time.deltaTime = 0f;
 			Time.timeScale = 1f;
 			Physics.Reset();
+			Random.Reset();
 			QualitySettings.SetQualityLevel(5);  // a launch starts at the project's default level
 			Input.Clear();
 			PlayerPrefs.DeleteAll();
