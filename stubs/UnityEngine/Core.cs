@@ -96,13 +96,13 @@ namespace UnityEngine
 	{
 		internal bool started;
 
-		public void Invoke(string method, float time) { Engine.AddInvoke(this, method, time, -1f); }
-		public Coroutine StartCoroutine(string method) { return Engine.StartCoroutine(this, method, null, false); }
+		public void Invoke(string method, float time) { Engine.AddInvoke(this, method, time); }
+		public Coroutine StartCoroutine(string method) { return Engine.StartCoroutine(this, method); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
-	public sealed class Coroutine : YieldInstruction { internal bool done; }
+	public sealed class Coroutine : YieldInstruction { }
 
 	public static class Time
 	{

@@ -39,8 +39,7 @@ namespace UnityEngine
 			if (m == null) return false;
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = ps.Length == 0 ? null : new[] { hasArg ? arg : (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
-			object result = Call(c, m, args);
-			if (result is IEnumerator routine && c is MonoBehaviour mb) Engine.StartCoroutine(mb, routine, method);
+			Call(c, m, args);
 			return true;
 		}
 
@@ -64,14 +63,10 @@ namespace UnityEngine
 		static string pendingLevelName;
 		static bool levelRequested;
 
-		class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
+		class Invocation { public MonoBehaviour owner; public string method; public float at; }
 		static List<Invocation> invokes = new List<Invocation>();
 
-		class Routine
-		{
-			public MonoBehaviour owner; public string method; public Coroutine handle = new Coroutine();
-			public Stack<IEnumerator> stack = new Stack<IEnumerator>(); public object wait;
-		}
+		class Routine { public MonoBehaviour owner; public IEnumerator routine; public object wait; }
 		static List<Routine> routines = new List<Routine>();
 
 		public static void ReportException(Exception e)
@@ -123,7 +118,7 @@ namespace UnityEngine
 				else
 				{
 					if (c.awoken && (!(c is Behaviour b) || b.m_enabled)) Messages.Send(c, "OnDisable", null, false);
-					if (c is MonoBehaviour mb) StopCoroutines(mb, null);
+					if (c is MonoBehaviour mb) StopCoroutines(mb);
 				}
 			}
 		}
@@ -133,7 +128,7 @@ namespace UnityEngine
 			if (!b.gameObject.activeInHierarchy || b.destroyed) return;
 			if (!b.awoken) { if (building == 0) Wake(b); return; }
 			Messages.Send(b, b.m_enabled ? "OnEnable" : "OnDisable", null, false);
-			if (!b.m_enabled && b is MonoBehaviour mb) StopCoroutines(mb, null);
+			if (!b.m_enabled && b is MonoBehaviour mb) StopCoroutines(mb);
 		}
 
 		public static List<GameObject> Subtree(GameObject root)
@@ -276,13 +271,13 @@ namespace UnityEngine
 			if (c.destroyed || !c.awoken) return;
 			if (disable) { if (!(c is Behaviour b) || b.m_enabled) Messages.Send(c, "OnDisable", null, false); return; }
 			Messages.Send(c, "OnDestroy", null, false);
-			if (c is MonoBehaviour mb) { StopCoroutines(mb, null); invokes.RemoveAll(i => i.owner == mb); }
+			if (c is MonoBehaviour mb) { StopCoroutines(mb); invokes.RemoveAll(i => i.owner == mb); }
 		}
 
 		// ---- Invoke ----
-		public static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		public static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+			invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time });
 		}
 
 		static void RunInvokes()
@@ -290,62 +285,33 @@ namespace UnityEngine
 			foreach (Invocation i in invokes.ToArray())
 			{
 				if (i.at > Time.time || !invokes.Contains(i)) continue;
-				if (i.repeat > 0f) i.at += i.repeat; else invokes.Remove(i);
-				if (i.owner == null) { invokes.Remove(i); continue; }
-				Messages.Send(i.owner, i.method, null, false);
+				invokes.Remove(i);
+				if (i.owner != null) Messages.Send(i.owner, i.method, null, false);
 			}
 		}
 
-		// ---- coroutines ----
-		public static Coroutine StartCoroutine(MonoBehaviour owner, string method, object arg, bool hasArg)
+		// ---- coroutines: each runs to its first yield at once, then a step a frame, waiting while a WWW loads ----
+		public static Coroutine StartCoroutine(MonoBehaviour owner, string method)
 		{
-			MethodInfo m = Messages.Find(owner.GetType(), method, hasArg);
+			MethodInfo m = Messages.Find(owner.GetType(), method, false);
 			if (m == null) { Debug.LogError("Coroutine '" + method + "' couldn't be started!"); return null; }
-			ParameterInfo[] ps = m.GetParameters();
-			object result = Messages.Call(owner, m, ps.Length == 0 ? null : new[] { arg });
-			return result is IEnumerator e ? StartCoroutine(owner, e, method) : new Coroutine { done = true };
-		}
-
-		public static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
-		{
-			var r = new Routine { owner = owner, method = method };
-			r.stack.Push(routine);
-			routines.Add(r);
-			Step(r);
-			return r.handle;
-		}
-
-		public static void StopCoroutines(MonoBehaviour owner, string method)
-		{
-			foreach (Routine r in routines.ToArray())
-				if (r.owner == owner && (method == null || r.method == method)) { routines.Remove(r); r.handle.done = true; }
-		}
-
-		static bool Waiting(Routine r)
-		{
-			switch (r.wait)
+			if (Messages.Call(owner, m, m.GetParameters().Length == 0 ? null : new object[1]) is IEnumerator e)
 			{
-				case WWW w: return !w.isDone;
-				case Coroutine c: return !c.done;
-				default: return false;
+				var r = new Routine { owner = owner, routine = e };
+				routines.Add(r);
+				Step(r);
 			}
+			return new Coroutine();
 		}
+
+		public static void StopCoroutines(MonoBehaviour owner) { routines.RemoveAll(r => r.owner == owner); }
 
 		static void Step(Routine r)
 		{
-			while (r.stack.Count > 0)
-			{
-				bool more;
-				try { more = r.stack.Peek().MoveNext(); }
-				catch (Exception e) { ReportException(e); more = false; r.stack.Clear(); break; }
-				if (!more) { r.stack.Pop(); continue; }
-				object y = r.stack.Peek().Current;
-				if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
-				r.wait = y;
-				return;
-			}
-			routines.Remove(r);
-			r.handle.done = true;
+			bool more;
+			try { more = r.routine.MoveNext(); }
+			catch (Exception e) { ReportException(e); more = false; }
+			if (more) r.wait = r.routine.Current; else routines.Remove(r);
 		}
 
 		static void RunCoroutines()
@@ -354,7 +320,7 @@ namespace UnityEngine
 			{
 				if (!routines.Contains(r)) continue;
 				if (r.owner == null) { routines.Remove(r); continue; }
-				if (!Waiting(r)) Step(r);
+				if (!(r.wait is WWW w && !w.isDone)) Step(r);
 			}
 		}
 
