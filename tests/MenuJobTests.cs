@@ -121,10 +121,12 @@ public class MenuJobTests
 	[Fact]
 	public void M5_LoadingScreenLoadsTheTrackWithAFullScreenAdForFreePlayers()
 	{
-		var s = Menu("frames 10", "click Play Button", "click Start Button", "click Race Button");
+		var s = Menu("click Play Button", "frames 3", "click Start Button", "click Race Button", "frames 2");
 		string shown = s.Do("show");
 		Assert.Contains("scene: Level 1 (1)", shown);
 		Assert.Contains("banner: hidden, full-screen ads shown: 1", shown);
+		// every behaviour the race's start makes is started before the frame's updates
+		Assert.Empty(UnityHost.Errors);
 	}
 
 	/// Track 5 is "Level 3" and needs download: from a local levels host, or a failure message when nothing answers.

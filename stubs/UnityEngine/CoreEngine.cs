@@ -359,7 +359,9 @@ namespace UnityEngine
 			Time.realtimeSinceStartup += dt;
 			Time.deltaTime = dt * Time.timeScale;
 			float target = Time.time + Time.deltaTime;
-			foreach (MonoBehaviour mb in Behaviours()) if (mb.isActiveAndEnabled) EnsureStarted(mb);
+			// As in Unity, behaviours made by another's Start are started too before the frame's updates.
+			for (List<MonoBehaviour> fresh; (fresh = Behaviours().FindAll(mb => !mb.started)).Count > 0;)
+				foreach (MonoBehaviour mb in fresh) if (mb.isActiveAndEnabled) EnsureStarted(mb);
 			while (Time.fixedTime + Time.fixedDeltaTime <= target + 1e-5f)
 			{
 				Time.fixedTime += Time.fixedDeltaTime;
