@@ -74,6 +74,11 @@ public class RaceTests
 		s.Do("frames 3");
 		Assert.Contains("scene: Level 1", s.Do("show"));
 		Assert.Equal(last, Waypoint(0));
+		// the turned waypoints count the laps the other way round
+		s.Do("seconds 3.1");
+		Gas(s);
+		s.Do("seconds 18");
+		Assert.Contains("LAP 2/3", s.Do("show"));
 	}
 
 	[Fact]
@@ -113,7 +118,15 @@ public class RaceTests
 		Gas(s);
 		s.Do("release SliderButton");               // the slider stays up: gas held
 		string hud = "";
-		for (int i = 0; i < 80 && !hud.Contains("GAME WON"); i++) { s.Do("seconds 1"); hud = s.Do("show"); if (hud.Contains("LAP 2/3")) Assert.Contains("RANK 1/3", hud); }
+		int lapTwo = 0;
+		for (int i = 1; i < 80 && !hud.Contains("GAME WON"); i++)
+		{
+			s.Do("seconds 1");
+			hud = s.Do("show");
+			if (hud.Contains("LAP 2/3") && lapTwo == 0) lapTwo = i;
+			if (!hud.Contains("LAP 1/3")) Assert.Contains("RANK 1/3", hud);
+		}
+		Assert.InRange(lapTwo, 1, 18);              // lap 1 counts in one round of the circuit
 		Assert.Contains("GAME WON", hud);
 		int score = Ranking().GetPlayerScore() + 2000;
 		Assert.Contains("SCORE: " + score, hud);

@@ -75,8 +75,8 @@ namespace Host
 					wp.layer = LayerMask.NameToLayer("TransparentFX");
 					wp.transform.position = starts[side] + ways[side] * (TrackSide * (2 * i + 1) / (2 * WaypointsPerSide)) + Vector3.up;
 					wp.transform.rotation = Quaternion.LookRotation(ways[side]);
-					// the engine's boxes don't turn with the object: the size is in world axes
-					((BoxCollider)wp.collider).size = side % 2 == 0 ? new Vector3(4 * RoadMargin, 4f, 2f) : new Vector3(2f, 4f, 4 * RoadMargin);
+					// deep along the road, so that a bounce off a wall can't step over it
+					((BoxCollider)wp.collider).size = new Vector3(4 * RoadMargin, 4f, 10f);
 					wp.collider.isTrigger = true;
 					if (i == 0) wp.AddComponent<ACCheckpoint>();
 				}
@@ -325,6 +325,8 @@ namespace Host
 		static GameOverlayObject Hud()
 		{
 			GameObject root = Make("UI Root");
+			// behind the south wall: its buttons' colliders stay out of the riders' way
+			root.transform.position = new Vector3(0f, 0f, -100f);
 			root.transform.localScale = new Vector3(0.002f, 0.002f, 0.002f);
 			GameObject overlayObject = Make("GameOverlay", root);
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity 4's Rigidbody and colliders (UnityEngine): Rigidbody, Collider, BoxCollider, SphereCollider,
 // WheelCollider. Plain state; Physics.Simulate (Physics.cs) moves the bodies and fills the wheels' ground hits.
-// Colliders are axis-aligned boxes in world space (rotation is ignored, as the stand-in's design says).
+// Colliders are axis-aligned boxes in world space that hold the collider's box as its object turns it.
 using System;
 
 namespace UnityEngine
@@ -78,8 +78,9 @@ namespace UnityEngine
 		internal Vector3 WorldCenter() { return transform.TransformPoint(LocalCenter); }
 		internal virtual Vector3 WorldSize()
 		{
-			Vector3 s = transform.lossyScale;
-			return Vector3.Scale(LocalSize, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
+			Vector3 s = Vector3.Scale(LocalSize, transform.lossyScale);
+			Vector3 x = transform.TransformDirection(new Vector3(s.x, 0f, 0f)), y = transform.TransformDirection(new Vector3(0f, s.y, 0f)), z = transform.TransformDirection(new Vector3(0f, 0f, s.z));
+			return new Vector3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y), Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z));
 		}
 	}
 
