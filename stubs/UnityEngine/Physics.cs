@@ -1,7 +1,7 @@
 // Stand-in for Unity 4's Physics (UnityEngine): Raycast, IgnoreLayerCollision and the plain physics step.
-// No gravity and no collision response. Each step moves non-kinematic bodies by their velocity and angular
-// velocity (velocity damped by drag), holds grounded wheels' bodies up, then compares overlapping collider
-// boxes with the last step's and sends OnTriggerEnter/Stay/Exit and OnCollisionEnter/Stay/Exit.
+// No collision response; gravity pulls only bodies on wheels. Each step moves non-kinematic bodies by their velocity
+// and angular velocity (velocity damped by drag), holds grounded wheels' bodies up, level on the ground, then
+// compares overlapping collider boxes with the last step's and sends OnTriggerEnter/Stay/Exit and OnCollisionEnter/Stay/Exit.
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +11,8 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+
+		const float Gravity = -9.81f;
 
 		static readonly bool[,] ignoredLayers = new bool[32, 32];
 
@@ -71,6 +73,8 @@ namespace UnityEngine
 			foreach (Rigidbody rb in bodies)
 			{
 				if (rb == null || rb.isKinematic) continue;
+				// A body on wheels falls until they meet the ground; the stand-in has nothing else to rest a body on.
+				if (wheels.Exists(w => w.attachedRigidbody == rb)) rb.velocity += new Vector3(0f, Gravity * dt, 0f);
 				rb.velocity = rb.velocity * Mathf.Max(0f, 1f - rb.drag * dt);
 				rb.transform.position += rb.velocity * dt;
 				Vector3 w = rb.angularVelocity;
@@ -111,6 +115,8 @@ namespace UnityEngine
 				body.transform.position += new Vector3(0f, reach - best, 0f);
 				Vector3 v = body.velocity;
 				if (v.y < 0f) body.velocity = new Vector3(v.x, 0f, v.z);
+				// It rests level on its wheels: its up turns to the ground's normal, its heading kept.
+				body.transform.rotation = Quaternion.FromToRotation(body.transform.up, w.m_hit.normal) * body.transform.rotation;
 			}
 		}
 
