@@ -143,6 +143,8 @@ public class RacePiecesTests
 		Assert.False(follow.isTargetRagdolling);
 		Assert.True(follow.target.IsChildOf(Rider().transform));
 		Assert.True(Vector2.Distance(new Vector2(0f, 15f), new Vector2(Rider().transform.position.x, Rider().transform.position.z)) < 0.01f);
+		s.Do("seconds 2");
+		Assert.True(Rider().rigidbody.velocity.magnitude > 10f, "the respawned rider lands on its wheels and drives on");
 		s.Do("axis Vertical 0");
 		s.Do("key k");
 		s.Do("seconds 4.1");
@@ -156,7 +158,7 @@ public class RacePiecesTests
 	{
 		var s = Race();
 		s.Do("seconds 1");
-		Assert.Contains("RANK 2/3", s.Do("show"));
+		Assert.Contains("RANK 3/3", s.Do("show"));
 		Vector3 car = GameObject.Find("Traffic Car").transform.position;
 		s.Do("axis Vertical 1");
 		s.Do("seconds 4");
@@ -167,6 +169,12 @@ public class RacePiecesTests
 		Assert.NotEqual(car, GameObject.Find("Traffic Car").transform.position);
 		Assert.Null(GameObject.Find("Pedestrian"));
 		Assert.NotNull(GameObject.Find("Pedestrian Ragdoll(Clone)"));
+		// the rivals race on after lap 1: a crash in lap 2 drops the rider behind them
+		s.Do("seconds 10");
+		Assert.Contains("RANK 1/3\\nLAP 2/3", s.Do("show"));
+		s.Do("key k");
+		s.Do("seconds 2");
+		Assert.Contains("RANK 3/3", s.Do("show"));
 	}
 
 	[Theory]

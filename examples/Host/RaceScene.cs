@@ -301,6 +301,8 @@ namespace Host
 				c.FrontLeftWheel = wheels[0]; c.FrontRightWheel = wheels[1]; c.RearLeftWheel = wheels[2]; c.RearRightWheel = wheels[3];
 				c.waypointContainer = waypoints;
 				c.isCar = true;
+				// all three laps, at a pace that a rider holding the gas beats and one who crashes falls behind
+				c.doLaps = true; c.waypointMaxSpeedAhead = 30f; c.waypointMaxSpeedBehind = 40f;
 				c.ragdollRider = RiderRagdollPrefab();
 				c.ragdollBike = BikeRagdollPrefab();
 			});
