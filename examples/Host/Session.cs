@@ -110,7 +110,7 @@ help | quit
 					default: return "unknown command: " + w[0] + " (try help)\n";
 				}
 			}
-			catch (HostError e) { return e.Message + "\n"; }
+			catch (Exception e) { return e.Message + "\n"; }
 		}
 
 		class HostError : Exception { public HostError(string m) : base(m) { } }
