@@ -118,10 +118,10 @@ public class OtherVersionMenuTests
 	public void QualityMenuButtonsSetQualityLevelsThreeTwoAndOne()
 	{
 		var session = Open("Quality Menu");
-		foreach (var (button, level) in new[] { ("High", 3), ("Medium", 2), ("Low", 1) })
+		foreach (var (button, level) in new[] { ("High", "Good (3)"), ("Medium", "Simple (2)"), ("Low", "Fast (1)") })
 		{
 			session.Do("click " + button);
-			Assert.Equal(level, QualitySettings.GetQualityLevel());
+			Assert.Contains("quality: " + level, session.Do("show"));
 		}
 	}
 }

@@ -25,7 +25,7 @@ tilt X Y Z            set the accelerometer
 frames N | seconds S  run N frames or S seconds (60 frames a second)
 load NAME|INDEX       load a scene
 background on|off     the app goes to the background or comes back
-show                  the loaded scene, active screens, labels, texts, alert, ads, URL, quit request
+show                  the loaded scene, quality level, active screens, labels, texts, alert, ads, URL, quit request
 prefs                 the stored PlayerPrefs
 alert BUTTON | alert cancel   press the alert's button or cancel it
 type NAME = TEXT      type TEXT into the input field NAME (UIInput)
@@ -174,6 +174,7 @@ help | quit
 		{
 			var sb = new StringBuilder();
 			sb.AppendLine("scene: " + Application.loadedLevelName + " (" + Application.loadedLevel + ")");
+			sb.AppendLine("quality: " + QualitySettings.names[QualitySettings.GetQualityLevel()] + " (" + QualitySettings.GetQualityLevel() + ")");
 			List<GameObject> screens = Scenes.Screens.Where(s => s != null && s.activeInHierarchy).ToList();
 			if (screens.Count > 0) sb.AppendLine("screens: " + string.Join(", ", screens.Select(s => s.name)));
 			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
