@@ -26,6 +26,7 @@ frames N | seconds S  run N frames or S seconds (60 frames a second)
 load NAME|INDEX       load a scene
 background on|off     the app goes to the background or comes back
 show                  the loaded scene, quality level, active screens, labels, texts, alert, ads, URL, quit request
+show NAME             one object: active or not, position, layer, its renderer's colour, texture and shader, animation and sound playing
 prefs                 the stored PlayerPrefs
 alert BUTTON | alert cancel   press the alert's button or cancel it
 type NAME = TEXT      type TEXT into the input field NAME (UIInput)
@@ -100,7 +101,7 @@ help | quit
 						if (int.TryParse(rest, out int index)) Application.LoadLevel(index); else Application.LoadLevel(rest);
 						return Frames(1);
 					case "background": UnityHost.SendToAll("OnApplicationPause", w[1] == "on"); return Frames(1);
-					case "show": return Show();
+					case "show": return rest == "" ? Show() : ShowObject(rest);
 					case "prefs": return string.Join("", PlayerPrefs.Keys.OrderBy(k => k).Select(k => k + " = " + PrefValue(k) + "\n"));
 					case "alert":
 						if (rest == "cancel") EtceteraAndroid.CancelAlert(); else EtceteraAndroid.PressAlertButton(rest);
@@ -169,6 +170,19 @@ help | quit
 		static string Escape(string s) { return (s ?? "").Replace("\n", "\\n"); }
 
 		static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+
+		/// What a player sees and hears of one object (by name or path, active or not; an active one first).
+		static string ShowObject(string name)
+		{
+			GameObject go = UnityHost.Objects.Where(o => ("/" + Path(o.transform)).EndsWith("/" + name)).OrderBy(o => !o.activeInHierarchy).FirstOrDefault();
+			if (go == null) throw new HostError("no object named '" + name + "'");
+			var sb = new StringBuilder(Path(go.transform) + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", position " + go.transform.position + ", layer " + LayerMask.LayerToName(go.layer) + "\n");
+			Material m = go.renderer != null ? go.renderer.sharedMaterial : null;
+			if (m != null) sb.AppendLine("renderer: colour " + m.color + ", texture " + (m.mainTexture != null ? m.mainTexture.name : "none") + ", shader " + (m.shader != null ? m.shader.name : "none"));
+			if (go.animation != null) foreach (AnimationState a in go.animation) if (a.enabled) sb.AppendLine("animation: " + a.name);
+			foreach (AudioSource a in go.GetComponents<AudioSource>()) if (a.isPlaying) sb.AppendLine("sound: " + a.clip.name);
+			return sb.ToString();
+		}
 
 		public static string Show()
 		{
