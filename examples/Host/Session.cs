@@ -29,7 +29,7 @@ show                  the loaded scene, quality level, active screens, labels, t
 show NAME             one object: active or not, position, layer, its renderer's colour, texture and shader, animation and sound playing
 prefs                 the stored PlayerPrefs
 alert BUTTON | alert cancel   press the alert's button or cancel it
-type NAME = TEXT      type TEXT into the input field NAME (UIInput)
+type NAME = TEXT      type TEXT into the input field NAME (UIInput), or pick the listed item TEXT in the popup list NAME
 remote create ROOM | remote join ROOM | remote leave   the other player (second Photon client) in the lobby
 remote rpc METHOD [ARG]   the other player's RPC, delivered to its rider's view (""OpponentPlayer"")
 help | quit
@@ -106,7 +106,15 @@ help | quit
 					case "alert":
 						if (rest == "cancel") EtceteraAndroid.CancelAlert(); else EtceteraAndroid.PressAlertButton(rest);
 						return Frames(1);
-					case "type": Find(Before(rest)).GetComponent<UIInput>().value = After(rest); return Frames(1);
+					case "type":
+					{
+						GameObject go = Find(Before(rest));
+						UIPopupList list = go.GetComponent<UIPopupList>();
+						if (list == null) go.GetComponent<UIInput>().value = After(rest);
+						else if (list.items.Contains(After(rest))) list.value = After(rest);
+						else throw new HostError("'" + Before(rest) + "' does not list '" + After(rest) + "'");
+						return Frames(1);
+					}
 					case "remote": return Remote(w[1], rest.Substring(w[1].Length).Trim());
 					default: return "unknown command: " + w[0] + " (try help)\n";
 				}
