@@ -31,7 +31,7 @@ prefs                 the stored PlayerPrefs
 alert BUTTON | alert cancel   press the alert's button or cancel it
 type NAME = TEXT      type TEXT into the input field NAME (UIInput), or pick the listed item TEXT in the popup list NAME
 remote create ROOM | remote join ROOM | remote leave   the other player (second Photon client) in the lobby
-remote rpc METHOD [ARG]   the other player's RPC, delivered to its rider's view (""OpponentPlayer"")
+remote rpc METHOD [ARG]   the other player's RPC, delivered to its rider's view (""OpponentPlayer"") while both are in one room
 help | quit
 ";
 
@@ -146,8 +146,7 @@ help | quit
 			{
 				string[] m = arg.Split(new[] { ' ' }, 2);
 				PhotonView view = Find("OpponentPlayer").GetComponent<PhotonView>();
-				PhotonRemote.SendRPC(view, m[0], m.Length > 1 ? new object[] { m[1] } : new object[0]);
-				done = true;
+				done = PhotonRemote.SendRPC(view, m[0], m.Length > 1 ? new object[] { m[1] } : new object[0]);
 			}
 			else throw new HostError("remote create|join|leave|rpc");
 			Frames(1);

@@ -34,9 +34,12 @@ public static class PhotonRemote {
 		PhotonServer.Leave(r, player);
 	}
 
-	/// <summary>Delivers the other player's RPC: runs the [RPC] method on the view's GameObject's components.</summary>
-	public static void SendRPC(PhotonView view, string method, params object[] args) {
+	/// <summary>Delivers the other player's RPC while both players are in the same room: runs the [RPC] method on the
+	/// view's GameObject's components. False when it does not reach this player.</summary>
+	public static bool SendRPC(PhotonView view, string method, params object[] args) {
+		if (room == null || room != PhotonNetwork.room) return false;
 		view.ExecuteRPC(method, args ?? new object[0]);
+		return true;
 	}
 
 	internal static void ResetClient() {
