@@ -195,8 +195,8 @@ public class MenuJobTests
 		Assert.Contains("Skin Lock Label: UNLOCK AT 1500 POINTS", shown);
 		Assert.Contains("Skin Part Label: CHANGE BIKE", shown);
 		Assert.Equal(1, PlayerPrefs.GetInt("BikeSkin"));
-		Assert.Equal("Hidden", LayerMask.LayerToName(Obj("Bike 2").layer));
-		Assert.True(Obj("Bike Rig").animation.IsPlaying("MUZ_mountBike"));
+		Assert.Contains("layer Hidden", s.Do("show Bike 2"));
+		Assert.Contains("animation: MUZ_mountBike", s.Do("show Bike Rig"));
 		Assert.Equal("MUZ Description", Obj("Bike Description").GetComponent<UITexture>().mainTexture.name);
 		Assert.NotNull(Obj("Bike Padlock"));
 		s.Do("click Rider Next Button");
@@ -207,7 +207,7 @@ public class MenuJobTests
 		shown = s.Do("show");
 		Assert.Contains("Skin Lock Label: MUST BUY FULL VERSION TO UNLOCK THIS ITEM", shown);
 		Assert.Contains("Skin Part Label: BRAIN BUCKET", shown);
-		Assert.Equal("Default", LayerMask.LayerToName(Obj("Bike 2").layer));
+		Assert.Contains("layer Default", s.Do("show Bike 2"));
 		s.Do("click Helmet Button");
 		Assert.Equal(1, PlayerPrefs.GetInt("HelmetColor"));
 		Assert.NotNull(Obj("Helmet"));

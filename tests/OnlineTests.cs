@@ -142,13 +142,12 @@ public class OnlineTests
 	{
 		var s = Race();
 		s.Do("remote rpc SetEnemySkin 0 0 0 0 3 0 0");
-		Assert.True(GameObject.Find("OpponentPlayer/Model/Bike 3").activeSelf);
-		Assert.Null(GameObject.Find("MyPlayer/Model/Bike 3"));
+		Assert.Contains("Bike 3: active", s.Do("show OpponentPlayer/Model/Bike 3"));
+		Assert.Contains("Bike 3: inactive", s.Do("show MyPlayer/Model/Bike 3"));
 		s.Do("remote rpc ClickedHitButton LeftClicked");
-		Animation rider = GameObject.Find("MyPlayer/Rider").animation;
 		bool hit = false;
 		for (int i = 0; i < 60 && !hit; i++, s.Do("frames 1"))
-			hit = rider.Cast<AnimationState>().Any(a => a.name.Contains("_hit") && rider.IsPlaying(a.name));
+			hit = s.Do("show MyPlayer/Rider").Contains("_hit");
 		Assert.True(hit);
 	}
 

@@ -59,9 +59,9 @@ public class OtherVersionPiecesTests
 		var session = Open();
 		Assert.False(staticscript.goStatic);
 		session.Do("button Fire1 down");
-		Assert.Equal(Color.white, Get<Renderer>("Brake Light").material.color);
+		Assert.Contains("colour RGBA(1.000, 1.000, 1.000, 1.000)", session.Do("show Brake Light"));
 		session.Do("button Fire1 up");
-		Assert.Equal(Color.gray, Get<Renderer>("Brake Light").material.color);
+		Assert.Contains("colour RGBA(0.500, 0.500, 0.500, 1.000)", session.Do("show Brake Light"));
 		session.Do("click New Game");
 		Assert.Contains("scene: Level 1 (1)", session.Do("show"));
 	}
@@ -101,11 +101,13 @@ public class OtherVersionPiecesTests
 		var session = Open();
 		session.Do("hover Menu Item");
 		session.Do("seconds 1.1");
-		Assert.Equal(Color.red, Get<Renderer>("Menu Item").material.color);
-		Assert.Equal(-13f, GameObject.Find("Menu Item").transform.position.z, 3);
+		string item = session.Do("show Menu Item");
+		Assert.Contains("position (0.0, 0.0, -13.0)", item);
+		Assert.Contains("colour RGBA(1.000, 0.000, 0.000, 1.000)", item);
 		session.Do("leave Menu Item");
 		session.Do("seconds 1.1");
-		Assert.Equal(Color.white, Get<Renderer>("Menu Item").material.color);
-		Assert.Equal(3f, GameObject.Find("Menu Item").transform.position.z, 3);
+		item = session.Do("show Menu Item");
+		Assert.Contains("position (0.0, 0.0, 3.0)", item);
+		Assert.Contains("colour RGBA(1.000, 1.000, 1.000, 1.000)", item);
 	}
 }
