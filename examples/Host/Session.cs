@@ -25,12 +25,13 @@ tilt X Y Z            set the accelerometer
 frames N | seconds S  run N frames or S seconds (60 frames a second)
 load NAME|INDEX       load a scene
 background on|off     the app goes to the background or comes back
-show                  the loaded scene, active screens, labels, texts, alert, ads, URL, quit request
+show                  the loaded scene, quality level, active screens, labels, texts, alert, ads, URL, quit request
+show NAME             one object: active or not, position, layer, its renderer's colour, texture and shader, animation and sound playing
 prefs                 the stored PlayerPrefs
 alert BUTTON | alert cancel   press the alert's button or cancel it
-type NAME = TEXT      type TEXT into the input field NAME (UIInput)
+type NAME = TEXT      type TEXT into the input field NAME (UIInput), or pick the listed item TEXT in the popup list NAME
 remote create ROOM | remote join ROOM | remote leave   the other player (second Photon client) in the lobby
-remote rpc METHOD [ARG]   the other player's RPC, delivered to its rider's view (""OpponentPlayer"")
+remote rpc METHOD [ARG]   the other player's RPC, delivered to its rider's view (""OpponentPlayer"") while both are in one room
 help | quit
 ";
 
@@ -100,17 +101,25 @@ help | quit
 						if (int.TryParse(rest, out int index)) Application.LoadLevel(index); else Application.LoadLevel(rest);
 						return Frames(1);
 					case "background": UnityHost.SendToAll("OnApplicationPause", w[1] == "on"); return Frames(1);
-					case "show": return Show();
+					case "show": return rest == "" ? Show() : ShowObject(rest);
 					case "prefs": return string.Join("", PlayerPrefs.Keys.OrderBy(k => k).Select(k => k + " = " + PrefValue(k) + "\n"));
 					case "alert":
 						if (rest == "cancel") EtceteraAndroid.CancelAlert(); else EtceteraAndroid.PressAlertButton(rest);
 						return Frames(1);
-					case "type": Find(Before(rest)).GetComponent<UIInput>().value = After(rest); return Frames(1);
+					case "type":
+					{
+						GameObject go = Find(Before(rest));
+						UIPopupList list = go.GetComponent<UIPopupList>();
+						if (list == null) go.GetComponent<UIInput>().value = After(rest);
+						else if (list.items.Contains(After(rest))) list.value = After(rest);
+						else throw new HostError("'" + Before(rest) + "' does not list '" + After(rest) + "'");
+						return Frames(1);
+					}
 					case "remote": return Remote(w[1], rest.Substring(w[1].Length).Trim());
 					default: return "unknown command: " + w[0] + " (try help)\n";
 				}
 			}
-			catch (HostError e) { return e.Message + "\n"; }
+			catch (Exception e) { return e.Message + "\n"; }
 		}
 
 		class HostError : Exception { public HostError(string m) : base(m) { } }
@@ -137,8 +146,7 @@ help | quit
 			{
 				string[] m = arg.Split(new[] { ' ' }, 2);
 				PhotonView view = Find("OpponentPlayer").GetComponent<PhotonView>();
-				PhotonRemote.SendRPC(view, m[0], m.Length > 1 ? new object[] { m[1] } : new object[0]);
-				done = true;
+				done = PhotonRemote.SendRPC(view, m[0], m.Length > 1 ? new object[] { m[1] } : new object[0]);
 			}
 			else throw new HostError("remote create|join|leave|rpc");
 			Frames(1);
@@ -170,10 +178,24 @@ help | quit
 
 		static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
+		/// What a player sees and hears of one object (by name or path, active or not; an active one first).
+		static string ShowObject(string name)
+		{
+			GameObject go = UnityHost.Objects.Where(o => ("/" + Path(o.transform)).EndsWith("/" + name)).OrderBy(o => !o.activeInHierarchy).FirstOrDefault();
+			if (go == null) throw new HostError("no object named '" + name + "'");
+			var sb = new StringBuilder(Path(go.transform) + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", position " + go.transform.position + ", layer " + LayerMask.LayerToName(go.layer) + "\n");
+			Material m = go.renderer != null ? go.renderer.sharedMaterial : null;
+			if (m != null) sb.AppendLine("renderer: colour " + m.color + ", texture " + (m.mainTexture != null ? m.mainTexture.name : "none") + ", shader " + (m.shader != null ? m.shader.name : "none"));
+			if (go.animation != null) foreach (AnimationState a in go.animation) if (a.enabled) sb.AppendLine("animation: " + a.name);
+			foreach (AudioSource a in go.GetComponents<AudioSource>()) if (a.isPlaying) sb.AppendLine("sound: " + a.clip.name);
+			return sb.ToString();
+		}
+
 		public static string Show()
 		{
 			var sb = new StringBuilder();
 			sb.AppendLine("scene: " + Application.loadedLevelName + " (" + Application.loadedLevel + ")");
+			sb.AppendLine("quality: " + QualitySettings.names[QualitySettings.GetQualityLevel()] + " (" + QualitySettings.GetQualityLevel() + ")");
 			List<GameObject> screens = Scenes.Screens.Where(s => s != null && s.activeInHierarchy).ToList();
 			if (screens.Count > 0) sb.AppendLine("screens: " + string.Join(", ", screens.Select(s => s.name)));
 			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
