@@ -195,6 +195,7 @@ public class pauseMenu : MonoBehaviour {
 					m_GameOverlay.pauseButtons.rightButton.gameObject.AddComponent<LoadSelectedLevel>();
 				}
 			}
+			loadLevel = -1;
 		}
 	}
 
