@@ -13,7 +13,7 @@ public class LoadSelectedLevel : MonoBehaviour {
 	private bool requiresDownload;
 	
 	private UILabel label;
-	public string levelsHost = "https://www.levels-host.example/levels/";
+	public static string levelsHost = "https://www.levels-host.example/levels/";
 	
 	public void OnEnable () {
 		

@@ -127,11 +127,12 @@ public class MenuJobTests
 		Assert.Contains("banner: hidden, full-screen ads shown: 1", shown);
 	}
 
-	/// Track 5 is "Level 3" and needs download: from a local levels host, or a failure message when nothing answers.
+	/// Track 5 is "Level 3" and needs download; a free player reaches it with NEXT LEVEL after winning track 4. It is
+	/// fetched from LEVELS_HOST (a local server here), or the failure message stays when the bundle is missing.
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
-	public void M5_DownloadableTrackIsFetchedFromTheLevelsHost(bool serverAnswers)
+	public void M5_DownloadableTrackIsFetchedFromTheLevelsHost(bool bundleThere)
 	{
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -141,50 +142,51 @@ public class MenuJobTests
 		var asked = new List<string>();
 		try
 		{
-			if (serverAnswers)
+			server.Prefixes.Add("http://127.0.0.1:" + port + "/levels/");
+			server.Start();
+			new Thread(() =>
 			{
-				server.Prefixes.Add("http://127.0.0.1:" + port + "/levels/");
-				server.Start();
-				new Thread(() =>
+				try
 				{
-					try
+					while (server.IsListening)
 					{
-						while (server.IsListening)
-						{
-							HttpListenerContext c = server.GetContext();
-							lock (asked) asked.Add(c.Request.Url.LocalPath);
-							byte[] body = System.Text.Encoding.UTF8.GetBytes(c.Request.Url.LocalPath.EndsWith(".txt") ? "3" : "BUNDLE");
-							c.Response.OutputStream.Write(body, 0, body.Length);
-							c.Response.Close();
-						}
+						HttpListenerContext c = server.GetContext();
+						lock (asked) asked.Add(c.Request.Url.LocalPath);
+						if (!bundleThere && c.Request.Url.LocalPath.EndsWith(".unity3d")) c.Response.StatusCode = 404;
+						byte[] body = System.Text.Encoding.UTF8.GetBytes(c.Request.Url.LocalPath.EndsWith(".txt") ? "3" : "BUNDLE");
+						c.Response.OutputStream.Write(body, 0, body.Length);
+						c.Response.Close();
 					}
-					catch (Exception) { }
-				}) { IsBackground = true }.Start();
-			}
-			var s = Menu("frames 10");
-			GoogleIABManager.RaisePurchaseSucceeded(new GooglePurchase { productId = "rsf3fullversion", purchaseState = GooglePurchase.GooglePurchaseState.Purchased });
-			s.Do("click Play Button");
-			for (int i = 0; i < 4; i++) s.Do("click Next Track Button");
-			s.Do("click Start Button");
-			UnityHost.Objects.First(o => o.name == "Loader").GetComponent<LoadSelectedLevel>().levelsHost = "http://127.0.0.1:" + port + "/levels/";
-			s.Do("click Race Button");
-			Assert.Contains("Loading Label: DOWNLOADING...", s.Do("show"));
+				}
+				catch (Exception) { }
+			}) { IsBackground = true }.Start();
+			Environment.SetEnvironmentVariable("LEVELS_HOST", "http://127.0.0.1:" + port + "/levels/");
+			var s = RaceTests.Race(4);
+			RaceTests.Gas(s);
+			string shown = "";
+			for (int i = 0; i < 120 && !shown.Contains("GAME WON"); i++) { s.Do("seconds 1"); shown = s.Do("show"); }
+			Assert.Contains("GAME WON", shown);
+			s.Do("seconds 6");                      // the end screen's buttons come back
+			s.Do("click RightButton");              // NEXT LEVEL: track 5
 			var seen = new List<string>();
-			for (int i = 0; i < 500 && !seen.Any(x => x.StartsWith("scene: Level") || x.Contains("CAN'T")); i++) { Thread.Sleep(10); seen.Add(s.Do("frames 1") + s.Do("show")); }
-			if (serverAnswers)
+			for (int i = 0; i < 500 && !seen.Any(x => x.StartsWith("scene: Level 3") || x.Contains("CAN'T")); i++) { Thread.Sleep(10); seen.Add(s.Do("frames 1") + s.Do("show")); }
+			Assert.Contains("RightButton Label: DOWNLOADING...", seen.First());
+			if (bundleThere)
 			{
-				Assert.Contains(seen, x => x.Contains("Loading Label: LOADING..."));
+				Assert.Contains(seen, x => x.Contains("RightButton Label: LOADING..."));
 				Assert.StartsWith("scene: Level 3 (3)", seen.Last());
-				Assert.Equal(new[] { "/levels/Android/Level 3.txt", "/levels/Android/Level 3.unity3d" }, asked);
 			}
 			else
 			{
-				Assert.Contains("Loading Label: CAN'T DOWNLOAD. EXIT GAME AND RETRY.", seen.Last());
+				Assert.Contains("RightButton Label: CAN'T DOWNLOAD. EXIT GAME AND RETRY.", seen.Last());
 				s.Do("seconds 1");
-				Assert.Contains("scene: Main Menu (0)", s.Do("show"));
+				shown = s.Do("show");
+				Assert.Contains("RightButton Label: CAN'T DOWNLOAD. EXIT GAME AND RETRY.", shown);
+				Assert.StartsWith("scene: Level 4 (4)", shown);
 			}
+			Assert.Equal(new[] { "/levels/Android/Level 3.txt", "/levels/Android/Level 3.unity3d" }, asked);
 		}
-		finally { if (server.IsListening) server.Stop(); server.Close(); }
+		finally { Environment.SetEnvironmentVariable("LEVELS_HOST", null); if (server.IsListening) server.Stop(); server.Close(); }
 	}
 
 	[Fact]

@@ -7,7 +7,7 @@ using Xunit;
 public class RaceTests
 {
 	/// A race on the selected track, tutorial closed, countdown over.
-	static Session Race(int track = 1, int quality = 2)
+	internal static Session Race(int track = 1, int quality = 2)
 	{
 		var s = new Session();
 		PlayerPrefs.SetInt("selectedLevel", track);
@@ -25,7 +25,7 @@ public class RaceTests
 	static Vector3 Waypoint(int i) { return GameObject.Find("Waypoint " + i).transform.position; }
 
 	/// Holds the slider pushed up: gas.
-	static void Gas(Session s) { s.Do("press SliderButton"); s.Do("drag 0.8 -0.1"); }
+	internal static void Gas(Session s) { s.Do("press SliderButton"); s.Do("drag 0.8 -0.1"); }
 
 	/// Puts the rider just before waypoint i, riding along the track.
 	static void Before(int i)

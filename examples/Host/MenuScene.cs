@@ -130,8 +130,7 @@ namespace Host
 			// Loading
 			GameObject loader = Make("Loader", loading);
 			Label("Loading Label", loader);
-			// The levels host is the scene's setting: LEVELS_HOST points it elsewhere (e.g. http://127.0.0.1:8000/levels/).
-			Add<LoadSelectedLevel>(loader, l => l.levelsHost = System.Environment.GetEnvironmentVariable("LEVELS_HOST") ?? l.levelsHost);
+			Add<LoadSelectedLevel>(loader);
 
 			// Wi-Fi lobby: PhotonInit hides the room controls and shows "Status" while waiting or joining
 			GameObject status = Make("Status", wifi);

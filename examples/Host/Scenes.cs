@@ -25,6 +25,8 @@ namespace Host
 			names.AddRange(OtherVersionScenes);
 			UnityHost.SceneNames = names;
 			UnityHost.SceneLoader = Load;
+			// The levels host of every loading screen: LEVELS_HOST points it elsewhere (e.g. http://127.0.0.1:8000/levels/).
+			LoadSelectedLevel.levelsHost = Environment.GetEnvironmentVariable("LEVELS_HOST") ?? LoadSelectedLevel.levelsHost;
 		}
 
 		static void Load(int index)
