@@ -70,11 +70,13 @@ namespace UnityEngine
 				foreach (WheelCollider w in go.GetComponents<WheelCollider>()) if (w.enabled) wheels.Add(w);
 			}
 
+			// A body on wheels falls until they meet the ground; the stand-in has nothing else to rest a body on.
+			var wheeled = new HashSet<Rigidbody>();
+			foreach (WheelCollider w in wheels) if (w.attachedRigidbody != null) wheeled.Add(w.attachedRigidbody);
 			foreach (Rigidbody rb in bodies)
 			{
 				if (rb == null || rb.isKinematic) continue;
-				// A body on wheels falls until they meet the ground; the stand-in has nothing else to rest a body on.
-				if (wheels.Exists(w => w.attachedRigidbody == rb)) rb.velocity += new Vector3(0f, Gravity * dt, 0f);
+				if (wheeled.Contains(rb)) rb.velocity += new Vector3(0f, Gravity * dt, 0f);
 				rb.velocity = rb.velocity * Mathf.Max(0f, 1f - rb.drag * dt);
 				rb.transform.position += rb.velocity * dt;
 				Vector3 w = rb.angularVelocity;
