@@ -45,7 +45,7 @@ namespace Host
 			rival2.tag = "Enemy";
 			rival2.layer = LayerMask.NameToLayer("Computer");
 			rival2.transform.position = new Vector3(-8f, 0.6f, 13f);
-			Add<ACComputerControl>(rival2, c => { c.waypointContainer = waypoints; c.doLaps = true; c.waypointMaxSpeedAhead = 30f; c.waypointMaxSpeedBehind = 40f; c.ragdollRider = RiderRagdollPrefab(); c.ragdollBike = BikeRagdollPrefab(); });
+			Add<ACComputerControl>(rival2, c => { c.waypointContainer = waypoints; RivalPace(c); c.ragdollRider = RiderRagdollPrefab(); c.ragdollBike = BikeRagdollPrefab(); });
 			EnemyRider(rival2, false);
 			GameObject cop = Make("Cop", null, typeof(Rigidbody), typeof(BoxCollider));
 			cop.layer = LayerMask.NameToLayer("Computer");

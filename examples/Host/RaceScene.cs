@@ -301,11 +301,16 @@ namespace Host
 				c.FrontLeftWheel = wheels[0]; c.FrontRightWheel = wheels[1]; c.RearLeftWheel = wheels[2]; c.RearRightWheel = wheels[3];
 				c.waypointContainer = waypoints;
 				c.isCar = true;
-				// all three laps, at a pace that a rider holding the gas beats and one who crashes falls behind
-				c.doLaps = true; c.waypointMaxSpeedAhead = 30f; c.waypointMaxSpeedBehind = 40f;
+				RivalPace(c);
 				c.ragdollRider = RiderRagdollPrefab();
 				c.ragdollBike = BikeRagdollPrefab();
 			});
+		}
+
+		/// A rival races all three laps, at a pace that a rider holding the gas beats and one who crashes falls behind.
+		static void RivalPace(ACComputerControl c)
+		{
+			c.doLaps = true; c.waypointMaxSpeedAhead = 30f; c.waypointMaxSpeedBehind = 40f;
 		}
 
 		// ---- the HUD ----
