@@ -14,14 +14,10 @@ public class ACAmazonIAPEventListener : MonoBehaviour
 	{
 		if (Globals.isAmazonVersion)
 		{
-			AmazonIAPManager.itemDataRequestFailedEvent += itemDataRequestFailedEvent;
 			AmazonIAPManager.itemDataRequestFinishedEvent += itemDataRequestFinishedEvent;
-			AmazonIAPManager.purchaseFailedEvent += purchaseFailedEvent;
 			AmazonIAPManager.purchaseSuccessfulEvent += purchaseSuccessfulEvent;
-			AmazonIAPManager.purchaseUpdatesRequestFailedEvent += purchaseUpdatesRequestFailedEvent;
 			AmazonIAPManager.purchaseUpdatesRequestSuccessfulEvent += purchaseUpdatesRequestSuccessfulEvent;
 			AmazonIAPManager.onSdkAvailableEvent += onSdkAvailableEvent;
-			AmazonIAPManager.onGetUserIdResponseEvent += onGetUserIdResponseEvent;
 		}
 	}
 
@@ -29,21 +25,11 @@ public class ACAmazonIAPEventListener : MonoBehaviour
 	{
 		if (Globals.isAmazonVersion)
 		{
-			AmazonIAPManager.itemDataRequestFailedEvent -= itemDataRequestFailedEvent;
 			AmazonIAPManager.itemDataRequestFinishedEvent -= itemDataRequestFinishedEvent;
-			AmazonIAPManager.purchaseFailedEvent -= purchaseFailedEvent;
 			AmazonIAPManager.purchaseSuccessfulEvent -= purchaseSuccessfulEvent;
-			AmazonIAPManager.purchaseUpdatesRequestFailedEvent -= purchaseUpdatesRequestFailedEvent;
 			AmazonIAPManager.purchaseUpdatesRequestSuccessfulEvent -= purchaseUpdatesRequestSuccessfulEvent;
 			AmazonIAPManager.onSdkAvailableEvent -= onSdkAvailableEvent;
-			AmazonIAPManager.onGetUserIdResponseEvent -= onGetUserIdResponseEvent;
 		}
-	}
-
-	void itemDataRequestFailedEvent()
-	{
-		Debug.Log("itemDataRequestFailedEvent");
-		isBillingSupported = false;
 	}
 
 	void itemDataRequestFinishedEvent(List<string> unavailableSkus, List<AmazonItem> availableItems)
@@ -57,11 +43,6 @@ public class ACAmazonIAPEventListener : MonoBehaviour
 		AmazonIAP.initiatePurchaseUpdatesRequest();
 	}
 
-	void purchaseFailedEvent(string reason)
-	{
-		Debug.Log("purchaseFailedEvent: " + reason);
-	}
-
 	void purchaseSuccessfulEvent(AmazonReceipt receipt)
 	{
 		Debug.Log("purchaseSuccessfulEvent: " + receipt.sku);
@@ -70,11 +51,6 @@ public class ACAmazonIAPEventListener : MonoBehaviour
 		{
 			ACPrefsManager.SetFullVersion(true);
 		}
-	}
-
-	void purchaseUpdatesRequestFailedEvent()
-	{
-		Debug.Log("purchaseUpdatesRequestFailedEvent");
 	}
 
 	void purchaseUpdatesRequestSuccessfulEvent(List<string> revokedSkus, List<AmazonReceipt> receipts)
@@ -103,10 +79,5 @@ public class ACAmazonIAPEventListener : MonoBehaviour
 	{
 		Debug.Log("onSdkAvailableEvent. isTestMode: " + isTestMode);
 		isBillingSupported = true;
-	}
-
-	void onGetUserIdResponseEvent(string userId)
-	{
-		Debug.Log("onGetUserIdResponseEvent: " + userId);
 	}
 }

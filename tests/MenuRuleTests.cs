@@ -176,6 +176,9 @@ public class MenuRuleTests
 			Assert.DoesNotContain("QUIT", shown);
 			s.Do("click Unlock Button");
 			Assert.Equal(new[] { "rsf3fullversion" }, AmazonIAP.PurchaseRequests);
+			Assert.False(ACPrefsManager.GetFullVersion());
+			AmazonIAPManager.RaisePurchaseSuccessful(new AmazonReceipt { sku = "rsf3fullversion" });
+			Assert.True(ACPrefsManager.GetFullVersion());
 			s.Do("press Rate Button");
 			Assert.Contains("url: amzn://apps/android?p=game", s.Do("show"));
 		}

@@ -1,5 +1,5 @@
 // Stand-in for Prime31's AdMob Android plugin (AdMobAndroid, AdMobAndroidAd, AdMobAdPlacement). This is a stand-in,
-// not Prime31 or AdMob: no ad is loaded or drawn. It records (host-only) the banner shown or destroyed and the
+// not Prime31 or AdMob: no ad is loaded or drawn. It records (host-only) whether a banner is shown and the
 // interstitials displayed. A requested interstitial is ready at once; displaying it uses it up (as with AdMob, a new
 // request is needed for the next one); displaying when none is ready shows nothing.
 public enum AdMobAndroidAd { smartBanner }
@@ -12,15 +12,8 @@ public static class AdMobAndroid
 	public static string PublisherId;
 	/// Host-only: a banner is on screen.
 	public static bool BannerShown;
-	/// Host-only: type and placement of the last banner created.
-	public static AdMobAndroidAd BannerType;
-	public static AdMobAdPlacement BannerPlacement;
-	/// Host-only: how many times createBanner and destroyBanner were called.
-	public static int BannersCreated, BannersDestroyed;
 	/// Host-only: an interstitial was requested (and is loaded, not yet displayed).
 	public static bool InterstitialRequested;
-	/// Host-only: the unit id of the last interstitial request.
-	public static string InterstitialUnitId;
 	/// Host-only: how many interstitials were displayed.
 	public static int InterstitialsDisplayed;
 
@@ -29,20 +22,15 @@ public static class AdMobAndroid
 	public static void createBanner(AdMobAndroidAd type, AdMobAdPlacement placement)
 	{
 		BannerShown = true;
-		BannerType = type;
-		BannerPlacement = placement;
-		BannersCreated++;
 	}
 
 	public static void destroyBanner()
 	{
 		BannerShown = false;
-		BannersDestroyed++;
 	}
 
 	public static void requestInterstital(string interstitialUnitId)
 	{
-		InterstitialUnitId = interstitialUnitId;
 		InterstitialRequested = true;
 	}
 
@@ -57,7 +45,6 @@ public static class AdMobAndroid
 
 	internal static void ResetStandIn()
 	{
-		PublisherId = null; BannerShown = false; BannerType = default(AdMobAndroidAd); BannerPlacement = default(AdMobAdPlacement);
-		BannersCreated = BannersDestroyed = 0; InterstitialRequested = false; InterstitialUnitId = null; InterstitialsDisplayed = 0;
+		PublisherId = null; BannerShown = false; InterstitialRequested = false; InterstitialsDisplayed = 0;
 	}
 }

@@ -1,8 +1,8 @@
 // Stand-in for Prime31's Amazon In-App Purchasing plugin (AmazonIAP, AmazonIAPManager, AmazonItem, AmazonReceipt).
 // This is a stand-in, not Prime31 or the Amazon store: it answers unpaid, on the next frame. initiateItemDataRequest:
 // the SDK is available (first time only) and every asked sku comes back as an item; initiatePurchaseUpdatesRequest:
-// nothing owned, nothing revoked; initiatePurchaseRequest: the purchase fails. Only host/test code can raise a paid
-// answer, through the host-only Raise* methods of AmazonIAPManager.
+// nothing owned, nothing revoked; initiatePurchaseRequest: recorded, never answered paid. Only test code can raise a
+// paid answer, through the internal Raise* methods of AmazonIAPManager.
 using System;
 using System.Collections.Generic;
 using Prime31;
@@ -13,8 +13,6 @@ public static class AmazonIAP
 	public static string[] LastItemDataSkus;
 	/// Host-only: every sku a purchase was asked for, in order.
 	public static List<string> PurchaseRequests = new List<string>();
-	/// Host-only: how many purchase updates requests were made.
-	public static int PurchaseUpdatesRequests;
 
 	static bool sdkAnnounced;
 
@@ -33,48 +31,40 @@ public static class AmazonIAP
 
 	public static void initiatePurchaseUpdatesRequest()
 	{
-		PurchaseUpdatesRequests++;
 		StandInDispatcher.Post(() => AmazonIAPManager.RaisePurchaseUpdatesRequestSuccessful(new List<string>(), new List<AmazonReceipt>()));
 	}
 
 	public static void initiatePurchaseRequest(string sku)
 	{
 		PurchaseRequests.Add(sku);
-		StandInDispatcher.Post(() => AmazonIAPManager.RaisePurchaseFailed("FAILED"));
 	}
 
 	internal static void ResetStandIn()
 	{
 		LastItemDataSkus = null;
 		PurchaseRequests.Clear();
-		PurchaseUpdatesRequests = 0;
 		sdkAnnounced = false;
 	}
 }
 
 public static class AmazonIAPManager
 {
-	public static event Action itemDataRequestFailedEvent;
 	public static event Action<List<string>, List<AmazonItem>> itemDataRequestFinishedEvent;
-	public static event Action<string> purchaseFailedEvent;
 	public static event Action<AmazonReceipt> purchaseSuccessfulEvent;
-	public static event Action purchaseUpdatesRequestFailedEvent;
 	public static event Action<List<string>, List<AmazonReceipt>> purchaseUpdatesRequestSuccessfulEvent;
 	public static event Action<bool> onSdkAvailableEvent;
-	public static event Action<string> onGetUserIdResponseEvent;
 
-	// Host-only: raise an event at once, as the store would (the stand-in itself raises only unpaid answers).
-	public static void RaiseItemDataRequestFinished(List<string> unavailableSkus, List<AmazonItem> availableItems) { StandInDispatcher.Raise(itemDataRequestFinishedEvent, unavailableSkus, availableItems); }
-	public static void RaisePurchaseFailed(string reason) { StandInDispatcher.Raise(purchaseFailedEvent, reason); }
-	public static void RaisePurchaseUpdatesRequestSuccessful(List<string> revokedSkus, List<AmazonReceipt> receipts) { StandInDispatcher.Raise(purchaseUpdatesRequestSuccessfulEvent, revokedSkus, receipts); }
-	public static void RaiseSdkAvailable(bool isTestMode) { StandInDispatcher.Raise(onSdkAvailableEvent, isTestMode); }
+	// Raise an event at once, as the store would. The stand-in itself raises only unpaid answers; the paid ones are
+	// raised by test code alone (internal: Game.csproj lets only the test assembly see them).
+	internal static void RaiseItemDataRequestFinished(List<string> unavailableSkus, List<AmazonItem> availableItems) { StandInDispatcher.Raise(itemDataRequestFinishedEvent, unavailableSkus, availableItems); }
+	internal static void RaisePurchaseSuccessful(AmazonReceipt receipt) { StandInDispatcher.Raise(purchaseSuccessfulEvent, receipt); }
+	internal static void RaisePurchaseUpdatesRequestSuccessful(List<string> revokedSkus, List<AmazonReceipt> receipts) { StandInDispatcher.Raise(purchaseUpdatesRequestSuccessfulEvent, revokedSkus, receipts); }
+	internal static void RaiseSdkAvailable(bool isTestMode) { StandInDispatcher.Raise(onSdkAvailableEvent, isTestMode); }
 
 	internal static void ResetStandIn()
 	{
-		itemDataRequestFailedEvent = null; itemDataRequestFinishedEvent = null;
-		purchaseFailedEvent = null; purchaseSuccessfulEvent = null;
-		purchaseUpdatesRequestFailedEvent = null; purchaseUpdatesRequestSuccessfulEvent = null;
-		onSdkAvailableEvent = null; onGetUserIdResponseEvent = null;
+		itemDataRequestFinishedEvent = null; purchaseSuccessfulEvent = null;
+		purchaseUpdatesRequestSuccessfulEvent = null; onSdkAvailableEvent = null;
 	}
 }
 

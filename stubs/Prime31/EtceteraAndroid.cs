@@ -15,18 +15,14 @@ public static class EtceteraAndroid
 		public override string ToString() { return "<Alert> " + title + ": " + message + " [" + positiveButton + "]"; }
 	}
 
-	/// Host-only: an askForReview call.
+	/// Host-only: an askForReview call (the store it sends the player to).
 	public class ReviewRequest
 	{
-		public int launchesUntilPrompt, hoursUntilFirstPrompt, hoursBetweenPrompts;
-		public string title, message;
 		public bool isAmazonAppStore;
 	}
 
 	/// Host-only: the alerts still open, oldest first.
 	public static List<Alert> OpenAlerts = new List<Alert>();
-	/// Host-only: every alert ever shown, in order.
-	public static List<Alert> AlertsShown = new List<Alert>();
 	/// Host-only: every askForReview call, in order.
 	public static List<ReviewRequest> ReviewRequests = new List<ReviewRequest>();
 
@@ -35,18 +31,12 @@ public static class EtceteraAndroid
 
 	public static void showAlert(string title, string message, string positiveButton)
 	{
-		var alert = new Alert { title = title, message = message, positiveButton = positiveButton };
-		OpenAlerts.Add(alert);
-		AlertsShown.Add(alert);
+		OpenAlerts.Add(new Alert { title = title, message = message, positiveButton = positiveButton });
 	}
 
 	public static void askForReview(int launchesUntilPrompt, int hoursUntilFirstPrompt, int hoursBetweenPrompts, string title, string message, bool isAmazonAppStore)
 	{
-		ReviewRequests.Add(new ReviewRequest
-		{
-			launchesUntilPrompt = launchesUntilPrompt, hoursUntilFirstPrompt = hoursUntilFirstPrompt, hoursBetweenPrompts = hoursBetweenPrompts,
-			title = title, message = message, isAmazonAppStore = isAmazonAppStore
-		});
+		ReviewRequests.Add(new ReviewRequest { isAmazonAppStore = isAmazonAppStore });
 	}
 
 	/// Host-only: presses the button with that text on the current alert: closes it, raises alertButtonClickedEvent.
@@ -71,7 +61,6 @@ public static class EtceteraAndroid
 	internal static void ResetStandIn()
 	{
 		OpenAlerts.Clear();
-		AlertsShown.Clear();
 		ReviewRequests.Clear();
 	}
 }

@@ -2,15 +2,13 @@
 // the session start is recorded (host-only).
 public static class FlurryAndroid
 {
-	/// Host-only: onStartSession was called, and with which key.
+	/// Host-only: onStartSession was called.
 	public static bool SessionStarted;
-	public static string ApiKey;
 
 	public static void onStartSession(string apiKey, bool option1, bool option2, bool option3)
 	{
 		SessionStarted = true;
-		ApiKey = apiKey;
 	}
 
-	internal static void ResetStandIn() { SessionStarted = false; ApiKey = null; }
+	internal static void ResetStandIn() { SessionStarted = false; }
 }

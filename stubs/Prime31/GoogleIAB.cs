@@ -1,7 +1,7 @@
 // Stand-in for Prime31's Google In-App Billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo).
 // This is a stand-in, not Prime31 or Google Play: the store answers unpaid, on the next frame. init: billing is
-// supported; queryInventory: no purchase is owned; purchaseProduct: the purchase fails. Only host/test code can
-// raise a paid answer, through the host-only Raise* methods of GoogleIABManager.
+// supported; queryInventory: no purchase is owned; purchaseProduct: the purchase fails. Only test code can raise a
+// paid answer, through the internal Raise* methods of GoogleIABManager.
 using System;
 using System.Collections.Generic;
 using Prime31;
@@ -52,12 +52,13 @@ public static class GoogleIABManager
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
 
-	// Host-only: raise an event at once, as the store would (the stand-in itself raises only unpaid answers).
-	public static void RaiseBillingSupported() { StandInDispatcher.Raise(billingSupportedEvent); }
-	public static void RaiseBillingNotSupported(string error) { StandInDispatcher.Raise(billingNotSupportedEvent, error); }
-	public static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { StandInDispatcher.Raise(queryInventorySucceededEvent, purchases, skus); }
-	public static void RaisePurchaseSucceeded(GooglePurchase purchase) { StandInDispatcher.Raise(purchaseSucceededEvent, purchase); }
-	public static void RaisePurchaseFailed(string error) { StandInDispatcher.Raise(purchaseFailedEvent, error); }
+	// Raise an event at once, as the store would. The stand-in itself raises only unpaid answers; the paid ones are
+	// raised by test code alone (internal: Game.csproj lets only the test assembly see them).
+	internal static void RaiseBillingSupported() { StandInDispatcher.Raise(billingSupportedEvent); }
+	internal static void RaiseBillingNotSupported(string error) { StandInDispatcher.Raise(billingNotSupportedEvent, error); }
+	internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { StandInDispatcher.Raise(queryInventorySucceededEvent, purchases, skus); }
+	internal static void RaisePurchaseSucceeded(GooglePurchase purchase) { StandInDispatcher.Raise(purchaseSucceededEvent, purchase); }
+	internal static void RaisePurchaseFailed(string error) { StandInDispatcher.Raise(purchaseFailedEvent, error); }
 
 	internal static void ResetStandIn()
 	{
@@ -70,7 +71,7 @@ public static class GoogleIABManager
 
 public class GooglePurchase
 {
-	public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+	public enum GooglePurchaseState { Purchased, Refunded }
 
 	public string orderId;
 	public string productId;
