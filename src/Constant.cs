@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Flags shared between the menu, the race and the network messages of an online game. The menu
 /// sets the play mode; NetworkController sets what the opponent sent (hits, score, outcome).

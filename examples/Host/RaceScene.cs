@@ -29,7 +29,7 @@ namespace Host
 			bounds.transform.position = new Vector3(TrackSide / 2, -30f, TrackSide / 2);
 			((BoxCollider)bounds.collider).size = new Vector3(1000f, 2f, 1000f);
 
-			GameOverlayObject overlay = Hud();
+			Hud();
 			LevelControl(RiderPrefab());
 			Rival(waypoints);
 			AddRacePieces(index, road, waypoints);

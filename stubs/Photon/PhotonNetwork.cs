@@ -1,5 +1,5 @@
 // Stand-in for Photon Unity Networking (PUN classic): PhotonNetwork, the local client (this game) of the
-// in-process Photon server (PhotonServer). Calls answer at once and the callbacks are sent before they return.
+// in-process Photon server (PhotonServer). Calls answer at once; their callbacks arrive in a later frame (PhotonServer.Broadcast).
 using UnityEngine;
 
 public static class PhotonNetwork {
@@ -13,20 +13,13 @@ public static class PhotonNetwork {
 	public static bool connected { get { return isConnected; } }
 	public static Room room { get { return currentRoom; } }
 
-	/// <summary>True in a room whose first (oldest) player is the local one.</summary>
-	public static bool isMasterClient {
-		get { return currentRoom != null && currentRoom.players.Count > 0 && currentRoom.players[0] == localPlayer; }
-	}
-
-	/// <summary>Connects and joins the lobby: OnConnectedToPhoton, then OnJoinedLobby.</summary>
+	/// <summary>Connects and joins the lobby.</summary>
 	public static bool ConnectUsingSettings(string gameVersion) {
 		if (isConnected) {
 			Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while disconnected.");
 			return false;
 		}
 		isConnected = true;
-		PhotonServer.Broadcast("OnConnectedToPhoton", null);
-		PhotonServer.Broadcast("OnJoinedLobby", null);
 		return true;
 	}
 
@@ -36,34 +29,28 @@ public static class PhotonNetwork {
 		return PhotonServer.Rooms.FindAll(r => r.visible).ConvertAll(r => r.Snapshot()).ToArray();
 	}
 
-	/// <summary>Creates the room and joins it (OnCreatedRoom, OnJoinedRoom); OnPhotonCreateRoomFailed when the name is taken.</summary>
+	/// <summary>Creates the room and joins it (OnCreatedRoom, OnJoinedRoom); fails when the name is taken.</summary>
 	public static bool CreateRoom(string roomName, bool isVisible, bool isOpen, int maxPlayers) {
 		if (!isConnected || currentRoom != null) {
 			Debug.LogError("CreateRoom() failed. Client is not connected or already in a room.");
 			return false;
 		}
 		Room r = PhotonServer.Create(roomName, isVisible, isOpen, maxPlayers);
-		if (r == null) {
-			PhotonServer.Broadcast("OnPhotonCreateRoomFailed", null);
-			return false;
-		}
+		if (r == null) return false;
 		EnterRoom(r);
 		PhotonServer.Broadcast("OnCreatedRoom", null);
 		PhotonServer.Broadcast("OnJoinedRoom", null);
 		return true;
 	}
 
-	/// <summary>Joins a room that exists, is open and not full (OnJoinedRoom); else OnPhotonJoinRoomFailed.</summary>
+	/// <summary>Joins a room that exists, is open and not full (OnJoinedRoom); else fails.</summary>
 	public static bool JoinRoom(string roomName) {
 		if (!isConnected || currentRoom != null) {
 			Debug.LogError("JoinRoom() failed. Client is not connected or already in a room.");
 			return false;
 		}
 		Room r = PhotonServer.Find(roomName);
-		if (!PhotonServer.CanJoin(r)) {
-			PhotonServer.Broadcast("OnPhotonJoinRoomFailed", null);
-			return false;
-		}
+		if (!PhotonServer.CanJoin(r)) return false;
 		EnterRoom(r);
 		PhotonServer.Broadcast("OnJoinedRoom", null);
 		return true;
@@ -71,14 +58,11 @@ public static class PhotonNetwork {
 
 	public static void LoadLevel(string levelName) { Application.LoadLevel(levelName); }
 
-	/// <summary>Leaves the room (OnLeftRoom) and disconnects (OnDisconnectedFromPhoton).</summary>
+	/// <summary>Leaves the room and disconnects.</summary>
 	public static void Disconnect() {
 		if (!isConnected) return;
-		bool wasInRoom = currentRoom != null;
 		LeaveCurrentRoom();
 		isConnected = false;
-		if (wasInRoom) PhotonServer.Broadcast("OnLeftRoom", null);
-		PhotonServer.Broadcast("OnDisconnectedFromPhoton", null);
 	}
 
 	static void EnterRoom(Room r) {

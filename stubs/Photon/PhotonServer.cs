@@ -53,8 +53,6 @@ public static class PhotonServer {
 		if (r == null || !r.players.Remove(p)) return;
 		r.playerCount = r.players.Count;
 		if (r.players.Count == 0) Rooms.Remove(r);
-		else if (!p.isLocal && PhotonNetwork.room == r)
-			Broadcast("OnPhotonPlayerDisconnected", p);
 		p.ID = -1;
 	}
 

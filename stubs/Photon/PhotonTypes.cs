@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 
 /// <summary>Who receives a PhotonView.RPC.</summary>
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
+public enum PhotonTargets { All }
 
 /// <summary>A client in a room. ID is its actor number in the room (-1 outside a room).</summary>
 public class PhotonPlayer {
@@ -29,10 +29,6 @@ public class RoomInfo {
 	public int maxPlayers { get; internal set; }
 	public bool open { get; internal set; }
 	public bool visible { get; internal set; }
-
-	public override string ToString() {
-		return "Room: '" + name + "' " + (visible ? "visible" : "hidden") + "," + (open ? "open" : "closed") + " " + playerCount + "/" + maxPlayers + " players.";
-	}
 }
 
 /// <summary>A room on the server; the one PhotonNetwork.room returns while inside it.</summary>

@@ -40,13 +40,11 @@ public class PhotonView : UnityEngine.MonoBehaviour {
 		idFor = GetInstanceID();
 	}
 
-	/// <summary>Records the call; unless the target is Others (or MasterClient while not master), runs it here too.</summary>
+	/// <summary>Records the call and runs it here too (the target All includes this client).</summary>
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters) {
 		if (parameters == null) parameters = new object[0];
 		SentRPCs.Add(new SentRPC { viewID = viewID, method = methodName, args = parameters });
-		bool runHere = target == PhotonTargets.All || target == PhotonTargets.AllBuffered
-			|| (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient);
-		if (runHere) ExecuteRPC(methodName, parameters);
+		ExecuteRPC(methodName, parameters);
 	}
 
 	/// <summary>Runs the [RPC] method of that name and matching parameters on every MonoBehaviour of this GameObject.</summary>
@@ -87,7 +85,7 @@ public class PhotonView : UnityEngine.MonoBehaviour {
 namespace Photon {
 	/// <summary>A MonoBehaviour with the PhotonView of its GameObject.</summary>
 	public class MonoBehaviour : UnityEngine.MonoBehaviour {
-		/// <summary>The PhotonView on this GameObject (the stand-in adds one when the object has none).</summary>
+		/// <summary>The PhotonView on this GameObject (null when it has none).</summary>
 		public PhotonView photonView { get { return GetComponent<PhotonView>(); } }
 	}
 }
