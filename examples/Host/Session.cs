@@ -90,9 +90,9 @@ help | quit
 						var at = new Vector2(F(w[1]), F(w[2]));
 						// A moved finger reports how far it went since the last touch; it rests (Stationary) after the frame.
 						Vector2 delta = phase == TouchPhase.Moved && Input.touchCount > 0 ? at - Input.GetTouch(0).position : Vector2.zero;
-						Input.SetTouches(new Touch { position = at, deltaPosition = delta, phase = phase, tapCount = 1 });
+						Input.SetTouches(new Touch { position = at, deltaPosition = delta, phase = phase });
 						Frames(1);
-						if (phase == TouchPhase.Moved) Input.SetTouches(new Touch { position = at, phase = TouchPhase.Stationary, tapCount = 1 });
+						if (phase == TouchPhase.Moved) Input.SetTouches(new Touch { position = at, phase = TouchPhase.Stationary });
 						return "";
 					case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); return "";
 					case "frames": return Frames(int.Parse(w[1]));

@@ -1,5 +1,5 @@
 // Stand-in for Unity 4's input (UnityEngine): Input, KeyCode, Touch, TouchPhase. The host sets the state; the
-// down/up edges of buttons, keys and mouse buttons last one frame (cleared by the engine at the end of the frame).
+// down/up edges of buttons and keys last one frame (cleared by the engine at the end of the frame).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,16 +10,12 @@ namespace UnityEngine
 	{
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+		R = 114,
 	}
 
 	public static class Input
@@ -28,30 +24,14 @@ namespace UnityEngine
 		static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
 		static Touch[] m_touches = new Touch[0];
 
-		// Buttons, keys and mouse buttons share one table under prefixed names.
+		// Buttons and keys share one table under prefixed names.
 		static void Set(string id, bool pressed)
 		{
 			if (pressed && held.Add(id)) down.Add(id);
 			if (!pressed && held.Remove(id)) up.Add(id);
 		}
 		static string Key(string name) { return "key:" + name.ToLowerInvariant(); }
-		static string Key(KeyCode k)
-		{
-			switch (k)
-			{
-				case KeyCode.Escape: return Key("escape");
-				case KeyCode.Space: return Key("space");
-				case KeyCode.Return: return Key("return");
-				case KeyCode.Backspace: return Key("backspace");
-				case KeyCode.Tab: return Key("tab");
-				case KeyCode.UpArrow: return Key("up");
-				case KeyCode.DownArrow: return Key("down");
-				case KeyCode.LeftArrow: return Key("left");
-				case KeyCode.RightArrow: return Key("right");
-			}
-			if (k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9) return Key(((int)(k - KeyCode.Alpha0)).ToString());
-			return Key(k.ToString());
-		}
+		static string Key(KeyCode k) { return Key(k.ToString()); }
 
 		// A button held under the axis's name reads 1, as Unity's button axes (e.g. Fire1) do.
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : GetButton(axisName) ? 1f : 0f; }
@@ -68,8 +48,6 @@ namespace UnityEngine
 
 		/// Settable by the host (read-only in Unity).
 		public static Vector3 acceleration { get; set; }
-		/// Settable by the host (read-only in Unity). Screen pixels, origin bottom-left.
-		public static Vector3 mousePosition { get; set; }
 
 		// ---- host-only ----
 		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
@@ -81,7 +59,7 @@ namespace UnityEngine
 		{
 			axes.Clear(); held.Clear(); down.Clear(); up.Clear();
 			m_touches = new Touch[0];
-			acceleration = Vector3.zero; mousePosition = Vector3.zero;
+			acceleration = Vector3.zero;
 		}
 
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
