@@ -27,7 +27,6 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public string name { get; set; }
 		public float speed = 1f;
-		public float weight;
 		public WrapMode wrapMode;
 		public float length { get { return clip.length; } }
 
@@ -42,7 +41,7 @@ namespace UnityEngine
 			if ((stopAt >= 0f && now >= stopAt) || (once && speed > 0f && m_time >= length) || (once && speed < 0f && m_time <= 0f))
 				Stop();
 		}
-		internal void Start() { Sync(); m_enabled = true; weight = 1f; stopAt = -1f; }
+		internal void Start() { Sync(); m_enabled = true; stopAt = -1f; }
 		internal void Stop() { m_enabled = false; m_time = 0f; stopAt = -1f; synced = Time.time; }
 
 		public bool enabled { get { Sync(); return m_enabled; } set { Sync(); if (value) Start(); else m_enabled = false; } }

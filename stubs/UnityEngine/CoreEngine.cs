@@ -169,7 +169,7 @@ namespace UnityEngine
 				foreach (GameObject g in Subtree(src))
 				{
 					var copy = new GameObject(g == src ? g.name + "(Clone)" : g.name);
-					copy.tag = g.tag; copy.layer = g.layer; copy.isStatic = g.isStatic;
+					copy.tag = g.tag; copy.layer = g.layer;
 					map[g] = copy;
 					map[g.transform] = copy.transform;
 					Transform from = g.transform, to = copy.transform;
@@ -355,7 +355,6 @@ namespace UnityEngine
 		public static void Frame(float dt)
 		{
 			frameCount++;
-			Time.unscaledDeltaTime = dt;
 			Time.realtimeSinceStartup += dt;
 			Time.deltaTime = dt * Time.timeScale;
 			float target = Time.time + Time.deltaTime;

@@ -24,14 +24,11 @@ namespace UnityEngine
 	{
 		/// Host-only: every message logged, as "Log: ...", "Warning: ..." or "Error: ...".
 		public static List<string> Logs = new List<string>();
-		/// Host-only: also write messages to the console.
-		public static bool Echo;
 
 		static void Write(string kind, object message)
 		{
 			string line = kind + ": " + (message == null ? "Null" : message.ToString());
 			Logs.Add(line);
-			if (Echo) Console.WriteLine(line);
 		}
 		public static void Log(object message) { Write("Log", message); }
 		public static void LogWarning(object message) { Write("Warning", message); }
