@@ -1,5 +1,5 @@
 // Stand-in for Unity's script attributes (UnityEngine): Header, HideInInspector, RequireComponent, AddComponentMenu and
-// Unity 4's RPC marker; they carry their arguments and nothing more.
+// Unity 4's RPC marker; they only mark the code and keep none of their arguments.
 using System;
 
 namespace UnityEngine
@@ -9,8 +9,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : PropertyAttribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -20,15 +19,13 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		public readonly string componentMenu;
-		public AddComponentMenu(string menuName) { componentMenu = menuName; }
+		public AddComponentMenu(string menuName) { }
 	}
 
 	// Marks a method that PhotonView.RPC may call (Unity 4: UnityEngine.RPC).
