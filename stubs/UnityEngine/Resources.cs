@@ -50,7 +50,7 @@ namespace UnityEngine
 	}
 
 	/// The engine's coroutines wait on a yielded WWW until isDone.
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		static readonly HttpClient client = new HttpClient();
 		volatile bool done;
@@ -94,6 +94,5 @@ namespace UnityEngine
 				return bundle;
 			}
 		}
-		public void Dispose() { }
 	}
 }
