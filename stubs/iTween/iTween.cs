@@ -1,7 +1,7 @@
 // Stand-in for the iTween tweening library (iTween.MoveTo). This is a stand-in, not iTween: a MoveTo adds an
 // iTween component that moves the object in a straight line (linear; "easetype" is ignored) to the target over
 // "time" seconds (default 1) after "delay" seconds, one step each Update with Time.deltaTime. The target is
-// "position" (Vector3 or Transform) or any of "x", "y", "z" (the other axes stay). A new MoveTo on an object
+// "z" (x and y stay), the only axis the scripts move. A new MoveTo on an object
 // replaces the move it was running, as iTween does for tweens of the same kind.
 using System;
 using System.Collections;
@@ -42,12 +42,7 @@ public class iTween : MonoBehaviour
 
 	Vector3 Target(Vector3 start)
 	{
-		object position = args["position"];
-		if (position is Transform tr) return tr.position;
-		if (position is Vector3 v) return v;
 		Vector3 target = start;
-		if (args.ContainsKey("x")) target.x = Number("x", start.x);
-		if (args.ContainsKey("y")) target.y = Number("y", start.y);
 		if (args.ContainsKey("z")) target.z = Number("z", start.z);
 		return target;
 	}
