@@ -45,7 +45,7 @@ public class RacePiecesTests
 		Assert.NotNull(GameObject.Find("NitroButton"));
 		s.Do("seconds 3");
 		Assert.Null(GameObject.Find("Extra Life"));
-		Assert.Equal(new Vector3(5f, 1f, Scenes.StuntZ), GameObject.Find("Stunt Trigger").transform.GetChild(0).position);
+		Assert.Contains("position " + new Vector3(5f, 1f, Scenes.StuntZ), s.Do("show Stunt Trigger/Stunt Nitro(Clone)"));
 	}
 
 	static int Powerups(bool showing)
@@ -141,8 +141,8 @@ public class RacePiecesTests
 		s.Do("seconds 0.2");
 		Assert.NotNull(Rider());
 		Assert.False(follow.isTargetRagdolling);
-		Assert.True(follow.target.IsChildOf(Rider().transform));
-		Assert.True(Vector2.Distance(new Vector2(0f, 15f), new Vector2(Rider().transform.position.x, Rider().transform.position.z)) < 0.01f);
+		Assert.Contains(follow.target, Rider().GetComponentsInChildren<Transform>());
+		Assert.True(Vector3.Distance(new Vector3(0f, Rider().transform.position.y, 15f), Rider().transform.position) < 0.01f);
 		s.Do("seconds 2");
 		Assert.True(Rider().rigidbody.velocity.magnitude > 10f, "the respawned rider lands on its wheels and drives on");
 		s.Do("axis Vertical 0");
@@ -273,7 +273,7 @@ public class RacePiecesTests
 		Assert.NotEqual(0f, GameObject.Find("Nitro Model").transform.eulerAngles.y);
 		Assert.True(Vector3.Dot(glow.forward, (cam.position - glow.position).normalized) > 0.99f);
 		Assert.True(Vector3.Dot(tree.forward, (tree.position - cam.position).normalized) > 0.99f);
-		Assert.True(GameObject.Find("Director Screen").renderer.material.GetTextureOffset("_MainTex").x > 0f);
+		Assert.Matches(@"offset \([1-9]", s.Do("show Director Screen"));
 		Assert.True(Vector3.Distance(cam.position, GameObject.Find("Sky").transform.position) < 0.01f);
 		Assert.True(Vector3.Distance(Rider().transform.position + Vector3.up * 5f, GameObject.Find("Rider Light").transform.position) < 0.01f);
 		s.Do("axis Vertical 1");

@@ -185,7 +185,7 @@ help | quit
 			if (go == null) throw new HostError("no object named '" + name + "'");
 			var sb = new StringBuilder(Path(go.transform) + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", position " + go.transform.position + ", layer " + LayerMask.LayerToName(go.layer) + "\n");
 			Material m = go.renderer != null ? go.renderer.sharedMaterial : null;
-			if (m != null) sb.AppendLine("renderer: colour " + m.color + ", texture " + (m.mainTexture != null ? m.mainTexture.name : "none") + ", shader " + (m.shader != null ? m.shader.name : "none"));
+			if (m != null) sb.AppendLine("renderer: colour " + m.color + ", texture " + (m.mainTexture != null ? m.mainTexture.name : "none") + ", offset " + m.GetTextureOffset("_MainTex") + ", shader " + (m.shader != null ? m.shader.name : "none"));
 			if (go.animation != null) foreach (AnimationState a in go.animation) if (a.enabled) sb.AppendLine("animation: " + a.name);
 			foreach (AudioSource a in go.GetComponents<AudioSource>()) if (a.isPlaying) sb.AppendLine("sound: " + a.clip.name);
 			return sb.ToString();

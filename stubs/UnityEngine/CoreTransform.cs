@@ -49,9 +49,7 @@ namespace UnityEngine
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
 		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
 		public Transform Find(string path)
 		{
 			Transform t = this;
