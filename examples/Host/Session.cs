@@ -26,7 +26,7 @@ frames N | seconds S  run N frames or S seconds (60 frames a second)
 load NAME|INDEX       load a scene
 background on|off     the app goes to the background or comes back
 show                  the loaded scene, quality level, active screens, labels, texts, alert, ads, URL, quit request
-show NAME             one object: active or not, position, layer, its renderer's colour, texture and shader, animation and sound playing
+show NAME             one object: active or not, position, layer, its renderer's colour, texture, texture offset and shader, animation and sound playing
 prefs                 the stored PlayerPrefs
 alert BUTTON | alert cancel   press the alert's button or cancel it
 type NAME = TEXT      type TEXT into the input field NAME (UIInput), or pick the listed item TEXT in the popup list NAME
