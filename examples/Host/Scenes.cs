@@ -1,6 +1,6 @@
 // The scenes the game loads, put together from the game's own objects with placeholder art (no scene files).
 // Index 0 is the NGUI menu, "Level N" is at index N (one per base level in LevelDetails.csv), then the scenes
-// of classes from other versions, which only the host's load command opens.
+// of classes from other versions, which only the host's load command opens. Install also names the game's layers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +25,9 @@ namespace Host
 			names.AddRange(OtherVersionScenes);
 			UnityHost.SceneNames = names;
 			UnityHost.SceneLoader = Load;
+			// The game's layers from 8 on (in Unity a project setting, not the engine's).
+			string[] game = { "Player", "Computer", "Pedestrian", "Projectiles", "Waypoints", "Hidden", "HighQ", "MidQ" };
+			for (int i = 0; i < game.Length; i++) LayerMask.LayerNames[8 + i] = game[i];
 			// The levels host of every loading screen: LEVELS_HOST points it elsewhere (e.g. http://127.0.0.1:8000/levels/).
 			LoadSelectedLevel.levelsHost = Environment.GetEnvironmentVariable("LEVELS_HOST") ?? LoadSelectedLevel.levelsHost;
 		}

@@ -1,6 +1,6 @@
 // Stand-in for Unity 4's static services (UnityEngine): PlayerPrefs (in memory), Debug (logs kept for the host),
 // Application (scene loading through the engine; URL and quit recorded), RuntimePlatform, Screen, QualitySettings,
-// LayerMask (a host-settable layer name table).
+// LayerMask (a layer name table: Unity's built-in names; the host sets the game's, a project setting in Unity).
 using System;
 using System.Collections.Generic;
 
@@ -84,14 +84,12 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		/// Host-only: layer names by number (Unity's built-in ones, and the game's from 8).
+		/// Host-only: layer names by number. Unity's built-in ones; the game's own (from 8) are a project setting, set by the host.
 		public static string[] LayerNames = MakeNames();
 		static string[] MakeNames()
 		{
 			var n = new string[32];
 			n[0] = "Default"; n[1] = "TransparentFX"; n[2] = "Ignore Raycast"; n[4] = "Water"; n[5] = "UI";
-			string[] game = { "Player", "Computer", "Pedestrian", "Projectiles", "Waypoints", "Hidden", "HighQ", "MidQ" };
-			for (int i = 0; i < game.Length; i++) n[8 + i] = game[i];
 			return n;
 		}
 
