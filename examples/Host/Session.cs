@@ -26,7 +26,7 @@ frames N | seconds S  run N frames or S seconds (60 frames a second)
 load NAME|INDEX       load a scene
 background on|off     the app goes to the background or comes back
 show                  the loaded scene, quality level, active screens, labels, texts, alert, ads, URL, quit request
-show NAME             one object: active or not, position, layer, its renderer's colour, texture and shader, animation and sound playing
+show NAME             one object: active or not, position, layer, its renderer's colour, texture, texture offset and shader, animation and sound playing
 prefs                 the stored PlayerPrefs
 alert BUTTON | alert cancel   press the alert's button or cancel it
 type NAME = TEXT      type TEXT into the input field NAME (UIInput), or pick the listed item TEXT in the popup list NAME
@@ -90,9 +90,9 @@ help | quit
 						var at = new Vector2(F(w[1]), F(w[2]));
 						// A moved finger reports how far it went since the last touch; it rests (Stationary) after the frame.
 						Vector2 delta = phase == TouchPhase.Moved && Input.touchCount > 0 ? at - Input.GetTouch(0).position : Vector2.zero;
-						Input.SetTouches(new Touch { position = at, deltaPosition = delta, phase = phase, tapCount = 1 });
+						Input.SetTouches(new Touch { position = at, deltaPosition = delta, phase = phase });
 						Frames(1);
-						if (phase == TouchPhase.Moved) Input.SetTouches(new Touch { position = at, phase = TouchPhase.Stationary, tapCount = 1 });
+						if (phase == TouchPhase.Moved) Input.SetTouches(new Touch { position = at, phase = TouchPhase.Stationary });
 						return "";
 					case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); return "";
 					case "frames": return Frames(int.Parse(w[1]));
@@ -185,7 +185,7 @@ help | quit
 			if (go == null) throw new HostError("no object named '" + name + "'");
 			var sb = new StringBuilder(Path(go.transform) + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", position " + go.transform.position + ", layer " + LayerMask.LayerToName(go.layer) + "\n");
 			Material m = go.renderer != null ? go.renderer.sharedMaterial : null;
-			if (m != null) sb.AppendLine("renderer: colour " + m.color + ", texture " + (m.mainTexture != null ? m.mainTexture.name : "none") + ", shader " + (m.shader != null ? m.shader.name : "none"));
+			if (m != null) sb.AppendLine("renderer: colour " + m.color + ", texture " + (m.mainTexture != null ? m.mainTexture.name : "none") + ", offset " + m.GetTextureOffset("_MainTex") + ", shader " + (m.shader != null ? m.shader.name : "none"));
 			if (go.animation != null) foreach (AnimationState a in go.animation) if (a.enabled) sb.AppendLine("animation: " + a.name);
 			foreach (AudioSource a in go.GetComponents<AudioSource>()) if (a.isPlaying) sb.AppendLine("sound: " + a.clip.name);
 			return sb.ToString();
