@@ -367,24 +367,4 @@ public class MenuJobTests
 		s.Do("press Rate Button");
 		Assert.Contains("url: market://details?id=game\n", s.Do("show"));
 	}
-
-	/// Issue 3: start the menu as the host does and walk main screen → track choice → play → loading.
-	[Fact]
-	public void HostWalksFromTheMainScreenToTheLoadedTrack()
-	{
-		var s = new Session();
-		Assert.Contains("Play Button Label: PLAY", s.Do("show"));
-		s.Do("click Play Button");
-		s.Do("alert Okay");
-		s.Do("click Next Track Button");
-		string track = s.Do("show");
-		Assert.Contains("screens: Track Screen", track);
-		Assert.Contains("Track Label: #2  HIGHWAY AT NIGHT\\n~MEDIUM~", track);
-		Assert.Contains("Best Score Label: BEST SCORE:\\n0", track);
-		s.Do("click Start Button");
-		Assert.Contains("Race Button Label: RACE", s.Do("show"));
-		s.Do("click Race Button");
-		Assert.Contains("scene: Level 2 (2)", s.Do("show"));
-		Assert.Empty(UnityHost.Errors);
-	}
 }

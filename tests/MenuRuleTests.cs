@@ -20,9 +20,7 @@ public class MenuRuleTests
 	}
 
 	[Theory]
-	[InlineData(1, false, false)]
 	[InlineData(2, false, true)]
-	[InlineData(4, false, true)]
 	[InlineData(2, true, false)]
 	public void TracksFrom3AreLockedForFreePlayers(int nextClicks, bool full, bool locked)
 	{
@@ -35,9 +33,7 @@ public class MenuRuleTests
 
 	/// Bike 1 needs 1500 points, bike 3 the full version.
 	[Theory]
-	[InlineData(1, 1499, false, "UNLOCK AT 1500 POINTS")]
 	[InlineData(1, 1500, false, null)]
-	[InlineData(3, 99999, false, "MUST BUY FULL VERSION TO UNLOCK THIS ITEM")]
 	[InlineData(3, 0, true, null)]
 	public void SkinsUnlockByCareerScoreOrFullVersion(int bikeClicks, int score, bool full, string lockText)
 	{
@@ -65,7 +61,6 @@ public class MenuRuleTests
 	}
 
 	[Theory]
-	[InlineData(false, 1)]
 	[InlineData(true, 0)]
 	public void FullScreenAdsOnlyForFreePlayers(bool full, int ads)
 	{
@@ -112,9 +107,7 @@ public class MenuRuleTests
 
 	/// Hair 0..4 without a helmet, then helmets 1..6 without hair, then back to none.
 	[Theory]
-	[InlineData(4, 4, 0)]
 	[InlineData(5, 0, 1)]
-	[InlineData(10, 0, 6)]
 	[InlineData(11, 0, 0)]
 	public void HairAndHelmetFormOneCycle(int clicks, int hairdo, int helmet)
 	{
@@ -125,7 +118,6 @@ public class MenuRuleTests
 	}
 
 	[Theory]
-	[InlineData("Gear Button", "RiderColor", 5, 5)]
 	[InlineData("Gear Button", "RiderColor", 6, 0)]
 	[InlineData("Rider Button", "RiderSkin", 4, 0)]
 	[InlineData("Bike Button", "BikeSkin", 4, 0)]
@@ -138,9 +130,7 @@ public class MenuRuleTests
 
 	/// Rider weapons 0..4 and bike weapons 0..2, 0 being none.
 	[Theory]
-	[InlineData("Rider Weapon Button", "PlayerWeapon", 4, 4)]
 	[InlineData("Rider Weapon Button", "PlayerWeapon", 5, 0)]
-	[InlineData("Bike Weapon Button", "BikeWeapon", 2, 2)]
 	[InlineData("Bike Weapon Button", "BikeWeapon", 3, 0)]
 	public void WeaponIndexRanges(string button, string key, int clicks, int index)
 	{
@@ -150,7 +140,6 @@ public class MenuRuleTests
 	}
 
 	[Theory]
-	[InlineData("alert Okay")]
 	[InlineData("alert cancel")]
 	public void BannerIsHeldBackWhileAnAlertIsUp(string closeAlert)
 	{

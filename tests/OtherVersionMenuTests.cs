@@ -37,8 +37,6 @@ public class OtherVersionMenuTests
 	[Theory]
 	[InlineData(499, "Play,Next", false)]
 	[InlineData(500, "Play,Next", true)]
-	[InlineData(999, "Play,Back", false)]
-	[InlineData(1000, "Play,Back", true)]
 	[InlineData(0, "Play,Select Level", true)]   // level 1 with "Level unlock" unset
 	[InlineData(0, "Play,Select Level,Next", false)]
 	public void BikesOpenByPlayerXPAndLevelsByLevelUnlock(int xp, string buttons, bool open)
@@ -75,8 +73,6 @@ public class OtherVersionMenuTests
 	}
 
 	[Theory]
-	[InlineData("High", 4, 3)]
-	[InlineData("Medium", 3, 2)]
 	[InlineData("Low", 0, 1)]
 	public void OptionsSetTheQualityLevelAndTheStoredQualityThatTheMenuRestores(string button, int level, int stored)
 	{

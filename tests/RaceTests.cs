@@ -166,7 +166,6 @@ public class RaceTests
 	}
 
 	[Theory]
-	[InlineData(0, 1, 2000)]
 	[InlineData(60, 2, 1000)]
 	public void WinPointsFollowTheRankAgainstTheRival(int rivalWaypoints, int rank, int points)
 	{

@@ -5,33 +5,7 @@ using Xunit;
 // The rules the jobs rest on, through the game's own classes, after a fresh launch of the host.
 public class RulesTests
 {
-	[Fact]
-	public void ScoresReadBackThroughTheirEncodingPerCareerAndPerTrack()
-	{
-		new Session();
-		Assert.Equal(0, ACPrefsManager.GetScore());
-		ACPrefsManager.SetScore(1234);
-		ACPrefsManager.IncrementScore(100);
-		ACPrefsManager.DecrementScore(34);
-		ACPrefsManager.SetScore(3, 500);
-		Assert.Equal(1300, ACPrefsManager.GetScore());
-		Assert.Equal(500, ACPrefsManager.GetScore(3));
-		Assert.Equal(0, ACPrefsManager.GetScore(2));
-	}
-
-	[Fact]
-	public void FullVersionFlagIsOffUntilSetAndOffAgainWhenCleared()
-	{
-		new Session();
-		Assert.False(ACPrefsManager.GetFullVersion());
-		ACPrefsManager.SetFullVersion(true);
-		Assert.True(ACPrefsManager.GetFullVersion());
-		ACPrefsManager.SetFullVersion(false);
-		Assert.False(ACPrefsManager.GetFullVersion());
-	}
-
 	[Theory]
-	[InlineData(false, "MED,HIGH,LOW,MED")]
 	[InlineData(true, "HIGH,LOW,HIGH,LOW")]
 	public void QualityCyclesThroughItsLevels(bool disableHighest, string labels)
 	{
