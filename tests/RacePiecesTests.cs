@@ -154,6 +154,26 @@ public class RacePiecesTests
 	}
 
 	[Fact]
+	public void R6_ARiderRespawnedWhilePausedRidesOnAfterResume()
+	{
+		var s = Race();
+		RaceTests.Gas(s);
+		s.Do("seconds 2");
+		s.Do("key k");
+		s.Do("seconds 0.5");
+		s.Do("click PauseButton");
+		s.Do("seconds 6");
+		Assert.NotNull(Rider());
+		s.Do("click RightButton");
+		s.Do("frames 1");
+		RaceTests.Gas(s);
+		int score = Score();
+		s.Do("seconds 7");
+		Assert.Empty(UnityHost.Errors);
+		Assert.True(Score() > score, "the respawned rider rides on to the next checkpoint's points");
+	}
+
+	[Fact]
 	public void R7_RivalsRaceForRankTheCopChasesTheCarWaitsThePedestrianFalls()
 	{
 		var s = Race();

@@ -366,8 +366,9 @@ namespace Host
 				g.brakeSlideThreshold = 0.12f;
 			});
 
-			// HUD bars and icons
-			GameObject bars = Make("Bars", inputs, typeof(UIAnchor));
+			// HUD bars and icons, outside the inputs: pause mode leaves them active, so a rider
+			// respawned while paused finds them
+			GameObject bars = Make("Bars", overlayObject);
 			Add<NitroSetter>(Make("NitroSetter", bars, typeof(UISlider)), n => n.nitros = Parts("Nitro Icon", n.gameObject, 3));
 			Add<HealthBarSlider>(Make("HealthBar", bars, typeof(UISlider)));
 			Add<BonusBarSlider>(Make("BonusBar", bars, typeof(UISlider)), b => { b.bonus1Effect = Effect("Bonus1"); b.bonus2Effect = Effect("Bonus2"); b.bonus3Effect = Effect("Bonus3"); b.bonus4Effect = Effect("Bonus4"); });
