@@ -55,9 +55,8 @@ public class ranking : MonoBehaviour {
 			int levelCheck1 = 1;
 			int levelCheck2 = 1;
 			int levelCheck3 = 1;
-			// Expects a scene name like "Level 4"; a name without a space makes Split(' ')[1]
-			// throw rather than fall back to the saved level.
-			if ((Application.loadedLevelName != null) && (Application.loadedLevelName != string.Empty) && int.TryParse(Application.loadedLevelName.Split(' ')[1],out levelCheck3)) {
+			// Expects a scene name like "Level 4"; any other name falls back to the saved level.
+			if ((Application.loadedLevelName != null) && (Application.loadedLevelName != string.Empty) && (Application.loadedLevelName.Split(' ').Length > 1) && int.TryParse(Application.loadedLevelName.Split(' ')[1],out levelCheck3)) {
 				levelCheck2 = levelCheck3;
 			} else {
 				levelCheck2 = PlayerPrefs.GetInt("selectedLevel", 1);

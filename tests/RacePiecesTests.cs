@@ -275,6 +275,23 @@ public class RacePiecesTests
 	}
 
 	[Fact]
+	public void R9_ARaceSceneNamedWithoutASpaceKeepsOneRivalAtLowQuality()
+	{
+		var s = new Session();
+		// track 1's race scene, saved under a name with no space
+		System.Action<int> build = UnityHost.SceneLoader;
+		UnityHost.SceneNames.Add("Circuit");
+		int circuit = UnityHost.SceneNames.Count - 1;
+		UnityHost.SceneLoader = i => build(i == circuit ? 1 : i);
+		ACPrefsManager.SetQuality(0);
+		PlayerPrefs.SetInt("OverlayTutorial", 1);
+		s.Do("load Circuit");
+		s.Do("seconds 3.1");
+		Assert.Null(GameObject.Find("Rival 2"));
+		Assert.Contains("RANK 2/2", s.Do("show"));
+	}
+
+	[Fact]
 	public void R9_AQualityChangeWhileRacingReachesThePollingPieces()
 	{
 		var s = Race(0);
