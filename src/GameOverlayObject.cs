@@ -143,11 +143,11 @@ public class GameOverlayObject:MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Stops the particle systems without destroying the object, so the copy stays in the scene and
-	/// keeps its cached field set. fullHalt also hides the renderers so particles already emitted
-	/// vanish at once.
+	/// Stops the particle systems without destroying the object, so the copy stays in the scene, and
+	/// clears the caller's cached field so the next Show spawns a new copy. fullHalt also hides the
+	/// renderers so particles already emitted vanish at once.
 	/// </summary>
-	private void HideEffect (GameObject effect, bool fullHalt = false)
+	private void HideEffect (ref GameObject effect, bool fullHalt = false)
 	{
 		if (PlayerPrefs.GetInt("FXEnabled", 1) == 0)
 			return;
@@ -163,8 +163,6 @@ public class GameOverlayObject:MonoBehaviour
 				if (fullHalt)
 					p.renderer.enabled = false;
 			}
-			// Clears only the local parameter. The caller's cached field keeps pointing at the
-			// stopped copy.
 			effect = null;
 		}
 	}
@@ -221,12 +219,12 @@ public class GameOverlayObject:MonoBehaviour
 	
 	public void HideInvincibilityVision ()
 	{
-		HideEffect (invincibilityVisionCopy, true);
+		HideEffect (ref invincibilityVisionCopy, true);
 	}
 	
 	public void HideNitroVision ()
 	{
-		HideEffect (nitroVisionCopy);
+		HideEffect (ref nitroVisionCopy);
 	}
 	
 	public void ShowBonusVision ()
@@ -237,7 +235,7 @@ public class GameOverlayObject:MonoBehaviour
 	
 	public void HideBonusVision ()
 	{
-		HideEffect(bonusVisionCopy);
+		HideEffect(ref bonusVisionCopy);
 	}
 	
 	public void ShowBloodSpatter (GameObject target)
@@ -267,6 +265,6 @@ public class GameOverlayObject:MonoBehaviour
 	
 	public void HideNitroFlame ()
 	{
-		HideEffect(nitroFlameCopy, true);
+		HideEffect(ref nitroFlameCopy, true);
 	}
 }

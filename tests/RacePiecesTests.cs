@@ -123,6 +123,25 @@ public class RacePiecesTests
 	}
 
 	[Fact]
+	public void R5_TheBonusVisionShowsAgainWhenTheBarFillsAfterACrash()
+	{
+		var s = Race();
+		Rider().GetComponentInChildren<ACAttack>().testBonusMode = true;
+		s.Do("axis Vertical 1");
+		s.Do("seconds 1.5");
+		s.Do("key z");
+		s.Do("seconds 0.5");
+		Assert.Equal(1, Shown("BonusVision(Clone)"));
+		s.Do("key k");
+		s.Do("seconds 4.1");
+		Rider().GetComponentInChildren<ACAttack>().testBonusMode = true;
+		s.Do("seconds 1.5");
+		s.Do("key z");
+		s.Do("seconds 0.5");
+		Assert.Equal(2, Shown("BonusVision(Clone)"));
+	}
+
+	[Fact]
 	public void R6_ACrashThrowsTheRagdollsAndTheRiderRespawnsUntilTheLivesRunOut()
 	{
 		var s = Race();
