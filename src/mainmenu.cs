@@ -24,6 +24,8 @@ public class mainmenu : MonoBehaviour {
 	private bool carselection = false;
 	private bool levelselection = false;	
 	private int steer;
+	// The frame of the last swipe GetSwipe reported.
+	private int swipeFrame = -1;
 	
 	public carselection carsel;
 	public loading load;	
@@ -711,10 +713,11 @@ public class mainmenu : MonoBehaviour {
 		}
 	}	
 	
-	// Returns true if player swipes horizontally in specified direction
+	// Returns true if player swipes horizontally in specified direction. OnGUI runs for several
+	// events each frame, so a swipe is reported once per frame.
 	public bool GetSwipe(string dir) {
 		
-		if (Input.touchCount > 0) {
+		if (Input.touchCount > 0 && swipeFrame != Time.frameCount) {
 			if (Input.GetTouch(0).phase == TouchPhase.Moved) {
 				//We check if the swipe is longer than swipeDistance.
 				float swipeHorizontal = Input.GetTouch(0).deltaPosition.sqrMagnitude;
@@ -724,12 +727,14 @@ public class mainmenu : MonoBehaviour {
 				if(swipeHorizontal > Mathf.Pow((swipeDistance * 1f), 2)){
 					if("Next" == dir) {
 						if (Input.GetTouch(0).deltaPosition.x < 0){
+							swipeFrame = Time.frameCount;
 							return true;
 						}
 					}
 					
 					if("Back" == dir) {
 						if (Input.GetTouch(0).deltaPosition.x > 0){
+							swipeFrame = Time.frameCount;
 							return true;
 						}
 					}

@@ -72,6 +72,19 @@ public class OtherVersionMenuTests
 		Assert.Equal(bike, Camera().whichcar);
 	}
 
+	[Fact]
+	public void ASwipeStepsTheBikeOnceThoughOnGuiRunsForEachEventOfTheFrame()
+	{
+		var session = Open("OnGUI Menu");
+		Gui(session, "Play");
+		Input.SetTouches(new Touch { position = new Vector2(200, 100), deltaPosition = new Vector2(-100, 0), phase = TouchPhase.Moved });
+		// Unity calls OnGUI for each GUI event of a frame (at least Layout and Repaint); the stand-in calls it once.
+		mainmenu menu = GameObject.Find("Main Menu").GetComponent<mainmenu>();
+		menu.OnGUI();
+		menu.OnGUI();
+		Assert.Equal(2, Camera().whichcar);
+	}
+
 	[Theory]
 	[InlineData("Low", 0, 1)]
 	public void OptionsSetTheQualityLevelAndTheStoredQualityThatTheMenuRestores(string button, int level, int stored)
