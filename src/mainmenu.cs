@@ -92,6 +92,7 @@ public class mainmenu : MonoBehaviour {
 	
 	private GameObject adMobHelper;
 	
+    [System.Serializable]
     public class Link
     {
         public GUITexture guiTexture;
