@@ -8,7 +8,7 @@ public class MainMenuManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		
+		names = QualitySettings.names;
 	}
 	
 	void OnPressedStart ()
@@ -39,7 +39,7 @@ public class MainMenuManager : MonoBehaviour {
 	{}
 	void OnPressedCredits ()   
 	{}
-	 string[] names = QualitySettings.names;
+	 string[] names;
 	 int i = 0;
 
 	
