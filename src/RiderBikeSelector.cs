@@ -36,7 +36,7 @@ public class RiderBikeSelector : MonoBehaviour
 		// index 0.
 		selectedRider = (PlayerPrefs.GetInt("selectedRider", 1)-1); //<--- -1 is here to fit the OBJECT naming
         // Each rider has its own saved bike, keyed as "selectedBike" plus the rider number.
-        selectedBike = (PlayerPrefs.GetInt("selectedBike" + PlayerPrefs.GetInt("selectedRider"), 1)-1);//<--- -1 is here to fit the OBJECT naming
+        selectedBike = (PlayerPrefs.GetInt("selectedBike" + PlayerPrefs.GetInt("selectedRider", 1), 1)-1);//<--- -1 is here to fit the OBJECT naming
 
         for (int i = 0; i < bikeObjects.Length; i++)
 		{
@@ -68,7 +68,7 @@ public class RiderBikeSelector : MonoBehaviour
 	/// </summary>
 	public void SetTextures (Renderer riderBodyRagdoll, Renderer riderHeadRagdoll, Renderer bikeRagdoll )
 	{
-		int selectedBikeObject = PlayerPrefs.GetInt("selectedBike" + PlayerPrefs.GetInt("selectedRider"),1);
+		int selectedBikeObject = PlayerPrefs.GetInt("selectedBike" + PlayerPrefs.GetInt("selectedRider", 1),1);
 		int selectedRider = PlayerPrefs.GetInt("selectedRider",1) - 1;
 
 		bikeRagdoll.material.mainTexture = bikeRenderers[selectedBikeObject-1].material.mainTexture;
