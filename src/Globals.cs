@@ -87,16 +87,17 @@ public class Globals
 	public static bool ShowTutorial(string key, string title, string message, bool forceShow = false)
 	{
 		// Returns whether an alert was shown now; the key is set to 1 so each tutorial shows once
-		// unless forced.
-		isShowingPopup = false;
+		// unless forced. An alert still open keeps isShowingPopup set until it closes.
+		bool shown = false;
 		if(PlayerPrefs.GetInt(key, 0) == 0 || forceShow)
 		{
 			EtceteraAndroid.showAlert(title, message, "Okay");
 			isShowingPopup = true;
+			shown = true;
 			PlayerPrefs.SetInt(key, 1);
 		}
 		
-		return isShowingPopup;
+		return shown;
 	}
 	
 	/// <summary>
@@ -130,6 +131,8 @@ public class Globals
 	public static void hideAds()
 	{
 		isShowingBannerAd = false;
+		// A banner deferred until an alert closes is no longer wanted.
+		isWaitingForPopup = false;
 		
 		AdMobAndroid.destroyBanner();
 	}
