@@ -204,15 +204,15 @@ public class ACComputerControl : MonoBehaviour {
         
 
         
-        //correct rotation
+        //correct rotation; a cop without waypoints has no path to turn to
         int wayLeft = currentWaypoint - (waypoints.Count * (lap - 1));
-        float angleAboutY = AngleAroundAxis(transform.forward, waypoints[wayLeft].position - rigidbody.position, transform.up);
+        float angleAboutY = waypoints.Count == 0 ? 0f : AngleAroundAxis(transform.forward, waypoints[wayLeft].position - rigidbody.position, transform.up);
         // Turns only half of the way toward the waypoint per bounce, so the bike does not swing
         // sharply off the wall.
         float angleCorrectionCoef = 0.5f;
         transform.RotateAround(rigidbody.position, roadNormal, angleAboutY * angleCorrectionCoef);
 
-        float angleFromPath = AngleAroundAxis(transform.forward, waypoints[wayLeft].forward, roadNormal);
+        float angleFromPath = waypoints.Count == 0 ? 0f : AngleAroundAxis(transform.forward, waypoints[wayLeft].forward, roadNormal);
 
         //adjust the collision angle so the vehicle always collides at an angle relative to how the vehicle should be going; this creates a better situation for bouncing
         if (Mathf.Abs(angleFromPath) > 10f)
@@ -758,16 +758,30 @@ public class ACComputerControl : MonoBehaviour {
                 targetLocation = playerObject.transform.position + (-playerObject.transform.right * attackOffset);
             }
             
-            //evaluate placement of target
+            //evaluate placement of target: move to a free side only, and give up the side held before
             if (delta.x > 0)
             {
                 //target is on the right
-                playerScript.rightEnemy = gameObject;
+                if (null == playerScript.rightEnemy)
+                {
+                    if (playerScript.leftEnemy == gameObject)
+                    {
+                        playerScript.leftEnemy = null;
+                    }
+                    playerScript.rightEnemy = gameObject;
+                }
             }
             else
             {
                 //target is on the left
-                playerScript.leftEnemy = gameObject;
+                if (null == playerScript.leftEnemy)
+                {
+                    if (playerScript.rightEnemy == gameObject)
+                    {
+                        playerScript.rightEnemy = null;
+                    }
+                    playerScript.leftEnemy = gameObject;
+                }
             }
 
             if (!isCop)
@@ -1115,8 +1129,8 @@ public class ACComputerControl : MonoBehaviour {
         if(waypoints.Count > 0)
         {
 		    int wayCount = waypoints.Count;
-            // Compares against one lap's worth of waypoints.
-            valid = (currentWaypoint > -1 && currentWaypoint < wayCount);
+            // currentWaypoint keeps counting across laps, so it is checked against the laps so far.
+            valid = (currentWaypoint > -1 && currentWaypoint < wayCount * lap);
         }
 
 		return valid;

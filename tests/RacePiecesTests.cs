@@ -197,6 +197,38 @@ public class RacePiecesTests
 		Assert.Contains("RANK 3/3", s.Do("show"));
 	}
 
+	[Fact]
+	public void R7_ACopBesideTheRiderHoldsOneSideAndACopWithoutWaypointsBouncesOffWalls()
+	{
+		var s = new Session();
+		ACPrefsManager.SetQuality(1);
+		PlayerPrefs.SetInt("OverlayTutorial", 1);
+		s.Do("load 1");
+		GameObject.Find("Cop").GetComponent<ACComputerControl>().waypointContainer = null;   // a cop only chases
+		s.Do("seconds 3.1");
+		RaceTests.Gas(s);
+		s.Do("seconds 9");                          // the cop meets the walls behind the rider and rides round him
+		Assert.Empty(UnityHost.Errors);
+		ACPlayer player = Rider().GetComponent<ACPlayer>();
+		Assert.NotNull(player.leftEnemy ?? player.rightEnemy);
+		Assert.NotEqual(player.leftEnemy, player.rightEnemy);
+	}
+
+	[Fact]
+	public void R7_InLapTwoARivalPastTheRiderRanksAheadBeforeItsNextWaypoint()
+	{
+		var s = Race();
+		RaceTests.Gas(s);
+		s.Do("seconds 17");
+		Assert.Contains("RANK 1/3\\nLAP 2/3", s.Do("show"));
+		s.Do("drag 0.8 -0.7");                      // brake: the rivals catch up
+		ranking rank = GameObject.Find("LevelControl").GetComponent<ranking>();
+		ACComputerControl[] rivals = { GameObject.Find("Rival").GetComponent<ACComputerControl>(), GameObject.Find("Rival 2").GetComponent<ACComputerControl>() };
+		for (int i = 0; i < 300 && rank.GetPlayerPosition() == 1; i++) s.Do("frames 1");
+		Assert.Equal(2, rank.GetPlayerPosition());
+		Assert.True(rivals.All(r => r.GetCurrentWaypoint() <= rank.GetCheckpoints()), "ranked ahead within the rider's stretch");
+	}
+
 	[Theory]
 	[InlineData(1.5f, 4)]
 	[InlineData(12f, 3)]

@@ -118,17 +118,18 @@ public class RaceTests
 		Gas(s);
 		s.Do("release SliderButton");               // the slider stays up: gas held
 		string hud = "";
-		int lapTwo = 0;
+		int lapTwo = 0, atFinish = -1;
 		for (int i = 1; i < 80 && !hud.Contains("GAME WON"); i++)
 		{
-			s.Do("seconds 1");
+			// a second, frame by frame: the score at the finish line (the rider rides on until the end screen)
+			for (int f = 0; f < 60; f++) { s.Do("frames 1"); if (atFinish < 0 && Ranking().GetLap() > 3) atFinish = Ranking().GetPlayerScore(); }
 			hud = s.Do("show");
 			if (hud.Contains("LAP 2/3") && lapTwo == 0) lapTwo = i;
 			if (!hud.Contains("LAP 1/3")) Assert.Contains("RANK 1/3", hud);
 		}
 		Assert.InRange(lapTwo, 1, 18);              // lap 1 counts in one round of the circuit
 		Assert.Contains("GAME WON", hud);
-		int score = Ranking().GetPlayerScore() + 2000;
+		int score = atFinish + 2000;
 		Assert.Contains("SCORE: " + score, hud);
 		Assert.Equal(score, ACPrefsManager.GetScore(1));
 		Assert.Equal(score, ACPrefsManager.GetScore());
