@@ -699,9 +699,12 @@ public class ACEnemy : MonoBehaviour
 		m_bIsHit = false;
 	}
 	
-	// If we are getting hit, then maybe play a gesture?
-	if((animation.IsPlaying(animString_getHit1) && animation[animString_getHit1].normalizedTime > 0.9f) ||
-        (animation.IsPlaying(animString_getHit2) && animation[animString_getHit2].normalizedTime > 0.9f))
+	// If we are getting hit, then maybe play a gesture? Once: the hit clip plays on while it fades out.
+	if(((animation.IsPlaying(animString_getHit1) && animation[animString_getHit1].normalizedTime > 0.9f) ||
+        (animation.IsPlaying(animString_getHit2) && animation[animString_getHit2].normalizedTime > 0.9f)) &&
+        !animation.IsPlaying(animString_wobble) && !animation.IsPlaying(animString_wobble2) &&
+        !animation.IsPlaying(animString_happy) && !animation.IsPlaying(animString_disappointed) &&
+        !animation.IsPlaying(animString_fu))
 	{
 		PlayRandomGesture();
 	}

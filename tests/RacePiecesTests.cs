@@ -229,6 +229,25 @@ public class RacePiecesTests
 		Assert.True(rivals.All(r => r.GetCurrentWaypoint() <= rank.GetCheckpoints()), "ranked ahead within the rider's stretch");
 	}
 
+	[Fact]
+	public void R7_AHitRiderAnswersWithOneGesture()
+	{
+		var s = Race();
+		s.Do("axis Vertical 1");
+		s.Do("seconds 2.5");
+		ACPlayer player = Rider().GetComponent<ACPlayer>();
+		string rider = (player.leftEnemy ?? player.rightEnemy).name + "/Rider";
+		s.Do("key x");
+		var voices = new System.Collections.Generic.HashSet<string>();
+		for (int i = 0; i < 90; i++)
+		{
+			s.Do("frames 1");
+			foreach (string line in s.Do("show " + rider).Split('\n'))
+				if (line.StartsWith("sound:") && !line.Contains("Engine")) voices.Add(line.Trim());
+		}
+		Assert.Equal(2, voices.Count);              // the hit's cry, then one gesture's
+	}
+
 	[Theory]
 	[InlineData(1.5f, 4)]
 	[InlineData(12f, 3)]
