@@ -26,8 +26,8 @@ public class ACComputerCheckpoints : MonoBehaviour {
 			checkpoints++;
 		}
 
-		// Both tests must hold, so with 20 the lap advances on the 21st counted zone.
-		if(checkpoints >= waypointLength && checkpoints > 20) {  //Waypoint length comes in here.
+		// With 20 the lap advances on the 21st counted zone.
+		if(checkpoints > waypointLength) {  //Waypoint length comes in here.
 			checkpoints = 0;
 			lap ++;
 		}

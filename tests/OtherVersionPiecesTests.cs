@@ -40,11 +40,14 @@ public class OtherVersionPiecesTests
 	}
 
 	[Theory]
-	[InlineData(4.0, 21)]   // all 21 zones: the lap counts, and the next pass counts each zone again
-	[InlineData(3.4, 0)]    // 20 zones, then "R": the lap is not counted, the 20 don't count twice
-	public void CheckpointsCountALapAfterMoreThanTwentyZonesEachOnce(double firstPass, int countedOnLapTwo)
+	[InlineData(20, 4.0, 21)]   // all 21 zones: the lap counts, and the next pass counts each zone again
+	[InlineData(20, 3.4, 0)]    // 20 zones, then "R": the lap is not counted, the 20 don't count twice
+	[InlineData(15, 4.0, 16)]   // set for a course of 16 zones: the lap counts at the 16th
+	public void CheckpointsCountALapAfterMoreThanWaypointLengthZonesEachOnce(int waypointLength, double firstPass, int countedOnLapTwo)
 	{
 		var session = Open();
+		typeof(ACComputerCheckpoints).GetField("waypointLength", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.SetValue(Object.FindObjectOfType<ACComputerCheckpoints>(), waypointLength);
 		session.Do("seconds " + firstPass.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		session.Do("key r");
 		Assert.InRange(GameObject.Find("Car").transform.position.z, 520f, 525f);   // back at resetcar's fixed point
