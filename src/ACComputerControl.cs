@@ -229,7 +229,7 @@ public class ACComputerControl : MonoBehaviour {
         
         // Tilts the bike about its side axis to bring its up vector back toward the road normal.
         float angleAboutSide = Vector3.Angle(transform.up, roadNormal);
-        Vector3 bikeSide = Vector3.Cross(transform.up, Vector3.up);
+        Vector3 bikeSide = Vector3.Cross(transform.up, roadNormal);
         transform.RotateAround(rigidbody.position, bikeSide, angleAboutSide);
 
         //position correction
@@ -1039,7 +1039,7 @@ public class ACComputerControl : MonoBehaviour {
         }
         else
         {
-            transform.position = transform.position - transform.up * 3.0f;
+            transform.position = new Vector3(transform.position.x, transform.position.y - 3.0f, transform.position.z);
         }
     }
 	

@@ -94,6 +94,7 @@ public class ACEnemy : MonoBehaviour
 	
 	// SMOOTHED STEERING TO AVOID DISCRETE ISSUES
 	private float m_fCurrentSteer;
+	private float m_fSteerVelocity;
 	
 	// Local copy
 	private int m_iHitPoints;
@@ -808,8 +809,7 @@ public class ACEnemy : MonoBehaviour
         steer = Mathf.Clamp(steer, -1.0f, 1.0f);
 
         // Damp the steer
-        float dampTime = 0.0f;
-        m_fCurrentSteer = Mathf.SmoothDamp(m_fCurrentSteer, steer, ref dampTime, 0.3f);
+        m_fCurrentSteer = Mathf.SmoothDamp(m_fCurrentSteer, steer, ref m_fSteerVelocity, 0.3f);
 
         if (m_fCurrentSteer < 0.0f) // Steer left
         {
