@@ -94,6 +94,7 @@ public class ACEnemy : MonoBehaviour
 	
 	// SMOOTHED STEERING TO AVOID DISCRETE ISSUES
 	private float m_fCurrentSteer;
+	private float m_fSteerVelocity;
 	
 	// Local copy
 	private int m_iHitPoints;
@@ -699,9 +700,12 @@ public class ACEnemy : MonoBehaviour
 		m_bIsHit = false;
 	}
 	
-	// If we are getting hit, then maybe play a gesture?
-	if((animation.IsPlaying(animString_getHit1) && animation[animString_getHit1].normalizedTime > 0.9f) ||
-        (animation.IsPlaying(animString_getHit2) && animation[animString_getHit2].normalizedTime > 0.9f))
+	// If we are getting hit, then maybe play a gesture? Once: the hit clip plays on while it fades out.
+	if(((animation.IsPlaying(animString_getHit1) && animation[animString_getHit1].normalizedTime > 0.9f) ||
+        (animation.IsPlaying(animString_getHit2) && animation[animString_getHit2].normalizedTime > 0.9f)) &&
+        !animation.IsPlaying(animString_wobble) && !animation.IsPlaying(animString_wobble2) &&
+        !animation.IsPlaying(animString_happy) && !animation.IsPlaying(animString_disappointed) &&
+        !animation.IsPlaying(animString_fu))
 	{
 		PlayRandomGesture();
 	}
@@ -805,8 +809,7 @@ public class ACEnemy : MonoBehaviour
         steer = Mathf.Clamp(steer, -1.0f, 1.0f);
 
         // Damp the steer
-        float dampTime = 0.0f;
-        m_fCurrentSteer = Mathf.SmoothDamp(m_fCurrentSteer, steer, ref dampTime, 0.3f);
+        m_fCurrentSteer = Mathf.SmoothDamp(m_fCurrentSteer, steer, ref m_fSteerVelocity, 0.3f);
 
         if (m_fCurrentSteer < 0.0f) // Steer left
         {

@@ -216,6 +216,57 @@ public class RacePiecesTests
 		Assert.Contains("RANK 3/3", s.Do("show"));
 	}
 
+	[Fact]
+	public void R7_ACopBesideTheRiderHoldsOneSideAndACopWithoutWaypointsBouncesOffWalls()
+	{
+		var s = new Session();
+		ACPrefsManager.SetQuality(1);
+		PlayerPrefs.SetInt("OverlayTutorial", 1);
+		s.Do("load 1");
+		GameObject.Find("Cop").GetComponent<ACComputerControl>().waypointContainer = null;   // a cop only chases
+		s.Do("seconds 3.1");
+		RaceTests.Gas(s);
+		s.Do("seconds 9");                          // the cop meets the walls behind the rider and rides round him
+		Assert.Empty(UnityHost.Errors);
+		ACPlayer player = Rider().GetComponent<ACPlayer>();
+		Assert.NotNull(player.leftEnemy ?? player.rightEnemy);
+		Assert.NotEqual(player.leftEnemy, player.rightEnemy);
+	}
+
+	[Fact]
+	public void R7_InLapTwoARivalPastTheRiderRanksAheadBeforeItsNextWaypoint()
+	{
+		var s = Race();
+		RaceTests.Gas(s);
+		s.Do("seconds 17");
+		Assert.Contains("RANK 1/3\\nLAP 2/3", s.Do("show"));
+		s.Do("drag 0.8 -0.7");                      // brake: the rivals catch up
+		ranking rank = GameObject.Find("LevelControl").GetComponent<ranking>();
+		ACComputerControl[] rivals = { GameObject.Find("Rival").GetComponent<ACComputerControl>(), GameObject.Find("Rival 2").GetComponent<ACComputerControl>() };
+		for (int i = 0; i < 300 && rank.GetPlayerPosition() == 1; i++) s.Do("frames 1");
+		Assert.Equal(2, rank.GetPlayerPosition());
+		Assert.True(rivals.All(r => r.GetCurrentWaypoint() <= rank.GetCheckpoints()), "ranked ahead within the rider's stretch");
+	}
+
+	[Fact]
+	public void R7_AHitRiderAnswersWithOneGesture()
+	{
+		var s = Race();
+		s.Do("axis Vertical 1");
+		s.Do("seconds 2.5");
+		ACPlayer player = Rider().GetComponent<ACPlayer>();
+		string rider = (player.leftEnemy ?? player.rightEnemy).name + "/Rider";
+		s.Do("key x");
+		var voices = new System.Collections.Generic.HashSet<string>();
+		for (int i = 0; i < 90; i++)
+		{
+			s.Do("frames 1");
+			foreach (string line in s.Do("show " + rider).Split('\n'))
+				if (line.StartsWith("sound:") && !line.Contains("Engine")) voices.Add(line.Trim());
+		}
+		Assert.Equal(2, voices.Count);              // the hit's cry, then one gesture's
+	}
+
 	[Theory]
 	[InlineData(1.5f, 4)]
 	[InlineData(12f, 3)]
