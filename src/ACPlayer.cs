@@ -338,6 +338,10 @@ public class ACPlayer : MonoBehaviour
 			
        	} 
 
+		// A remote player crashes on its own side; Start left its attack, car and rank unset.
+		if (!isLocalPlayer)
+			return;
+
 		if (Input.GetKeyDown("k"))
 			Ragdoll(rankScript.decLives());
        	

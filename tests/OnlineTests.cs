@@ -152,6 +152,17 @@ public class OnlineTests
 	}
 
 	[Fact]
+	public void TheCrashKeyCrashesThisSidesRiderOnly()
+	{
+		var s = Race();
+		s.Do("key k");
+		s.Do("frames 2");
+		Assert.Null(GameObject.Find("MyPlayer"));
+		Assert.NotNull(GameObject.Find("OpponentPlayer"));
+		Assert.Empty(UnityHost.Errors);
+	}
+
+	[Fact]
 	public void TheBluetoothPathSendsNoRPC()
 	{
 		var s = Lobby();
