@@ -76,7 +76,8 @@ public class ACPlayerRespawner : MonoBehaviour {
 				
 				GameObject player = smoothFollow.RespawnPlayer(oldTransform);
 
-				player.GetComponent<Car>().SetNitro(nitroRemaining);
+				// Online the new rider's camera child comes back, so the Car is looked up on its root.
+				player.transform.root.GetComponent<Car>().SetNitro(nitroRemaining);
 
 				if (gameOverlay)
 					gameOverlay.ShowRespawnEffect();
@@ -87,7 +88,9 @@ public class ACPlayerRespawner : MonoBehaviour {
 				Destroy(oldTransform.gameObject);
 				bike.GetComponent<ACRagBikeController>().Disappear();
 				ragdoll.GetComponent<ACRagdollController>().Disappear();
-				bikeSource.Stop();
+				// PlayCrashSound adds no bike source when bikeBody is unset.
+				if (bikeSource)
+					bikeSource.Stop();
 				bodySource.Stop();
 
 			}
