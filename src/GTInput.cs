@@ -317,22 +317,22 @@ public class GTInput : MonoBehaviour
 				}
 			}
 			this.gas = true;
-			// The y position is clamped between the brake limit, rest minus twice
+			// The y position is clamped between the brake limit, rest plus twice
 			// brakeSlideThreshold, and maxSlideUp minus 0.5. With the default of -0.12 that lower
-			// limit is rest + 0.24.
-			Vector3 sliderPosition = new Vector3(this.initialGasPosition.x, Mathf.Min(this.maxSlideUp - 0.5f, Mathf.Max(touchLocation.y + this.touchOffset, this.initialGasPosition.y - this.brakeSlideThreshold * 2f)), this.sliderButton.transform.position.z);
+			// limit is rest - 0.24.
+			Vector3 sliderPosition = new Vector3(this.initialGasPosition.x, Mathf.Min(this.maxSlideUp - 0.5f, Mathf.Max(touchLocation.y + this.touchOffset, this.initialGasPosition.y + this.brakeSlideThreshold * 2f)), this.sliderButton.transform.position.z);
 			// A touch position with x or y equal to 0 is treated as not yet reported, so the
 			// slider is not moved.
 			if (touchLocation.x != 0f && touchLocation.y != 0f)
 			{
 				this.sliderButton.transform.position = sliderPosition;
 			}
-			if (sliderPosition.y < (this.initialGasPosition.y - this.brakeSlideThreshold))
+			if (sliderPosition.y < (this.initialGasPosition.y + this.brakeSlideThreshold))
 			{
 				sliderIsNeutral = false;
 				sliderBeingHeldTimer = 0f;
 				this.brake = true;
-				Debug.Log("BRAKING " + sliderPosition.y + " < " + (initialGasPosition.y - brakeSlideThreshold));
+				Debug.Log("BRAKING " + sliderPosition.y + " < " + (initialGasPosition.y + brakeSlideThreshold));
 				this.previousSlideUp = false;
 			}
 			else if (sliderPosition.y > initialGasPosition.y + this.stuntSlideThreshold)

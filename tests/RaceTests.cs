@@ -85,7 +85,10 @@ public class RaceTests
 	public void R2_SliderDrivesBrakesAndKeysPutTheBikeBack()
 	{
 		var s = Race();
-		Gas(s);
+		s.Do("press SliderButton");
+		s.Do("frames 2");
+		Assert.Equal(-0.4f, GameObject.Find("SliderButton").transform.position.y, 3);   // a touch leaves it at rest
+		s.Do("drag 0.8 -0.1");
 		s.Do("seconds 3");
 		Rigidbody body = Rider().rigidbody;
 		float speed = body.velocity.z;

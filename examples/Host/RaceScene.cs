@@ -362,8 +362,6 @@ namespace Host
 				g.sliderBackYellow = Make("Slider Yellow", sliderParts);
 				g.sliderBackRed = Make("Slider Red", sliderParts);
 				g.stuntSprites = new[] { "stunt" };
-				// the slider brakes when pulled down below its rest point
-				g.brakeSlideThreshold = 0.12f;
 			});
 
 			// HUD bars and icons, outside the inputs: pause mode leaves them active, so a rider
