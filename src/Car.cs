@@ -670,6 +670,9 @@ public class Car : VehicleControl {
     }
 	
 	public void CalculateState() {
+		// Rebuilt each step, so a car that leaves the road loses control until a wheel is back on it.
+		canSteer = false;
+		canDrive = false;
 		foreach (Wheel wheel in wheels) {
 			if(wheel.collider.isGrounded) {
 				WheelHit hit;

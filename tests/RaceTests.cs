@@ -115,6 +115,21 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void R2_InTheAirTheBikeNeitherSteersNorSpeedsUp()
+	{
+		var s = Race();
+		Gas(s);
+		s.Do("seconds 1");
+		Rider().transform.position += Vector3.up * 8f;
+		s.Do("frames 2");
+		float speed = Rider().rigidbody.velocity.z;
+		s.Do("tilt 0.6 0 0");
+		s.Do("frames 12");
+		Assert.Equal(0f, Rider().transform.eulerAngles.y, 3);
+		Assert.True(Rider().rigidbody.velocity.z <= speed);
+	}
+
+	[Fact]
 	public void R3_R8_HoldingGasRunsThreeLapsAndWins()
 	{
 		var s = Race();
