@@ -48,8 +48,8 @@ public class ACInput : MonoBehaviour
 	{
 		UpdateInput();
 		
-		// Remember the previous target so a change of pedal state restarts the ease from the new
-		// value.
+		// Remember the previous target so a change of pedal state restarts the ease from the
+		// current value.
 		float last = nextVert;
 		// A non-zero keyboard axis overrides the buttons and is used raw, without smoothing.
 		if ( Mathf.Abs(Input.GetAxis("Vertical")) != 0)
@@ -69,9 +69,9 @@ public class ACInput : MonoBehaviour
 			
 			if (nextVert != last)
 			{
-				// lastVert takes the new target, so after a change the ease runs from that value
-				// to the same value.
-				lastVert = nextVert;
+				// lastVert takes the current value, so after a change the ease runs from there to
+				// the new target.
+				lastVert = vert;
 				vertStep = 0.0f;
 			}
 			

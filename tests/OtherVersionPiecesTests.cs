@@ -24,12 +24,14 @@ public class OtherVersionPiecesTests
 		var session = Open();
 		ACInput input = Object.FindObjectOfType<ACInput>();
 		session.Do("tilt 0.4 -0.3 0");
-		session.Do("frames 10");
+		session.Do("frames 15");
 		Assert.Equal(1f, input.GetVertical());            // no brake: the bike throttles
 		Assert.Equal(0.4f, input.GetHorizontal(), 3);     // on a phone the tilt steers
 		Assert.Equal(-0.3f, input.GetTilt(), 3);
 		session.Do("press Brake");
 		session.Do("frames 2");
+		Assert.InRange(input.GetVertical(), 0f, 0.99f);  // the brake eases in over smoothTime
+		session.Do("frames 12");
 		Assert.Equal(-1f, input.GetVertical());
 		session.Do("axis Vertical 0.5");
 		session.Do("frames 2");
