@@ -7,7 +7,7 @@ public class AerodynamicResistance : MonoBehaviour
 {
     public Vector3 coefficients = new Vector3(3f, 4f, 0.5f);
 
-    private void Update()
+    private void FixedUpdate()
     {
         Vector3 localVelocity = base.transform.InverseTransformDirection(base.rigidbody.velocity);
         Vector3 absVelocity = new Vector3(Mathf.Abs(localVelocity.x), Mathf.Abs(localVelocity.y), Mathf.Abs(localVelocity.z));

@@ -130,6 +130,19 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void R2_TheBikeReachesTheSameSpeedAtSixtyAndFiftyFramesASecond()
+	{
+		float[] speeds = new[] { 60, 50 }.Select(fps =>
+		{
+			var s = Race();
+			s.Do("axis Vertical 1");
+			UnityHost.RunFrames(2 * fps, 1f / fps);
+			return Rider().rigidbody.velocity.z;
+		}).ToArray();
+		Assert.Equal(speeds[0], speeds[1], 3);
+	}
+
+	[Fact]
 	public void R3_R8_HoldingGasRunsThreeLapsAndWins()
 	{
 		var s = Race();
