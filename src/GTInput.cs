@@ -162,7 +162,7 @@ public class GTInput : MonoBehaviour
 			this.initialGasLocalPosition = this.sliderButton.transform.localPosition;
 			// The upper rest point sits 100 local units above the gas rest point, and the slider
 			// snaps to whichever of the two is nearer on release.
-			this.upperRestingLocalPosition = new Vector3(this.initialGasLocalPosition.x, this.initialGasLocalPosition.y + 100f, this.initialGasPosition.z);
+			this.upperRestingLocalPosition = new Vector3(this.initialGasLocalPosition.x, this.initialGasLocalPosition.y + 100f, this.initialGasLocalPosition.z);
 		}
 		this.UpdateInput();
 		// Kept so a change of target this frame can restart the smoothing.
@@ -190,9 +190,9 @@ public class GTInput : MonoBehaviour
 			}
 			if (this.nextVert != currentNextVert)
 			{
-				// On a new target the blend restarts from the new value itself, so a change jumps
-				// rather than easing in.
-				this.lastVert = this.nextVert;
+				// On a new target the blend restarts from the current value, so a change eases in
+				// over smoothTime.
+				this.lastVert = this.vert;
 				this.vertStep = 0f;
 			}
 			this.vert = Mathf.SmoothStep(this.lastVert, this.nextVert, this.vertStep);
