@@ -908,8 +908,9 @@ public class ACAttack : MonoBehaviour {
 	  {
 		if( isRagdoll == false )
 		  {
-			// Compares squared speed with the squared threshold so no square root is needed.
-			if( transform.parent.rigidbody.velocity.sqrMagnitude > 
+			// Compares squared speed in km/h with the squared threshold so no square root is
+			// needed.
+			if( (transform.parent.rigidbody.velocity * 3.6f).sqrMagnitude > 
 				m_WreckVelocity*m_WreckVelocity )
 			  {
 				m_AudioSource.clip = m_WreckClip[selectedRider];

@@ -270,7 +270,7 @@ public class ACPlayer : MonoBehaviour
 			{
 				if (1 < cameraPos.Length)
 				{
-					setCamPos(1);
+					setFullCamPos(1);
 					PlayerPrefs.SetInt("CameraPosition", camPos);
 				}
 			}
@@ -278,7 +278,7 @@ public class ACPlayer : MonoBehaviour
 			{
 				if (2 < cameraPos.Length)
 				{
-					setCamPos(2);
+					setFullCamPos(2);
 					PlayerPrefs.SetInt("CameraPosition", camPos);
 				}
 			}
@@ -286,7 +286,7 @@ public class ACPlayer : MonoBehaviour
 			{
 				if (3 < cameraPos.Length)
 				{
-					setCamPos(3);
+					setFullCamPos(3);
 					PlayerPrefs.SetInt("CameraPosition", camPos);
 				}
 			}
@@ -294,7 +294,7 @@ public class ACPlayer : MonoBehaviour
 			{
 				if (4 < cameraPos.Length)
 				{
-					setCamPos(4);
+					setFullCamPos(4);
 					PlayerPrefs.SetInt("CameraPosition", camPos);
 				}
 			}

@@ -853,9 +853,9 @@ public class Car : VehicleControl {
 			}
 		}
 		
-		//some code to align up vector with road normal (ever so slighly)
+		//some code to align up vector with road normal
 		float roadNormalAngle = Vector3.Angle(transform.up, roadNormal);
-		Vector3 axis = Vector3.Cross(transform.up, Vector3.up);
+		Vector3 axis = Vector3.Cross(transform.up, roadNormal);
 		transform.RotateAround(rigidbody.position, axis, roadNormalAngle);
 		// yaw must follow the new rotation or FixedUpdate would steer back to the old heading.
 		yaw = transform.eulerAngles.y;
