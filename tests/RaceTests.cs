@@ -85,7 +85,10 @@ public class RaceTests
 	public void R2_SliderDrivesBrakesAndKeysPutTheBikeBack()
 	{
 		var s = Race();
-		Gas(s);
+		s.Do("press SliderButton");
+		s.Do("frames 2");
+		Assert.Equal(-0.4f, GameObject.Find("SliderButton").transform.position.y, 3);   // a touch leaves it at rest
+		s.Do("drag 0.8 -0.1");
 		s.Do("seconds 3");
 		Rigidbody body = Rider().rigidbody;
 		float speed = body.velocity.z;
@@ -109,6 +112,34 @@ public class RaceTests
 		Rider().transform.position = new Vector3(60f, 0.6f, 60f);
 		s.Do("key j");
 		Assert.Equal(Waypoint(1).x, Rider().transform.position.x, 1);
+	}
+
+	[Fact]
+	public void R2_InTheAirTheBikeNeitherSteersNorSpeedsUp()
+	{
+		var s = Race();
+		Gas(s);
+		s.Do("seconds 1");
+		Rider().transform.position += Vector3.up * 8f;
+		s.Do("frames 2");
+		float speed = Rider().rigidbody.velocity.z;
+		s.Do("tilt 0.6 0 0");
+		s.Do("frames 12");
+		Assert.Equal(0f, Rider().transform.eulerAngles.y, 3);
+		Assert.True(Rider().rigidbody.velocity.z <= speed);
+	}
+
+	[Fact]
+	public void R2_TheBikeReachesTheSameSpeedAtSixtyAndFiftyFramesASecond()
+	{
+		float[] speeds = new[] { 60, 50 }.Select(fps =>
+		{
+			var s = Race();
+			s.Do("axis Vertical 1");
+			UnityHost.RunFrames(2 * fps, 1f / fps);
+			return Rider().rigidbody.velocity.z;
+		}).ToArray();
+		Assert.Equal(speeds[0], speeds[1], 3);
 	}
 
 	[Fact]
