@@ -244,7 +244,7 @@ public class RacePiecesTests
 		ranking rank = GameObject.Find("LevelControl").GetComponent<ranking>();
 		ACComputerControl[] rivals = { GameObject.Find("Rival").GetComponent<ACComputerControl>(), GameObject.Find("Rival 2").GetComponent<ACComputerControl>() };
 		for (int i = 0; i < 300 && rank.GetPlayerPosition() == 1; i++) s.Do("frames 1");
-		Assert.Equal(2, rank.GetPlayerPosition());
+		Assert.NotEqual(1, rank.GetPlayerPosition());   // the two rivals may pass together
 		Assert.True(rivals.All(r => r.GetCurrentWaypoint() <= rank.GetCheckpoints()), "ranked ahead within the rider's stretch");
 	}
 
