@@ -339,8 +339,9 @@ public class SpawnAndFollow : MonoBehaviour {
 		target = instantiatedCar.transform;
 		isTargetRagdolling = false;
 
-		// Marks the new rider as just respawned so its attack does not reload right away.
-		instantiatedCar.GetComponentInChildren<ACAttack>().SetRespawned(); // stops player from instantly reloading
+		// Marks the new rider as just respawned so its attack does not reload right away (online
+		// the target is a child of the rider, so the attack is looked up from its root).
+		instantiatedCar.transform.root.GetComponentInChildren<ACAttack>().SetRespawned(); // stops player from instantly reloading
 
 		return instantiatedCar;
 	}

@@ -152,13 +152,15 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void TheCrashKeyCrashesThisSidesRiderOnly()
+	public void TheCrashKeyCrashesThisSidesRiderOnlyAndItRespawns()
 	{
 		var s = Race();
 		s.Do("key k");
 		s.Do("frames 2");
 		Assert.Null(GameObject.Find("MyPlayer"));
 		Assert.NotNull(GameObject.Find("OpponentPlayer"));
+		s.Do("seconds 6");                          // this side's rider respawns
+		Assert.NotNull(GameObject.Find("MyPlayer"));
 		Assert.Empty(UnityHost.Errors);
 	}
 
