@@ -12,18 +12,16 @@ public class PhotonCreateRoom : MonoBehaviour {
 		// "2 - Bob".
 		roomName = PlayerPrefs.GetInt("selectedLevel", 1) + " - " + roomName;
 		
-		// Despite its name this flag is true when no room has this name, and only then is one
-		// created.
-		bool roomAlreadyExist = true;
+		bool isNameFree = true;
 		
 		foreach(RoomInfo room in PhotonNetwork.GetRoomList()) {
 			if(room.name == roomName) {
-				roomAlreadyExist = false;
+				isNameFree = false;
 				break;
 			}
 		}
 
-		if(roomAlreadyExist) {
+		if(isNameFree) {
 			Constant.AmICreator = true;
 			// Rooms are visible, open and hold at most two players.
 			PhotonNetwork.CreateRoom(roomName, true, true, 2);
