@@ -52,21 +52,21 @@ public class ranking : MonoBehaviour {
 
 		// REMOVES OTHER ENEMIES IN LOW QUALITY MODE
 		if (ACPrefsManager.GetQuality() == 0) {
-			int levelCheck1 = 1;
-			int levelCheck2 = 1;
-			int levelCheck3 = 1;
+			int opponentsKept = 1;
+			int levelNumber = 1;
+			int parsedLevel = 1;
 			// Expects a scene name like "Level 4"; any other name falls back to the saved level.
-			if ((Application.loadedLevelName != null) && (Application.loadedLevelName != string.Empty) && (Application.loadedLevelName.Split(' ').Length > 1) && int.TryParse(Application.loadedLevelName.Split(' ')[1],out levelCheck3)) {
-				levelCheck2 = levelCheck3;
+			if ((Application.loadedLevelName != null) && (Application.loadedLevelName != string.Empty) && (Application.loadedLevelName.Split(' ').Length > 1) && int.TryParse(Application.loadedLevelName.Split(' ')[1],out parsedLevel)) {
+				levelNumber = parsedLevel;
 			} else {
-				levelCheck2 = PlayerPrefs.GetInt("selectedLevel", 1);
+				levelNumber = PlayerPrefs.GetInt("selectedLevel", 1);
 			}
 			
-			if (levelCheck2 == 4) {
-				levelCheck1 = 2;
+			if (levelNumber == 4) {
+				opponentsKept = 2;
 			}
 			// destroys enemies
-			for (int i = levelCheck1; i < opponents.Length; i++) {
+			for (int i = opponentsKept; i < opponents.Length; i++) {
 				opponents[i].tag = "Untagged";
 				Destroy(opponents[i]);
 			}
@@ -218,16 +218,16 @@ public class ranking : MonoBehaviour {
 			}
 
 			if (Constant.isMultiplayer) {
-				string newText2 = "ENEMY " + Constant.enemyScore.ToString();
-				if (!newText2.Equals(gameOverlay.enemyScoreLabel.text)) {
-					gameOverlay.enemyScoreLabel.text = newText2;
+				string enemyScoreText = "ENEMY " + Constant.enemyScore.ToString();
+				if (!enemyScoreText.Equals(gameOverlay.enemyScoreLabel.text)) {
+					gameOverlay.enemyScoreLabel.text = enemyScoreText;
 				}
 			}
 			
 			//Timer
-			string newText3 = (Mathf.Floor(m_fCheckpointTime)).ToString();
-			if (!newText3.Equals(gameOverlay.timerLabel.text)) {
-				gameOverlay.timerLabel.text = newText3;
+			string timerText = (Mathf.Floor(m_fCheckpointTime)).ToString();
+			if (!timerText.Equals(gameOverlay.timerLabel.text)) {
+				gameOverlay.timerLabel.text = timerText;
 			}
 		}
 	}
@@ -254,39 +254,39 @@ public class ranking : MonoBehaviour {
 	}
 
 	public void whoislead() {
-		int opLen = 0;
-		int k = opponents.Length;
+		int i = 0;
+		int playerIndex = opponents.Length;
 		arrayLen = opponents.Length + 1;
-		for(opLen = 0; opLen < opponents.Length; opLen++)
+		for(i = 0; i < opponents.Length; i++)
 		{
-			if(opponents[opLen].GetComponent<ACComputerControl>() != null && opponents[opLen].activeInHierarchy == true)
+			if(opponents[i].GetComponent<ACComputerControl>() != null && opponents[i].activeInHierarchy == true)
 			{
-				checkarray[opLen] = opponents[opLen].GetComponent<ACComputerControl>().GetCurrentWaypoint();
-				dotarray[opLen] = opponents[opLen].GetComponent<ACComputerControl>().GetWayDist();
+				checkarray[i] = opponents[i].GetComponent<ACComputerControl>().GetCurrentWaypoint();
+				dotarray[i] = opponents[i].GetComponent<ACComputerControl>().GetWayDist();
 			}
 		}
-		checkarray[k] = GetCheckpoints();
-		dotarray[k] = GetCheckDist();
+		checkarray[playerIndex] = GetCheckpoints();
+		dotarray[playerIndex] = GetCheckDist();
 		
-		int posit = 1;
-		for(opLen = 0; opLen < opponents.Length; opLen++)
+		int position = 1;
+		for(i = 0; i < opponents.Length; i++)
 		{
 			
 			// Rank is 1 plus the number of opponents with more waypoints passed, ties broken by
 			// larger distance from their current waypoint.
-			if(checkarray[opLen] > checkarray[k]){
-				posit ++;
+			if(checkarray[i] > checkarray[playerIndex]){
+				position ++;
 			}
-			else if(checkarray[opLen] == checkarray[k])
+			else if(checkarray[i] == checkarray[playerIndex])
 			{
-				if(dotarray[opLen] > dotarray[k])
+				if(dotarray[i] > dotarray[playerIndex])
 				{
-					posit ++;
+					position ++;
 				}
 			}
 		}
 
-		posi = posit;
+		posi = position;
 
 		string newText = "RANK " + GetPlayerPosition() + "/" + arrayLen + "\nLAP " + GetLap() + "/" + thePauseMenu.lapCount;
 		if (!newText.Equals(gameOverlay.positionLabel.text)) {
