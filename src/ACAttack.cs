@@ -187,10 +187,10 @@ public class ACAttack : MonoBehaviour {
 	private bool		m_bIsAttackingLeft	= false;
 	private bool		m_bIsTricking		= false;
 	
-	private float		m_bTrickLength		= 0.0f;
-	private float		m_bTrickLoopStartTime	= 0.0f;
-	private float		m_bTrickLoopLength	= 0.0f;
-	private float		m_bTrickCurrentTime	= 0.0f;
+	private float		m_fTrickLength		= 0.0f;
+	private float		m_fTrickLoopStartTime	= 0.0f;
+	private float		m_fTrickLoopLength	= 0.0f;
+	private float		m_fTrickCurrentTime	= 0.0f;
 
 	public bool			m_bCrashed			= false;
 	private bool		m_bRecovering		= false;
@@ -416,10 +416,10 @@ public class ACAttack : MonoBehaviour {
 
 		// Adds a separate source for weapon loops and one for one-shot sounds, so that neither
 		// cuts off the clip on m_AudioSource.
-		m_WeaponAudioSource		= (AudioSource) gameObject.AddComponent<AudioSource>();
+		m_WeaponAudioSource		= gameObject.AddComponent<AudioSource>();
 		m_WeaponAudioSource.playOnAwake	= false;
 		
-		m_AudioSourceNonLoop	= (AudioSource) gameObject.AddComponent<AudioSource>();
+		m_AudioSourceNonLoop	= gameObject.AddComponent<AudioSource>();
 		m_AudioSourceNonLoop.playOnAwake = false;
 		m_AudioSourceNonLoop.loop = false;
 
@@ -1203,7 +1203,7 @@ public class ACAttack : MonoBehaviour {
 			isAttacking						= true;
 			// Distances are compared squared. A missing enemy counts as infinitely far away, so it
 			// can never be hit.
-			float m_AttackDistanceSquared	= Mathf.Pow(m_AttackDistance, 2);
+			float attackDistanceSquared	= Mathf.Pow(m_AttackDistance, 2);
 			float rsqd						= float.PositiveInfinity;
 			float lsqd						= float.PositiveInfinity;
             float targetDistanceSqd			= 0.0f;
@@ -1317,7 +1317,7 @@ public class ACAttack : MonoBehaviour {
 			  {				
                 // Contact is checked every frame past the contact time. A hit only lands while the
                 // target is within m_AttackDistance.
-                if( targetDistanceSqd < m_AttackDistanceSquared )
+                if( targetDistanceSqd < attackDistanceSquared )
 				  {
 					ACEnemy enemy = targetGameObj.GetComponentInChildren<ACEnemy>();
 					enemy.OnHit(false);
@@ -1415,9 +1415,9 @@ public class ACAttack : MonoBehaviour {
 
 		// A stunt only starts above m_MinTrickSpeed in km/h. Pressing stunt again while tricking
 		// cancels the trick instead.
-		bool m_bStuntPressed				= input.GetStunt() && speed > m_MinTrickSpeed;
+		bool stuntPressed				= input.GetStunt() && speed > m_MinTrickSpeed;
 
-		if( m_bStuntPressed )
+		if( stuntPressed )
 		  {
 			if( !m_bIsTricking )
 			  {
@@ -1425,7 +1425,7 @@ public class ACAttack : MonoBehaviour {
                 trickEndTime  = Time.realtimeSinceStartup + maxStuntTime;
 				// While tricking, the rider absorbs this many hits before being knocked out of the
 				// trick. For example, a defense of 5 gives floor(5 / 2.5) = 2 free hits.
-				trickHitPoints = (int)( Mathf.FloorToInt( ((float)AllStatsManager.GetDefense())/2.5f ) );
+				trickHitPoints = Mathf.FloorToInt( AllStatsManager.GetDefense()/2.5f );
 
 				trickScore = 0;				
 				if( tricks.Length > 0 )
@@ -1488,8 +1488,8 @@ public class ACAttack : MonoBehaviour {
 			{
 				bike_trickAnim = "CHP_"+trickAnim;
 			}
-			m_bTrickLoopStartTime = endoLoopStartTime;		
-			m_bTrickLoopLength = endoTime;
+			m_fTrickLoopStartTime = endoLoopStartTime;		
+			m_fTrickLoopLength = endoTime;
 
 			// The endo is scored separately from stunts and earns one point each time the fraction
 			// passes 1. At 10 points per second, that is about one award every 0.1 s.
@@ -1608,56 +1608,56 @@ public class ACAttack : MonoBehaviour {
 
 			if( animation.IsPlaying(bike_trickAnim)==false )
 			  {
-				m_bTrickCurrentTime = 0.0f;
+				m_fTrickCurrentTime = 0.0f;
 				// Fallback length for when the trick clip is missing. It keeps the clamp in the
 				// else branch bounded.
-				m_bTrickLength = 10.0f;
+				m_fTrickLength = 10.0f;
 				if ( animation[bike_trickAnim] )
 				  {
 					animation[bike_trickAnim].speed = 1.0f;
 					animation[bike_trickAnim].wrapMode = WrapMode.Once;
 
 					
-					m_bTrickCurrentTime = 0.0f;
+					m_fTrickCurrentTime = 0.0f;
 					animation.CrossFade(bike_trickAnim);
-				    m_bTrickLength = animation[bike_trickAnim].length;
+				    m_fTrickLength = animation[bike_trickAnim].length;
 
 					// Loop windows are looked up by the bare trick name, without the bike prefix.
 					// Names that are not listed fall back to a start of 0.01 s and a length of
 					// 0.05 s.
 					switch(trickAnim)
 					{
-						case "wheelie"		:	m_bTrickLoopStartTime	= wheelieLoopStartTime;m_bTrickLoopLength = wheelieTime;break;
-						case "ape"			:	m_bTrickLoopStartTime	= apeLoopStartTime;m_bTrickLoopLength = apeTime;break;
-						case "noHandcbr"	:	m_bTrickLoopStartTime = noHandcbrLoopStartTime;m_bTrickLoopLength = noHandcbrTime;break;
-						case "ski"			:	m_bTrickLoopStartTime = skiLoopStartTime;m_bTrickLoopLength = skiTime;break;
-						case "highchair"	:	m_bTrickLoopStartTime = highchairLoopStartTime;m_bTrickLoopLength = highchairTime;break;
-						case "flamingo"		:	m_bTrickLoopStartTime = flamingoLoopStartTime;m_bTrickLoopLength = flamingoTime;break;
-						case "spreader"		:	m_bTrickLoopStartTime = spreaderLoopStartTime;m_bTrickLoopLength = spreaderTime;break;
-						case "flamingocbr"	:	m_bTrickLoopStartTime = flamingocbrLoopStartTime;m_bTrickLoopLength = flamingocbrTime;break;
-						case "switchcbr"	:	m_bTrickLoopStartTime = switchcbrLoopStartTime;m_bTrickLoopLength = switchcbrTime;break;	
-						case "s5050"		:	m_bTrickLoopStartTime = s5050LoopStartTime;m_bTrickLoopLength = s5050Time;break;
-						case "standUp"		:	m_bTrickLoopStartTime = standUpLoopStartTime;m_bTrickLoopLength = standUpTime;break;
-						case "spreadergsx"	:	m_bTrickLoopStartTime = spreadergsxLoopStartTime;m_bTrickLoopLength = spreadergsxTime;break;
-						case "tankStand"	:	m_bTrickLoopStartTime = tankStandLoopStartTime;m_bTrickLoopLength = tankStandTime;break;
-						case "tankStandgsx"	:	m_bTrickLoopStartTime = tankStandgsxLoopStartTime;m_bTrickLoopLength = tankStandgsxTime;break;
-						case "switchback"	:	m_bTrickLoopStartTime = switchbackLoopStartTime;m_bTrickLoopLength = switchbackTime;break;
-						case "endo"			:	m_bTrickLoopStartTime = endoLoopStartTime;m_bTrickLoopLength = endoTime;break;
-						case "noHand"			:	m_bTrickLoopStartTime = noHandLoopStartTime;m_bTrickLoopLength = noHandTime;break;	
-						default				:	m_bTrickLoopStartTime = 0.01f;m_bTrickLoopLength = 0.05f;break;
+						case "wheelie"		:	m_fTrickLoopStartTime	= wheelieLoopStartTime;m_fTrickLoopLength = wheelieTime;break;
+						case "ape"			:	m_fTrickLoopStartTime	= apeLoopStartTime;m_fTrickLoopLength = apeTime;break;
+						case "noHandcbr"	:	m_fTrickLoopStartTime = noHandcbrLoopStartTime;m_fTrickLoopLength = noHandcbrTime;break;
+						case "ski"			:	m_fTrickLoopStartTime = skiLoopStartTime;m_fTrickLoopLength = skiTime;break;
+						case "highchair"	:	m_fTrickLoopStartTime = highchairLoopStartTime;m_fTrickLoopLength = highchairTime;break;
+						case "flamingo"		:	m_fTrickLoopStartTime = flamingoLoopStartTime;m_fTrickLoopLength = flamingoTime;break;
+						case "spreader"		:	m_fTrickLoopStartTime = spreaderLoopStartTime;m_fTrickLoopLength = spreaderTime;break;
+						case "flamingocbr"	:	m_fTrickLoopStartTime = flamingocbrLoopStartTime;m_fTrickLoopLength = flamingocbrTime;break;
+						case "switchcbr"	:	m_fTrickLoopStartTime = switchcbrLoopStartTime;m_fTrickLoopLength = switchcbrTime;break;	
+						case "s5050"		:	m_fTrickLoopStartTime = s5050LoopStartTime;m_fTrickLoopLength = s5050Time;break;
+						case "standUp"		:	m_fTrickLoopStartTime = standUpLoopStartTime;m_fTrickLoopLength = standUpTime;break;
+						case "spreadergsx"	:	m_fTrickLoopStartTime = spreadergsxLoopStartTime;m_fTrickLoopLength = spreadergsxTime;break;
+						case "tankStand"	:	m_fTrickLoopStartTime = tankStandLoopStartTime;m_fTrickLoopLength = tankStandTime;break;
+						case "tankStandgsx"	:	m_fTrickLoopStartTime = tankStandgsxLoopStartTime;m_fTrickLoopLength = tankStandgsxTime;break;
+						case "switchback"	:	m_fTrickLoopStartTime = switchbackLoopStartTime;m_fTrickLoopLength = switchbackTime;break;
+						case "endo"			:	m_fTrickLoopStartTime = endoLoopStartTime;m_fTrickLoopLength = endoTime;break;
+						case "noHand"			:	m_fTrickLoopStartTime = noHandLoopStartTime;m_fTrickLoopLength = noHandTime;break;	
+						default				:	m_fTrickLoopStartTime = 0.01f;m_fTrickLoopLength = 0.05f;break;
 					}
 				  }
 
 				// Keeps the loop window inside the clip. A loop longer than the clip is cut to the
 				// clip length, and a loop that would run past the end is shifted back so it
 				// finishes at the end.
-				if( m_bTrickLoopLength > m_bTrickLength )
+				if( m_fTrickLoopLength > m_fTrickLength )
 				{
-					m_bTrickLoopLength = m_bTrickLength;
+					m_fTrickLoopLength = m_fTrickLength;
 				}
-				if( (m_bTrickLoopStartTime + m_bTrickLoopLength) > m_bTrickLength )
+				if( (m_fTrickLoopStartTime + m_fTrickLoopLength) > m_fTrickLength )
 				{
-					m_bTrickLoopStartTime = m_bTrickLength - m_bTrickLoopLength;
+					m_fTrickLoopStartTime = m_fTrickLength - m_fTrickLoopLength;
 				}
 			  }
 			else
@@ -1665,16 +1665,16 @@ public class ACAttack : MonoBehaviour {
 				// Advances a private clock by the clip's own speed so the loop check does not
 				// depend on the animation's wrapped time. After cancelTrick sets the speed to 2
 				// the clock runs twice as fast, so the loop is left sooner.
-				m_bTrickCurrentTime = Mathf.Clamp(m_bTrickCurrentTime + (animation[bike_trickAnim].speed * Time.deltaTime),0.0f,m_bTrickLength);
+				m_fTrickCurrentTime = Mathf.Clamp(m_fTrickCurrentTime + (animation[bike_trickAnim].speed * Time.deltaTime),0.0f,m_fTrickLength);
 					  
 				// Jumps back to the loop start once the loop window is passed, which holds the
 				// trick pose until it is cancelled. For example, with start 0.01 and length 0.05
 				// the clip rewinds to 0.01 each time the clock reaches 0.06.
-				if(m_bTrickCurrentTime >= m_bTrickLoopStartTime + m_bTrickLoopLength)
+				if(m_fTrickCurrentTime >= m_fTrickLoopStartTime + m_fTrickLoopLength)
 				  {
 					
-				  	animation[bike_trickAnim].time = m_bTrickLoopStartTime;
-					m_bTrickCurrentTime = m_bTrickLoopStartTime;
+				  	animation[bike_trickAnim].time = m_fTrickLoopStartTime;
+					m_fTrickCurrentTime = m_fTrickLoopStartTime;
 				  } 
 			  }
 		  }
@@ -1699,7 +1699,7 @@ public class ACAttack : MonoBehaviour {
 					if( animation.IsPlaying(animString_endo)==false )
 					  {
 						animation[animString_endo].speed = 1;
-						m_bTrickCurrentTime = 0;
+						m_fTrickCurrentTime = 0;
 						if( !unleashing )
 						{
 							animation.CrossFade(animString_endo);
@@ -1708,18 +1708,18 @@ public class ACAttack : MonoBehaviour {
 						{
 							animation.CrossFade(animString_driveLoop);
 						}
-						m_bTrickLoopStartTime = endoLoopStartTime;		
-						m_bTrickLoopLength = endoTime;
+						m_fTrickLoopStartTime = endoLoopStartTime;		
+						m_fTrickLoopLength = endoTime;
 					  }
 					else
 					  {
-						m_bTrickCurrentTime = Mathf.Clamp(m_bTrickCurrentTime + (animation[bike_trickAnim].speed * Time.deltaTime),0.0f,m_bTrickLength);
+						m_fTrickCurrentTime = Mathf.Clamp(m_fTrickCurrentTime + (animation[bike_trickAnim].speed * Time.deltaTime),0.0f,m_fTrickLength);
 					  
-						if(animation[bike_trickAnim].time >= m_bTrickLoopStartTime + m_bTrickLoopLength)
+						if(animation[bike_trickAnim].time >= m_fTrickLoopStartTime + m_fTrickLoopLength)
 						  {
-							Debug.Log("START OVER ENDO FROM "+(m_bTrickLoopStartTime+m_bTrickLoopLength)+" TO "+m_bTrickLoopStartTime);
-						  	animation[bike_trickAnim].time = m_bTrickLoopStartTime;
-							m_bTrickCurrentTime = m_bTrickLoopStartTime;
+							Debug.Log("START OVER ENDO FROM "+(m_fTrickLoopStartTime+m_fTrickLoopLength)+" TO "+m_fTrickLoopStartTime);
+						  	animation[bike_trickAnim].time = m_fTrickLoopStartTime;
+							m_fTrickCurrentTime = m_fTrickLoopStartTime;
 						  } 
 					  }
 				  }
@@ -1811,9 +1811,9 @@ public class ACAttack : MonoBehaviour {
 	private float OnlineSteer;
 	private float OnlineThrottle;
 
-	public void SetOnlineInputValue(float value1, float value2){
-		OnlineSteer = value1;
-		OnlineThrottle = value2;
+	public void SetOnlineInputValue(float steer, float throttle){
+		OnlineSteer = steer;
+		OnlineThrottle = throttle;
 	}
 	
 	public void CancelActions()
