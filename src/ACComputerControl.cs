@@ -205,14 +205,14 @@ public class ACComputerControl : MonoBehaviour {
 
         
         //correct rotation; a cop without waypoints has no path to turn to
-        int wayLeft = currentWaypoint - (waypoints.Count * (lap - 1));
-        float angleAboutY = waypoints.Count == 0 ? 0f : AngleAroundAxis(transform.forward, waypoints[wayLeft].position - rigidbody.position, transform.up);
+        int curWayOnTrack = currentWaypoint - (waypoints.Count * (lap - 1));
+        float angleAboutY = waypoints.Count == 0 ? 0f : AngleAroundAxis(transform.forward, waypoints[curWayOnTrack].position - rigidbody.position, transform.up);
         // Turns only half of the way toward the waypoint per bounce, so the bike does not swing
         // sharply off the wall.
         float angleCorrectionCoef = 0.5f;
         transform.RotateAround(rigidbody.position, roadNormal, angleAboutY * angleCorrectionCoef);
 
-        float angleFromPath = waypoints.Count == 0 ? 0f : AngleAroundAxis(transform.forward, waypoints[wayLeft].forward, roadNormal);
+        float angleFromPath = waypoints.Count == 0 ? 0f : AngleAroundAxis(transform.forward, waypoints[curWayOnTrack].forward, roadNormal);
 
         //adjust the collision angle so the vehicle always collides at an angle relative to how the vehicle should be going; this creates a better situation for bouncing
         if (Mathf.Abs(angleFromPath) > 10f)
@@ -423,8 +423,8 @@ public class ACComputerControl : MonoBehaviour {
         
         // GetComponentsInChildren includes the container itself and walks depth-first, so the
         // child order in the hierarchy sets the route order.
-        Transform[] componentsInChildren = waypointContainer.GetComponentsInChildren<Transform>();
-        foreach (Transform item in componentsInChildren)
+        Transform[] children = waypointContainer.GetComponentsInChildren<Transform>();
+        foreach (Transform item in children)
         {
             if (item != waypointContainer.transform)
             {
@@ -640,7 +640,7 @@ public class ACComputerControl : MonoBehaviour {
         if (isTargetingPlayer && !isCop)
         {
             //if player has leveled out, too fast, or too far away stop targeting
-            if (playerSpeed < minimumTargetSpeed || distSq > 500f*500f || vehicleControl.IsInNitro() || !((Component)playerScript).gameObject.activeInHierarchy || enemyScript.IsTricking())
+            if (playerSpeed < minimumTargetSpeed || distSq > 500f*500f || vehicleControl.IsInNitro() || !playerScript.gameObject.activeInHierarchy || enemyScript.IsTricking())
             {
                 isTargetingPlayer = false;
 
@@ -659,14 +659,14 @@ public class ACComputerControl : MonoBehaviour {
         
         // A cop that was chasing when the player disappeared treats it as a kill and stops
         // targeting until the player returns.
-        if (isCop && isTargetingPlayer && !((Component)playerScript).gameObject.activeInHierarchy)
+        if (isCop && isTargetingPlayer && !playerScript.gameObject.activeInHierarchy)
         {
             copKilledPlayer = true;
             isTargetingPlayer = false;
             canTargetPlayer = false;
         }
         
-        if (copKilledPlayer && ((Component)playerScript).gameObject.activeInHierarchy)
+        if (copKilledPlayer && playerScript.gameObject.activeInHierarchy)
         {
             //move cop back to starting position
             Respawn();
@@ -725,7 +725,7 @@ public class ACComputerControl : MonoBehaviour {
             }
         }
 
-        if (!((Component)playerScript).gameObject.activeInHierarchy)
+        if (!playerScript.gameObject.activeInHierarchy)
         {
             isTargetingPlayer = false;
         }
@@ -896,8 +896,7 @@ public class ACComputerControl : MonoBehaviour {
         }
 
         int currentWaypoint = GetCurrentWaypoint();
-        int checkPointID = rankScript.GetCheckpoints();
-        int waypointDelta = currentWaypoint - checkPointID;
+        int waypointDelta = currentWaypoint - rankScript.GetCheckpoints();
         // Waypoint driving is kinematic. Targeting turns physics back on.
         rigidbody.isKinematic = true;
         
