@@ -7,9 +7,9 @@ public class Billboard : MonoBehaviour
     private void Update()
     {
         // Uses Camera.main, not cameraToLookAt, so a main camera must exist.
-        Vector3 awayFromCamera = base.transform.position - Camera.main.transform.position;
-        base.transform.LookAt(base.transform.position + awayFromCamera);
+        Vector3 awayFromCamera = transform.position - Camera.main.transform.position;
+        transform.LookAt(transform.position + awayFromCamera);
         // Flips the sprite upright after facing away from the camera.
-        base.transform.Rotate(0f, 0f, 180f);
+        transform.Rotate(0f, 0f, 180f);
     }
 }
