@@ -45,7 +45,7 @@ public class SpawnAndFollow : MonoBehaviour {
 	
 	
 	//used for correcting camera pos at countdown
-	private float countdownAngle = 0.0f;
+	private float countdownOffset = 0.0f;
 	
 	private bool isMultiplayer;
 	private	Camera thisCamera;
@@ -95,8 +95,8 @@ public class SpawnAndFollow : MonoBehaviour {
 			spawn             = GameObject.FindWithTag(spawnName);
 			spawn2            = GameObject.FindWithTag(notSpawnName);
 		} else {
-			spawn             = GameObject.FindWithTag("Respawn"); // obj
-			spawn2            = GameObject.FindWithTag("Respawn1"); // obj
+			spawn             = GameObject.FindWithTag("Respawn");
+			spawn2            = GameObject.FindWithTag("Respawn1");
 		}
 		
 		//Waypoint placements for powerups
@@ -123,7 +123,7 @@ public class SpawnAndFollow : MonoBehaviour {
 			Transform enemyParent = enemies[0].transform.parent;
 			
 			Debug.Log("original parent! " + enemyParent);
-            float distance = float.PositiveInfinity;
+            float closestDistance = float.PositiveInfinity;
             int closestSpawn = 0;
 
 
@@ -133,18 +133,18 @@ public class SpawnAndFollow : MonoBehaviour {
             {
                 originalPos[i] = goodWaypoints[i].position;
                 originalRot[i] = goodWaypoints[i].rotation;
-                if (Vector3.Distance(goodWaypoints[i].position, spawn.transform.position) < distance)
+                if (Vector3.Distance(goodWaypoints[i].position, spawn.transform.position) < closestDistance)
                 {
-                    distance = Vector3.Distance(goodWaypoints[i].position, spawn.transform.position);
+                    closestDistance = Vector3.Distance(goodWaypoints[i].position, spawn.transform.position);
                     closestSpawn = i;
                 }
             }
 
 			for (int j = 0; j < enemies.Length; j++) {
 				Debug.Log("THIS ENEMY IS NAMED " + enemies[j]);
-				ACComputerControl checkScript = enemies[j].GetComponent<ACComputerControl>();
+				ACComputerControl computerControl = enemies[j].GetComponent<ACComputerControl>();
 
-				if (!checkScript.isCop && !checkScript.isCar) {
+				if (!computerControl.isCop && !computerControl.isCar) {
 					// Racers that are neither cop nor car ride along with the waypoint nearest the
 					// spawn, so they keep their position relative to it when the waypoints are
 					// rearranged.
@@ -351,7 +351,7 @@ public class SpawnAndFollow : MonoBehaviour {
 		// Retries every frame until a "Respawn" object exists, for scenes where the spawn appears
 		// after Start.
 		if (spawn == null) {
-			spawn          = GameObject.FindWithTag("Respawn"); // obj
+			spawn          = GameObject.FindWithTag("Respawn");
 			if (spawn != null) {
 				if (isMultiplayer) {
 					GameObject.Find("MyPlayer").transform.position = spawn.transform.position;
@@ -403,13 +403,13 @@ public class SpawnAndFollow : MonoBehaviour {
 			if (rankingScript.IsDoingCountdown()) {
 				// During the countdown the camera drifts forward 0.4 units per second, then eases
 				// back by the same rate after it ends and clamps at zero.
-				countdownAngle += Time.deltaTime*0.40f;
+				countdownOffset += Time.deltaTime*0.40f;
 			} else {
-				countdownAngle -= Time.deltaTime*0.40f;
-				if (countdownAngle < 0.0f)
-					countdownAngle = 0.0f;
+				countdownOffset -= Time.deltaTime*0.40f;
+				if (countdownOffset < 0.0f)
+					countdownOffset = 0.0f;
 			}
-			transform.position += countdownAngle*target.transform.forward;
+			transform.position += countdownOffset*target.transform.forward;
 			
 			// end countdown stuff.
 			if (isTargetRagdolling && targetLook != null && target != null) {
