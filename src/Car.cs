@@ -339,8 +339,8 @@ public class Car : VehicleControl {
 		acceleration = acceleration + acceleration * AllStatsManager.GetEngine() *0.05f;
 		// Handling narrows the turn range from both ends. Handling 5 adds floor(2.0) = 2, so 7..18
 		// becomes 9..16.
-		minimumTurn = minimumTurn + Mathf.FloorToInt((float) AllStatsManager.GetHandling() * 0.4f);
-		maximumTurn = maximumTurn - Mathf.FloorToInt((float) AllStatsManager.GetHandling() * 0.4f);
+		minimumTurn = minimumTurn + Mathf.FloorToInt(AllStatsManager.GetHandling() * 0.4f);
+		maximumTurn = maximumTurn - Mathf.FloorToInt(AllStatsManager.GetHandling() * 0.4f);
 		deceleration = deceleration + deceleration * AllStatsManager.GetTires() * 0.1f;
 		
 		// Lowers the centre of mass for stability. SetupCenterOfMass below replaces it when a
@@ -410,13 +410,13 @@ public class Car : VehicleControl {
 		if(rigidbody.velocity.magnitude < 0.2f){motionlessTimer += Time.deltaTime;}
 		else {motionlessTimer = 0;}
 		
-		bool labMotionless = rigidbody.velocity.magnitude < 1;
-		bool labObstructed = recentWallBumps > 5;
-		bool labAirborne = timeAirborne > 2;
+		bool isMotionless = rigidbody.velocity.magnitude < 1;
+		bool isObstructed = recentWallBumps > 5;
+		bool isAirborne = timeAirborne > 2;
 		
 		// Resets on the j key, more than 2 seconds airborne, being boxed in (under speed 1 with
 		// more than 5 wall bumps), or staying under 0.2 for longer than motionlessMax.
-		if(Input.GetKeyDown("j") || labAirborne || ((labMotionless && labObstructed) || (motionlessTimer > motionlessMax))) {
+		if(Input.GetKeyDown("j") || isAirborne || ((isMotionless && isObstructed) || (motionlessTimer > motionlessMax))) {
 			SetBackOnTrack();
 		}
 		
@@ -886,9 +886,9 @@ public class Car : VehicleControl {
 		transform.position = new Vector3(transform.position.x, transform.position.y + 10, transform.position.z);
 		RaycastHit hit;
 		float maxDist = 1000;
-		bool check = rigidbody.SweepTest(-transform.up, out hit, maxDist);
+		bool groundFound = rigidbody.SweepTest(-transform.up, out hit, maxDist);
 		
-		if (check) {
+		if (groundFound) {
 			
 			// Subtracting the lift leaves the gap under the car. With lossyScale.y 2 the threshold
 			// is 11, so only a gap of more than 1 unit counts as airborne.
