@@ -193,8 +193,7 @@ public class ACInput : MonoBehaviour
     public bool GetTrickDown()
     {
         // True only on the step the trick flag goes from off to on.
-        bool curTrick = true;
-        return (lastTrick == false && trick == curTrick);
+        return (lastTrick == false && trick == true);
     }
 
     public bool GetTrickUp()

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class ACInputButton : MonoBehaviour
 {
-	public ACInputButton()
-	{
-	}
-	
 	private bool isClicked;
 	private bool beingPressed;
 	private Vector3 lastFoundMousePosition = Vector3.zero;

@@ -6,10 +6,6 @@ using UnityEngine;
 /// </summary>
 public class GTInput : MonoBehaviour
 {
-	public GTInput()
-	{
-	}
-	
 	// Shakey values.
 	public float shakeMag = 1.5f;
 	
@@ -59,7 +55,7 @@ public class GTInput : MonoBehaviour
 	
 	private bool previousNitro;
 	
-	private bool previousSlideUp;
+	private bool sliderIsUp;
 	
 	private bool brake;
 	
@@ -333,16 +329,16 @@ public class GTInput : MonoBehaviour
 				sliderBeingHeldTimer = 0f;
 				this.brake = true;
 				Debug.Log("BRAKING " + sliderPosition.y + " < " + (initialGasPosition.y + brakeSlideThreshold));
-				this.previousSlideUp = false;
+				this.sliderIsUp = false;
 			}
 			else if (sliderPosition.y > initialGasPosition.y + this.stuntSlideThreshold)
 			{
 				sliderIsNeutral = false;
-				this.previousSlideUp = true;
+				this.sliderIsUp = true;
 			}
 			else
 			{
-				this.previousSlideUp = false;
+				this.sliderIsUp = false;
 				sliderIsNeutral = true;
 				this.brake = false;
 			}
