@@ -307,14 +307,14 @@ public class ACPlayer : MonoBehaviour
 			// Hits received over the network target the local player; the flags are cleared so
 			// each hit applies once.
 			if(Constant.isLeftHitButtonClicked) {
-				attackTarget = GameObject.Find("MyPlayer").gameObject;
+				attackTarget = GameObject.Find("MyPlayer");
 				attackNow = -1;
 
 				Constant.isLeftHitButtonClicked = false;
 			}
 
 			if(Constant.isRightHitButtonClicked) {
-				attackTarget = GameObject.Find("MyPlayer").gameObject;
+				attackTarget = GameObject.Find("MyPlayer");
 				attackNow = 1;
 
 				Constant.isRightHitButtonClicked = false;

@@ -23,9 +23,9 @@ public class ACRagBikeController : MonoBehaviour {
 	{
 		bikes [bikeIndex].SetActive(true);
 		chosenBike = bikeIndex;
-		ShaderForQuality q = GetComponent<ShaderForQuality>();
-		if (q) {
-			q.AdjustShaders();
+		ShaderForQuality shaderForQuality = GetComponent<ShaderForQuality>();
+		if (shaderForQuality) {
+			shaderForQuality.AdjustShaders();
 		}
 		// Starts hidden; Appear shows it on a crash.
 		Disappear();
