@@ -4,10 +4,6 @@ using UnityEngine;
 [RequireComponent(typeof(UISlider))]
 public class BonusBarSlider : MonoBehaviour
 {
-	public BonusBarSlider()
-	{
-	}
-	
 	// References to our particle effects, seen when the bonus fills up.
 	public GameObject bonus1Effect;
 	

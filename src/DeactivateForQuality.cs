@@ -6,10 +6,6 @@ using UnityEngine;
 /// </summary>
 public class DeactivateForQuality : MonoBehaviour
 {
-	public DeactivateForQuality()
-	{
-	}
-	
 	// Game Quality Variables
 	
 	// Lists of game objects that hold quality level. These will be shown and hidden as needed.

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class DestroyForQuality : MonoBehaviour
 {
-	public DestroyForQuality()
-	{
-	}
-	
 	// The quality levels that this object can exist in.
 	public bool[] qualityLevels;
 	

@@ -3,10 +3,6 @@ using UnityEngine;
 // Activates effects based on the current quality level.
 public class EffectsActivation : MonoBehaviour
 {
-	public EffectsActivation()
-	{
-	}
-	
 	public GameObject[] allEffects;
 	
 	private void Start()
