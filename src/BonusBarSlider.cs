@@ -57,7 +57,7 @@ public class BonusBarSlider : MonoBehaviour
 		{
 			return false;
 		}
-		this.bonusUISlider.value = Mathf.Clamp01(this.bonusUISlider.value + (float)points / 200f);
+		this.bonusUISlider.value = Mathf.Clamp01(this.bonusUISlider.value + points / 200f);
 		// Each quarter effect fires at most once until ResetPoints clears the flags. One large
 		// addition can pass several thresholds and fire all of them in a single call.
 		if (this.bonusUISlider.value >= 0.25f && !this.bonus1EffectShown)
@@ -99,7 +99,7 @@ public class BonusBarSlider : MonoBehaviour
 		this.gameOverlayObject.HideBonusVision();
 		this.bonusUISlider.value = 0f;
 		// Without clearing these flags, the effects would never show again after the bar refills.
-		this.bonus1EffectShown = (this.bonus2EffectShown = (this.bonus3EffectShown = (this.bonus4EffectShown = false)));
+		this.bonus1EffectShown = this.bonus2EffectShown = this.bonus3EffectShown = this.bonus4EffectShown = false;
 	}
 	
 	public void SetUnleashedMode(bool unleash)
