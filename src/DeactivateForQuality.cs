@@ -35,55 +35,55 @@ public class DeactivateForQuality : MonoBehaviour
 			// Low quality has been set.
 			if (currentQuality == 0)
 			{
-				foreach (GameObject del in  midQualityObjects)
+				foreach (GameObject qualityObject in  midQualityObjects)
 				{
 					// Entries destroyed since Start compare equal to null and are skipped.
-					if (del != null)
+					if (qualityObject != null)
 					{
-						del.SetActive(false);
+						qualityObject.SetActive(false);
 					}
 				}
-				foreach (GameObject del in  highQualityObjects)
+				foreach (GameObject qualityObject in  highQualityObjects)
 				{
-					if (del != null)
+					if (qualityObject != null)
 					{
-						del.SetActive(false);
+						qualityObject.SetActive(false);
 					}
 				}
 			}
 			// Mid quality has been set.
 			if (currentQuality == 1)
 			{
-				foreach (GameObject del in  midQualityObjects)
+				foreach (GameObject qualityObject in  midQualityObjects)
 				{
-					if (del != null)
+					if (qualityObject != null)
 					{
-						del.SetActive(true);
+						qualityObject.SetActive(true);
 					}
 				}
-				foreach (GameObject del in  highQualityObjects)
+				foreach (GameObject qualityObject in  highQualityObjects)
 				{
-					if (del != null)
+					if (qualityObject != null)
 					{
-						del.SetActive(false);
+						qualityObject.SetActive(false);
 					}
 				}
 			}
 			// High quality has been set.
 			if (currentQuality == 2)
 			{
-				foreach (GameObject del in  midQualityObjects)
+				foreach (GameObject qualityObject in  midQualityObjects)
 				{
-					if (del != null)
+					if (qualityObject != null)
 					{
-						del.SetActive(true);
+						qualityObject.SetActive(true);
 					}
 				}
-				foreach (GameObject del in  highQualityObjects)
+				foreach (GameObject qualityObject in  highQualityObjects)
 				{
-					if (del != null)
+					if (qualityObject != null)
 					{
-						del.SetActive(true);
+						qualityObject.SetActive(true);
 					}
 				}
 			}
