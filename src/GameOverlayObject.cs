@@ -71,8 +71,8 @@ public class GameOverlayObject:MonoBehaviour
 	/// </summary>
 	public void SetColliders(bool clickable)
 	{
-		Collider[] g = pauseButtons.gameObject.GetComponentsInChildren<Collider>();
-		foreach (Collider c in g)
+		Collider[] colliders = pauseButtons.gameObject.GetComponentsInChildren<Collider>();
+		foreach (Collider c in colliders)
 		{
 			c.enabled = clickable;
 		}	

@@ -45,9 +45,9 @@ public class Globals
 	/// 1.6875) = 1.6875.
 	/// </summary>
 	public static float getResolutionMultiplier(){
-		float n1 = Screen.width/960f;
-		float n2 = Screen.height/640f;
-		return n1<n2 ? n1 : n2;
+		float widthScale = Screen.width/960f;
+		float heightScale = Screen.height/640f;
+		return widthScale<heightScale ? widthScale : heightScale;
 	}
 	
 	public static bool CanRestorePurchases()

@@ -7,11 +7,11 @@ public class SetFX : MonoBehaviour
 	/// <summary>
 	/// A missing key counts as 1, so FX are on by default.
 	/// </summary>
-	string fxTag = "FXEnabled";
+	string fxKey = "FXEnabled";
 	
 	public void OnEnable()
 	{
-		if (PlayerPrefs.GetInt(fxTag, 1) == 0)
+		if (PlayerPrefs.GetInt(fxKey, 1) == 0)
 		{
 			label.text = "TURN FX ON";
 		}
@@ -24,14 +24,14 @@ public class SetFX : MonoBehaviour
 	public void OnClick()
 	{
 		// The label names the action a click will take, not the current state.
-		if (PlayerPrefs.GetInt(fxTag, 1) == 0)
+		if (PlayerPrefs.GetInt(fxKey, 1) == 0)
 		{
-			PlayerPrefs.SetInt(fxTag, 1);
+			PlayerPrefs.SetInt(fxKey, 1);
 			label.text = "TURN FX OFF";
 		}
 		else
 		{
-			PlayerPrefs.SetInt(fxTag, 0);
+			PlayerPrefs.SetInt(fxKey, 0);
 			label.text = "TURN FX ON";
 		}
 	}
