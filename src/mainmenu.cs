@@ -7,7 +7,7 @@ using UnityEngine;
 public class mainmenu : MonoBehaviour {
 	
 	/// <summary>
-	/// These ids match the case numbers in EnableGUITextures.
+	/// The states EnableGUITextures switches on.
 	/// </summary>
 	private const int mainState = 0;
 	private const int optionsState = 1;
@@ -617,9 +617,9 @@ public class mainmenu : MonoBehaviour {
 		
 		for (int i = 0; i < helpTextures.Length; i++)
 		{
-			GUITexture helpTexture = helpTextures[i];
-			Rect tutScreenRect = helpTexture.GetScreenRect();
-			GUI.Label(tutScreenRect, helpTexture.texture);
+			GUITexture helpPage = helpTextures[i];
+			Rect tutScreenRect = helpPage.GetScreenRect();
+			GUI.Label(tutScreenRect, helpPage.texture);
 		}
 		
 		Rect mainMenuRect = mainMenuTexture.GetScreenRect();
@@ -675,7 +675,7 @@ public class mainmenu : MonoBehaviour {
 	/// </summary>
 	public void EnableGUITextures(int state, bool enable){
 		switch (state){
-			case 0: //Main state
+			case mainState:
 				playGameTexture.enabled = enable;
 				optionsTexture.enabled = enable;
 				helpTexture.enabled = enable;
@@ -684,27 +684,26 @@ public class mainmenu : MonoBehaviour {
 				if (achievementsTexture)
 					achievementsTexture.enabled = enable;
 				break;
-			case 1: //Options state
+			case optionsState:
 				highQualityTexture.enabled = enable; 
 				mediumQualityTexture.enabled = enable;
 				lowQualityTexture.enabled = enable;
 				mainMenuTexture.enabled = enable;
 				break;
-			case 2: //Help state
+			case helpState:
 				mainMenuTexture.enabled = enable;
 				for(int i = 0; i < helpTextures.Length; i++)
 				{
-					GUITexture helpTexture = helpTextures[i];
-					helpTexture.enabled = enable;
+					helpTextures[i].enabled = enable;
 				}
 				break;
-			case 3: //Bike selection state
+			case bikeSelectState:
 				backTexture.enabled = enable;
 				nextTexture.enabled = enable;
 				selectLevelTexture.enabled = enable;
 				mainMenuTexture.enabled = enable;
 				break;
-			case 4: //Level selection state
+			case levelSelectState:
 				levelSelectTitleTexture.enabled = enable;
 				backTexture.enabled = enable;
 				nextTexture.enabled = enable;
@@ -721,11 +720,11 @@ public class mainmenu : MonoBehaviour {
 		if (Input.touchCount > 0 && swipeFrame != Time.frameCount) {
 			if (Input.GetTouch(0).phase == TouchPhase.Moved) {
 				//We check if the swipe is longer than swipeDistance.
-				float swipeHorizontal = Input.GetTouch(0).deltaPosition.sqrMagnitude;
+				float swipeSqrLength = Input.GetTouch(0).deltaPosition.sqrMagnitude;
 				// Compares squared lengths to avoid a square root. With swipeDistance 1, any
 				// per-frame move longer than 1 pixel qualifies. The test uses the full 2D delta,
 				// so a mostly vertical drag passes if its x sign matches.
-				if(swipeHorizontal > Mathf.Pow((swipeDistance * 1f), 2)){
+				if(swipeSqrLength > Mathf.Pow(swipeDistance, 2)){
 					if("Next" == dir) {
 						if (Input.GetTouch(0).deltaPosition.x < 0){
 							swipeFrame = Time.frameCount;
