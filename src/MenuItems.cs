@@ -7,29 +7,29 @@ using System.Collections;
 /// </summary>
 public class MenuItems : MonoBehaviour
 {
-	Hashtable ht = new Hashtable(); // move-in parameters
-	Hashtable ht2 = new Hashtable(); // move-back parameters
+	Hashtable moveInParams = new Hashtable();
+	Hashtable moveBackParams = new Hashtable();
 	/// <summary>
-	/// Rotate parameters; never used by the shown methods.
+	/// Never used.
 	/// </summary>
-	Hashtable rt = new Hashtable();
+	Hashtable rotateParams = new Hashtable();
 
 	// Use this for initialization
 	void Start()
 	{
 		// iTween moves to these z values over 1 s, from -13 while the pointer is on the item back
 		// to 3 when it leaves.
-		ht.Add("z", -13);
-		ht.Add("time", 1);
-		ht.Add("delay", 0);
+		moveInParams.Add("z", -13);
+		moveInParams.Add("time", 1);
+		moveInParams.Add("delay", 0);
 
-		ht2.Add("z", 3);
-		ht2.Add("time", 1);
-		ht2.Add("delay", 0);
+		moveBackParams.Add("z", 3);
+		moveBackParams.Add("time", 1);
+		moveBackParams.Add("delay", 0);
 
-		rt.Add("x", 2);
-		rt.Add("time", 1);
-		rt.Add("delay", 0);
+		rotateParams.Add("x", 2);
+		rotateParams.Add("time", 1);
+		rotateParams.Add("delay", 0);
 		
 	}
 		
@@ -38,13 +38,13 @@ public class MenuItems : MonoBehaviour
 		renderer.material.color = Color.red;
 		
 		// iTween will animate the selected gameobject with the hash variables
-		iTween.MoveTo(gameObject, ht);
+		iTween.MoveTo(gameObject, moveInParams);
 	}
 	
 	void OnMouseExit()
 	{
 		renderer.material.color = Color.white;
-		iTween.MoveTo(gameObject, ht2);
+		iTween.MoveTo(gameObject, moveBackParams);
 
 	}
 	
