@@ -36,9 +36,9 @@ public class SelectSkin : MonoBehaviour
 		if (!Globals.isDemoVersion && isClickable)
 		{
 			PlayerSkinManager.ChangeSkin(brainBucketChange, colorChange, riderChange, bikeChange);
-			BikeDescriptionManager go = gameObject.GetComponent<BikeDescriptionManager>();
-			if (go != null)
-				go.Refresh();
+			BikeDescriptionManager descriptionManager = gameObject.GetComponent<BikeDescriptionManager>();
+			if (descriptionManager != null)
+				descriptionManager.Refresh();
 			confirmSkin.Refresh();
 			padlock.CheckLock();
 		}

@@ -32,9 +32,9 @@ public class SelectWeapon : MonoBehaviour
 		if (!Globals.isDemoVersion && isClickable)
 		{
 			PlayerSkinManager.ChangeWeapon(playerWeaponChange, bikeWeaponChange);
-			BikeDescriptionManager go = gameObject.GetComponent<BikeDescriptionManager>();
-			if (go != null)
-				go.Refresh();
+			BikeDescriptionManager descriptionManager = gameObject.GetComponent<BikeDescriptionManager>();
+			if (descriptionManager != null)
+				descriptionManager.Refresh();
 			confirmWeapon.Refresh();
 			padlock.CheckLock();
 		}
