@@ -268,7 +268,7 @@ public class PlayerSkinManager : MonoBehaviour
 				default: break;
 				}
 				
-				ACAnimLoop animLoop = (ACAnimLoop) gameObject.GetComponentInChildren<ACAnimLoop>();
+				ACAnimLoop animLoop = gameObject.GetComponentInChildren<ACAnimLoop>();
 				// The component is disabled and enabled again around the change of its animation
 				// list.
 				animLoop.enabled = false;
