@@ -31,9 +31,9 @@ public class UnlockMap
 			UnlockDetails details = new UnlockDetails();
 			details.Item = lineData[0];
 			details.UnlockList = new List<int>();
-			for(int ulI = 1; ulI < lineData.Length; ulI++)
+			for(int column = 1; column < lineData.Length; column++)
 			{
-				string data = lineData[ulI];
+				string data = lineData[column];
 				// Empty cells and FULLVERSION cells become int.MaxValue, which no score reaches.
 				if(data == null || data == string.Empty || data.Contains("FULLVERSION"))
 				{
