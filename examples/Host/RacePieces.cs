@@ -1,4 +1,4 @@
-// The race scene's pieces (R4–R7, R9, R10), added by the race scene's AddRacePieces hook: pickups, a stunt trigger,
+// The race scene's pieces, added by the race scene's AddRacePieces hook: pickups, a stunt trigger,
 // a car trigger with its waiting car, the rivals' riders, a cop, a pedestrian with its waypoints, a crash barrier,
 // a tunnel, quality-tagged objects and the scene pieces. Most stand along the first side of the circuit (x = 0, +z),
 // where the rider starts.
@@ -15,7 +15,7 @@ namespace Host
 
 		static partial void AddRacePieces(int index, GameObject road, GameObject waypoints)
 		{
-			// R4: a crate the rider smashes through (a hit point off), then the pickups on the riding line
+			// A crate the rider smashes through (a hit point off), then the pickups on the riding line
 			GameObject crate = Make("Smash Crate", null, typeof(BoxCollider));
 			crate.transform.position = new Vector3(0f, 1f, CrateZ);
 			Add<ACAudioTrigger>(crate, a => { a.IsTrigger = false; a.soundEffect = new AudioClip("smash"); });
@@ -24,12 +24,12 @@ namespace Host
 			Pickup("Extra Life", typeof(ACItemLifeTrigger), new Vector3(0f, 1f, LifeZ));
 			Pickup("Nitro", typeof(ACItemNitroTrigger), new Vector3(0f, 1f, NitroZ));
 
-			// R4: a stunt trigger across the road that puts a nitro beside the line on lap 1
+			// A stunt trigger across the road that puts a nitro beside the line on lap 1
 			GameObject stunt = Trigger("Stunt Trigger", new Vector3(0f, 1f, StuntZ), new Vector3(4 * RoadMargin, 4f, 2f));
 			GameObject stuntPickup = Pickup("Stunt Nitro", typeof(ACItemNitroTrigger), Vector3.zero);
 			Add<ACStuntTrigger>(stunt, s => { s.pickupPrefab = UnityHost.MakePrefab(stuntPickup); s.lapToSpawnPickup = 1; s.localSpawnPoint = new Vector3(5f, 0f, 0f); });
 
-			// R4, R7: a car waiting beside the road until the rider crosses its trigger
+			// A car waiting beside the road until the rider crosses its trigger
 			GameObject car = Make("Traffic Car", null, typeof(Rigidbody), typeof(BoxCollider));
 			car.layer = LayerMask.NameToLayer("Computer");
 			car.transform.position = new Vector3(7f, 0.6f, CarTriggerZ + 5f);
@@ -37,7 +37,7 @@ namespace Host
 			var carControl = Add<ACComputerControl>(car, c => { c.isCar = true; c.waypointContainer = waypoints; c.startingWaypoint = 3; c.waypointOffset = 0f; });
 			Add<ACCarTrigger>(Trigger("Car Trigger", new Vector3(0f, 1f, CarTriggerZ), new Vector3(4 * RoadMargin, 4f, 2f)), t => t.cars = new[] { carControl });
 
-			// R5, R7: the race's rival rides with an ACEnemy rider; a cop waits beside the road
+			// The race's rival rides with an ACEnemy rider; a cop waits beside the road
 			GameObject rival = GameObject.Find("Rival");
 			rival.GetComponent<ACComputerControl>().isCar = false;
 			EnemyRider(rival, false);
@@ -58,7 +58,7 @@ namespace Host
 			});
 			EnemyRider(cop, true);
 
-			// R7: a pedestrian walking down the riding line towards the rider
+			// A pedestrian walking down the riding line towards the rider
 			GameObject pedWays = Make("Pedestrian Waypoints");
 			for (int i = 0; i < 2; i++)
 			{
@@ -79,31 +79,31 @@ namespace Host
 				p.modelPrefab = UnityHost.MakePrefab(model); p.ragdollPrefab = UnityHost.MakePrefab(pedRagdoll);
 			});
 
-			// R6: a ragdoll obstacle off the riding line
+			// A ragdoll obstacle off the riding line
 			GameObject barrier = Make("Crash Barrier", null, typeof(BoxCollider));
 			barrier.transform.position = new Vector3(-7f, 1f, 50f);
 			((BoxCollider)barrier.collider).size = new Vector3(4f, 2f, 1f);
 			Add<ACRagdollTrigger>(barrier, r => { r.IsTrigger = false; r.MinSpeed = 15f; });
 
-			// R10: a tunnel (tunnel sound inside, its roof hidden while something is under it)
+			// A tunnel (tunnel sound inside, its roof hidden while something is under it)
 			GameObject roof = Part("Tunnel Roof", null);
 			roof.transform.position = new Vector3(0f, 6f, TunnelZ);
 			Add<ACTunnelAudioTrigger>(Trigger("Tunnel", new Vector3(0f, 2f, TunnelZ), new Vector3(4 * RoadMargin, 4f, 20f)));
 			Add<DisableObjects>(Trigger("Tunnel Roof Hider", new Vector3(0f, 2f, TunnelZ), new Vector3(4 * RoadMargin, 4f, 20f)), d => d.theObject = roof);
 
-			// R10: sparks where the bike meets the pedestrian
+			// Sparks where the bike meets the pedestrian
 			ped.tag = "collision";
 			GameObject cam = GameObject.Find("Main Camera");
 			GameObject riderPrefab = cam.GetComponent<SpawnAndFollow>().playerBike;
 			Add<cSparks>(riderPrefab, s => s.explosionPrefab = Effect("Sparks"));
-			// R5: the gatling gun's bullets fly for a second and crash the rivals they hit
+			// The gatling gun's bullets fly for a second and crash the rivals they hit
 			ACAttack attack = riderPrefab.GetComponentInChildren<ACAttack>();
 			attack.bulletSpeed = 100f; attack.bulletLifeSpan = 1f; attack.bulletDelay = 0.1f;
 			attack.bulletPrefab.tag = "Bullet";
-			// R6: the thrown rider slows down, so a slow crash settles before the respawner's 4 s are up
+			// The thrown rider slows down, so a slow crash settles before the respawner's 4 s are up
 			riderPrefab.GetComponent<ACPlayer>().ragdollRider.GetComponentInChildren<Rigidbody>().drag = 0.5f;
 
-			// R10: scenery
+			// Scenery
 			Add<Billboard>(Part("Tree Billboard", null), b => b.transform.position = new Vector3(-15f, 3f, 40f));
 			GameObject screen = Part("Director Screen", null);
 			screen.transform.position = new Vector3(-15f, 5f, 60f);
@@ -111,7 +111,7 @@ namespace Host
 			Add<ACLevel>(Make("Sky"), l => l.parent = cam.transform);
 			Add<ACPlayerFollower>(Make("Rider Light", null, typeof(Light)), f => f.offset = new Vector3(0f, 5f, 0f));
 
-			// R9: objects for each quality level, and the scripts that follow it
+			// Objects for each quality level, and the scripts that follow it
 			Add<DeactivateForQuality>(Make("Quality Control"));
 			Part("Mid Detail", null).tag = "midQ";
 			Part("High Detail", null).tag = "highQ";

@@ -14,7 +14,7 @@ namespace Host
 		public const float TrackSide = 120f, RoadMargin = 10f;
 		public const int WaypointsPerSide = 4;
 
-		/// Added by the pieces (R4–R7, R9, R10): index is the scene's build index; road is the flat road box
+		/// Added by the pieces: index is the scene's build index; road is the flat road box
 		/// ("Road", RoadSurface, top at y 0); waypoints is the "Waypoints" parent (children in lap order).
 		static partial void AddRacePieces(int index, GameObject road, GameObject waypoints);
 
@@ -282,7 +282,7 @@ namespace Host
 		}
 
 		/// A rival tagged "Enemy" that ranking ranks against (ACComputerControl tells how far along it is). It waits
-		/// as a car (isCar, not active) until the pieces give it an ACEnemy rider (R7).
+		/// as a car (isCar, not active) until the pieces give it an ACEnemy rider.
 		static void Rival(GameObject waypoints)
 		{
 			GameObject go = Make("Rival", null, typeof(Rigidbody), typeof(BoxCollider));
