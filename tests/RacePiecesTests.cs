@@ -21,6 +21,14 @@ public class RacePiecesTests
 	static GameObject Rider() { return GameObject.FindWithTag("player"); }
 	static int Shown(string prefix) { return UnityHost.Objects.Count(g => g.name.StartsWith(prefix) && g.activeInHierarchy); }
 	static int Score() { return GameObject.Find("LevelControl").GetComponent<ranking>().playerScore; }
+	/// Rides on the gas for 2.5 s, which brings the race's rival beside the rider, and returns that rival.
+	static GameObject RideBesideARival(Session s)
+	{
+		s.Do("axis Vertical 1");
+		s.Do("seconds 2.5");
+		ACPlayer player = Rider().GetComponent<ACPlayer>();
+		return player.leftEnemy ?? player.rightEnemy;
+	}
 
 	[Fact]
 	public void R4_PickupsOnTheWayGiveTheirEffectsAndAreUsedUp()
@@ -77,10 +85,7 @@ public class RacePiecesTests
 	public void R5_AttacksHitTheRivalBesideTheRiderUntilItCrashes()
 	{
 		var s = Race();
-		s.Do("axis Vertical 1");
-		s.Do("seconds 2.5");
-		ACPlayer player = Rider().GetComponent<ACPlayer>();
-		GameObject beside = player.leftEnemy ?? player.rightEnemy;
+		GameObject beside = RideBesideARival(s);
 		ACEnemy enemy = beside.GetComponentInChildren<ACEnemy>();
 		UISlider bar = enemy.m_HealthBar.GetComponentInChildren<UISlider>();
 		int score = Score();
@@ -252,10 +257,7 @@ public class RacePiecesTests
 	public void R7_AHitRiderAnswersWithOneGesture()
 	{
 		var s = Race();
-		s.Do("axis Vertical 1");
-		s.Do("seconds 2.5");
-		ACPlayer player = Rider().GetComponent<ACPlayer>();
-		string rider = (player.leftEnemy ?? player.rightEnemy).name + "/Rider";
+		string rider = RideBesideARival(s).name + "/Rider";
 		s.Do("key x");
 		var voices = new System.Collections.Generic.HashSet<string>();
 		for (int i = 0; i < 90; i++)
